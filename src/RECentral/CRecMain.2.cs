@@ -541,7 +541,7 @@ namespace RECentral
                         string header = Application.Current.TryFindResource("LAB_MESSAGE_TIMESHIFTING_STOP_TITLE") as string;
                         string body = Application.Current.TryFindResource("LAB_QUIT_AP_REMIND_MSG") as string;
                         object uploadTask = 0;
-                        MgrControllayer.CMgrControllayer.Singleton.GetCommand(MgrControllayer.MGR_CTRL_CMD.GET_CURRENT_UPLOAD_TASK_COUNT, ref uploadTask);
+                        MgrControllayer.CMgrControllayer.Singleton.GetCommand(MgrControllayer.MGR_CTRL_CMD.GET_UPLOADING_NUM, ref uploadTask);
 
                         // uploadTask starts as a boxed 0 and is compared through dynamic, so a
                         // count returned in any numeric type works here.

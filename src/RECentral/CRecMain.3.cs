@@ -468,7 +468,7 @@ namespace RECentral
                                     {
                                         flag2 = true;
                                         MgrControllayer.CMgrControllayer.Singleton.SetCommand(MgrControllayer.MGR_CTRL_CMD.FILE_UPLOAD_CHANGE_STATUS, 2, new object[0]);
-                                        if (info.Web == MgrControllayer.SharedSDKParam.AVT_SHARED_WEB.YOUTUBE)
+                                        if (info.Web == MgrControllayer.SharedSDKParam.AVT_SHARED_WEB.AVT_SHARED_WEB_YOUTUBE)
                                         {
                                             cregProfileInfo = CRegistryManager.Signton.RegUploadFileProfileInfo.GetYoutubeProfile();
                                             if (!string.IsNullOrEmpty(cregProfileInfo.strAccessToken))
@@ -527,15 +527,15 @@ namespace RECentral
         {
             switch (_platform)
             {
-                case MgrControllayer.SharedSDKParam.AVT_SHARED_WEB.FACEBOOK:
+                case MgrControllayer.SharedSDKParam.AVT_SHARED_WEB.AVT_SHARED_WEB_FACEBOOK:
                     this.m_vmFileUploadManagment.FacebookAuthError = !_bOk;
                     break;
 
-                case MgrControllayer.SharedSDKParam.AVT_SHARED_WEB.YOUTUBE:
+                case MgrControllayer.SharedSDKParam.AVT_SHARED_WEB.AVT_SHARED_WEB_YOUTUBE:
                     this.m_vmFileUploadManagment.YoutubeAuthError = !_bOk;
                     break;
 
-                case MgrControllayer.SharedSDKParam.AVT_SHARED_WEB.TWITTER:
+                case MgrControllayer.SharedSDKParam.AVT_SHARED_WEB.AVT_SHARED_WEB_TWITTER:
                     this.m_vmFileUploadManagment.TwitterAuthError = !_bOk;
                     break;
             }

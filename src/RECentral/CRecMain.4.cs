@@ -31,7 +31,7 @@ namespace RECentral
             // menu selection past TotalMenuIndex.
             if (!CMgrControllayer.Singleton.GetCommand(MGR_CTRL_CMD.CMD_GET_CUR_FILE, ref d, _filename) || d == null)
             {
-                if (_nState == SharedSDKParam.FILE_UPLOAD_STATE.FILE_UPLOAD_STATE_UPLOADING)
+                if (_nState == SharedSDKParam.FILE_UPLOAD_STATE.UPLOAD_FILE_START)
                 {
                     // Invoke runs on the application's dispatcher and blocks until the UI change
                     // is done.
@@ -58,20 +58,20 @@ namespace RECentral
                     {
                         vmFileUploadManagment.UpdateUploadTaskState(_platform, _filename, _nState, emError);
                                 
-                        if (_nState == SharedSDKParam.FILE_UPLOAD_STATE.FILE_UPLOAD_STATE_COMPLETED)
+                        if (_nState == SharedSDKParam.FILE_UPLOAD_STATE.UPLOAD_FILE_FINISH)
                         {
                             // SharedPlatform is a bit set: YouTube 1, Facebook 2, Vimeo 4. OR
                             // keeps earlier sites, so YouTube then Vimeo gives 5, and a repeated
                             // completion leaves it unchanged.
                             switch (_platform)
                             {
-                                case SharedSDKParam.AVT_SHARED_WEB.WEB_YOUTUBE:
+                                case SharedSDKParam.AVT_SHARED_WEB.AVT_SHARED_WEB_YOUTUBE:
                                     (d as DbFile).SharedPlatform |= 1;
                                     break;
-                                case SharedSDKParam.AVT_SHARED_WEB.WEB_FACEBOOK:
+                                case SharedSDKParam.AVT_SHARED_WEB.AVT_SHARED_WEB_FACEBOOK:
                                     (d as DbFile).SharedPlatform |= 2;
                                     break;
-                                case SharedSDKParam.AVT_SHARED_WEB.WEB_VIMEO:
+                                case SharedSDKParam.AVT_SHARED_WEB.AVT_SHARED_WEB_VIMEO:
                                     (d as DbFile).SharedPlatform |= 4;
                                     break;
                                 // Other sites return here, skipping the network flag, auth update,
@@ -93,7 +93,7 @@ namespace RECentral
        
                             }
                         }
-                        else if (_nState == SharedSDKParam.FILE_UPLOAD_STATE.FILE_UPLOAD_STATE_FAILED)
+                        else if (_nState == SharedSDKParam.FILE_UPLOAD_STATE.FILE_FAILED)
                         {
                             System.Windows.Application.Current.Dispatcher.Invoke(new Action(() =>
                             {

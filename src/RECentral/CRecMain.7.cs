@@ -581,15 +581,15 @@ namespace RECentral
               switch (_platform)
               {
                 case MgrControllayer.SharedSDKParam.AVT_SHARED_WEB.AVT_SHARED_WEB_FACEBOOK:
-                  MgrControllayer.CMgrControllayer.Singleton.SetCommand(MGR_CTRL_CMD.UPLOAD_FILE_LOGOUT_FACEBOOK);
+                  MgrControllayer.CMgrControllayer.Singleton.SetCommand(MGR_CTRL_CMD.FB_LOGOUT);
                   CRegistryManager.Signton.RegUploadFileProfileInfo.RemoveRegUploadOauth(CRegistryUploadFileProfile.UPLOADWEB.FACEBOOK);
                   break;
                 case MgrControllayer.SharedSDKParam.AVT_SHARED_WEB.AVT_SHARED_WEB_TWITTER:
-                  MgrControllayer.CMgrControllayer.Singleton.SetCommand(MGR_CTRL_CMD.UPLOAD_FILE_LOGOUT_TWITTER);
+                  MgrControllayer.CMgrControllayer.Singleton.SetCommand(MGR_CTRL_CMD.TWITTER_LOGOUT);
                   CRegistryManager.Signton.RegUploadFileProfileInfo.RemoveRegUploadOauth(CRegistryUploadFileProfile.UPLOADWEB.TWITTER);
                   break;
                 case MgrControllayer.SharedSDKParam.AVT_SHARED_WEB.AVT_SHARED_WEB_YOUTUBE:
-                  MgrControllayer.CMgrControllayer.Singleton.SetCommand(MGR_CTRL_CMD.UPLOAD_FILE_LOGOUT_YOUTUBE);
+                  MgrControllayer.CMgrControllayer.Singleton.SetCommand(MGR_CTRL_CMD.YOUTUBE_LOGOUT);
                   CRegistryManager.Signton.RegUploadFileProfileInfo.RemoveRegUploadOauth(CRegistryUploadFileProfile.UPLOADWEB.YOUTUBE);
                   break;
                 default:

@@ -6,7 +6,6 @@ namespace RECentral
     using HCCoordHelperLibrary;
     using InfoTracker;
     using MgrControllayer;
-    using MgrControllayer.Capture.Setting.VideoProp.Constants;
     using Microsoft.Win32;
     using RECentral.CONFIG.VERSIONS;
     using RECentral.DISPATCH;
@@ -94,7 +93,7 @@ namespace RECentral
             {
                 // Nothing is written when the command fails or returns an empty path, so the
                 // registry stays unset and the next construction asks again.
-                if (MgrControllayer.CMgrControllayer.Singleton.GetCommand(MGR_CTRL_CMD.CAPTURE_GET_DEFTDIR, ref dir, new object[0]) && (dir != ""))
+                if (MgrControllayer.CMgrControllayer.Singleton.GetCommand(MGR_CTRL_CMD.MGR_CTRL_GET_DEFAULT_RECORDING_DIR, ref dir, new object[0]) && (dir != ""))
                 {
                     REGISTRY.CRegistryConfig.Singleton.Write(REG_CONFIG.SAVE_FOLDER, dir);
                     REGISTRY.CRegistryConfig.Singleton.Write(REG_CONFIG.DATABASE, dir);

@@ -1,6 +1,4 @@
 using HCUTIL;
-using MgrControlLayer;
-using MgrControlLayer.Model;
 using RECentral;
 using RECentral.MDI;
 using RECentral.Model.Device;

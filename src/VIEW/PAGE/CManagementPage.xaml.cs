@@ -9,7 +9,7 @@ using System.Windows.Media.Animation;
 using HCControlLibrary;
 using VIEW.WINDOW;
 using MgrControllayer;
-using MgrControllayer.SharedSDKParam;
+using static MgrControllayer.SharedSDKParam;
 using VIEWMODELS.VIEWMODEL;
 using RECentral;
 using System.IO;

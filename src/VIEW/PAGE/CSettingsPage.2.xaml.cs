@@ -1,5 +1,5 @@
 using MgrControllayer;
-using MgrControllayer.SharedSDKParam;
+using static MgrControllayer.SharedSDKParam;
 using RECentral;
 using System;
 using System.Windows;
@@ -26,12 +26,12 @@ namespace VIEW.PAGE
         /// sign-out prompt. Cancel, closing the dialog, or an action with no case here leaves it
         /// false.
         /// </summary>
-        private bool LoginSharedWeb(GARVIDEX_WEB_ACTION _emAct)
+        private bool LoginSharedWeb(AVT_WEB_ACTION _emAct)
         {
             bool bRetVal = false;
             switch (_emAct)
             {
-                case GARVIDEX_WEB_ACTION.FACEBOOKLOGIN:  // Login FB  
+                case AVT_WEB_ACTION.FACEBOOKLOGIN:  // Login FB  
                                                    // Show remind message
                     MessageWindow windowLogingFB = new MessageWindow(MessageWindow.MessageType.INFO);
                     // TryFindResource returns null when a key is missing, so "as string" gives a
@@ -44,7 +44,7 @@ namespace VIEW.PAGE
 
                     // The notice dialog is modal and is shown before GetOauthFromWeb, so sign-in
                     // starts only after the user closes it.
-                    bRetVal = GetOauthFromWeb(GARVIDEX_SHARED_WEB.FACEBOOK);
+                    bRetVal = GetOauthFromWeb(AVT_SHARED_WEB.AVT_SHARED_WEB_FACEBOOK);
                     if (bRetVal == true)
                     {
                         // The screen name is read back from the registry only after a sign-in that
@@ -52,10 +52,10 @@ namespace VIEW.PAGE
                         CRecMain.Singleton.vmSettingPage.strFBUserId = REGISTRY.RegistryAdapter.Read<string>(@"\UploadFileProfile\Facebook", "ScreenName");
                     }
                     break;
-                case GARVIDEX_WEB_ACTION.FACEBOOKLOGOUT: // Logout FB 
+                case AVT_WEB_ACTION.FACEBOOKLOGOUT: // Logout FB 
                                                    // 取得上傳中檔案數量
                     object iUploadingNum = 0;
-                    CMgrControllayer.Singleton.GetCommand(MGR_CTRL_CMD.GET_UPLOADING_NUM, ref iUploadingNum, (int)GARVIDEX_SHARED_WEB.FACEBOOK);
+                    CMgrControllayer.Singleton.GetCommand(MGR_CTRL_CMD.GET_UPLOADING_NUM, ref iUploadingNum, (int)AVT_SHARED_WEB.AVT_SHARED_WEB_FACEBOOK);
 
                     // Any upload count above zero switches to the stronger warning, and only that
                     // branch stops uploads before signing out.
@@ -78,7 +78,7 @@ namespace VIEW.PAGE
                             // switch, so uploads keep running and the stored sign-in stays.
                             case MessageWindow.Button.CENTER: // OK
                                                               // 關閉上傳中檔案
-                                RemoveUploadingFile(GARVIDEX_SHARED_WEB.FACEBOOK);
+                                RemoveUploadingFile(AVT_SHARED_WEB.AVT_SHARED_WEB_FACEBOOK);
                                 // Logout
                                 CMgrControllayer.Singleton.SetCommand(MGR_CTRL_CMD.FB_LOGOUT);
                                 // The registry sign-in is removed after the site sign-out command.
@@ -112,8 +112,8 @@ namespace VIEW.PAGE
                     }
                     break;
                 // YouTube sign-in shows no notice dialog before the sign-in, unlike Facebook.
-                case GARVIDEX_WEB_ACTION.YOUTUBELOGOIN:  // Login Youtube
-                    bRetVal = GetOauthFromWeb(GARVIDEX_SHARED_WEB.YOUTUBE);
+                case AVT_WEB_ACTION.YOUTUBELOGOIN:  // Login Youtube
+                    bRetVal = GetOauthFromWeb(AVT_SHARED_WEB.AVT_SHARED_WEB_YOUTUBE);
                     if (bRetVal == true)
                     {
                         CRecMain.Singleton.vmSettingPage.strYoutubeUserId = REGISTRY.RegistryAdapter.Read<string>(@"\UploadFileProfile\Youtube", "ScreenName");
@@ -121,10 +121,10 @@ namespace VIEW.PAGE
                     break;
                 // Same order as Facebook: count the uploads, warn, stop the uploads on OK, then
                 // send the site sign-out and remove the stored sign-in.
-                case GARVIDEX_WEB_ACTION.YOUTUBELOGOUT:  // Logout Youtube 
+                case AVT_WEB_ACTION.YOUTUBELOGOUT:  // Logout Youtube 
                                                    // 取得上傳中檔案數量
                     object iUploadingNum2 = 0;
-                    CMgrControllayer.Singleton.GetCommand(MGR_CTRL_CMD.GET_UPLOADING_NUM, ref iUploadingNum2, (int)GARVIDEX_SHARED_WEB.YOUTUBE);
+                    CMgrControllayer.Singleton.GetCommand(MGR_CTRL_CMD.GET_UPLOADING_NUM, ref iUploadingNum2, (int)AVT_SHARED_WEB.AVT_SHARED_WEB_YOUTUBE);
 
                     if (Convert.ToInt32(iUploadingNum2) > 0)
                     {
@@ -139,7 +139,7 @@ namespace VIEW.PAGE
                         {
                             case MessageWindow.Button.CENTER: // OK
                                                               // 關閉上傳中檔案
-                                RemoveUploadingFile(GARVIDEX_SHARED_WEB.YOUTUBE);
+                                RemoveUploadingFile(AVT_SHARED_WEB.AVT_SHARED_WEB_YOUTUBE);
                                 // Logout
                                 CMgrControllayer.Singleton.SetCommand(MGR_CTRL_CMD.YOUTUBE_LOGOUT);
                                 REGISTRY.CRegistryManager.Signton.RegUploadFileProfileInfo.RemoveRegUploadOauth(REGISTRY.CRegistryUploadFileProfile.UPLOADWEB.YOUTUBE);
@@ -168,8 +168,8 @@ namespace VIEW.PAGE
                     }
                     break;
                 // Twitter sign-in also skips the notice dialog shown before Facebook sign-in.
-                case GARVIDEX_WEB_ACTION.TWITTERLOGIN: // Login Twitter
-                    bRetVal = GetOauthFromWeb(GARVIDEX_SHARED_WEB.TWITTER);
+                case AVT_WEB_ACTION.TWITTERLOGIN: // Login Twitter
+                    bRetVal = GetOauthFromWeb(AVT_SHARED_WEB.AVT_SHARED_WEB_TWITTER);
                     if (bRetVal == true)
                     {
                         CRecMain.Singleton.vmSettingPage.strTwitterUserId = REGISTRY.RegistryAdapter.Read<string>(@"\UploadFileProfile\Twitter", "ScreenName");
@@ -177,10 +177,10 @@ namespace VIEW.PAGE
                     break;
                 // Same order as the other sign-outs. A new site has to repeat all of it, including
                 // the registry removal.
-                case GARVIDEX_WEB_ACTION.TWITTERLOGOUT: // Logout Twitter
+                case AVT_WEB_ACTION.TWITTERLOGOUT: // Logout Twitter
                                                   // 取得上傳中檔案數量
                     object iUploadingNum3 = 0;
-                    CMgrControllayer.Singleton.GetCommand(MGR_CTRL_CMD.GET_UPLOADING_NUM, ref iUploadingNum3, (int)GARVIDEX_SHARED_WEB.TWITTER);
+                    CMgrControllayer.Singleton.GetCommand(MGR_CTRL_CMD.GET_UPLOADING_NUM, ref iUploadingNum3, (int)AVT_SHARED_WEB.AVT_SHARED_WEB_TWITTER);
 
                     if (Convert.ToInt32(iUploadingNum3) > 0)
                     {
@@ -195,7 +195,7 @@ namespace VIEW.PAGE
                         {
                             case MessageWindow.Button.CENTER: // OK
                                                               // 關閉上傳中檔案
-                                RemoveUploadingFile(GARVIDEX_SHARED_WEB.TWITTER);
+                                RemoveUploadingFile(AVT_SHARED_WEB.AVT_SHARED_WEB_TWITTER);
                                 // Logout
                                 CMgrControllayer.Singleton.SetCommand(MGR_CTRL_CMD.TWITTER_LOGOUT);
                                 REGISTRY.CRegistryManager.Signton.RegUploadFileProfileInfo.RemoveRegUploadOauth(REGISTRY.CRegistryUploadFileProfile.UPLOADWEB.TWITTER);
@@ -234,7 +234,7 @@ namespace VIEW.PAGE
         /// Stops every upload task currently listed for one site. It is called only after the user
         /// confirms sign-out, and before the sign-in is cleared.
         /// </summary>
-        private void RemoveUploadingFile(GARVIDEX_SHARED_WEB _SharedWeb)
+        private void RemoveUploadingFile(AVT_SHARED_WEB _SharedWeb)
         {
             // The shared list is cleared first because GetUploadTaskStatusBySharedWeb gets it by
             // ref. Without the clear, tasks from an earlier call could be stopped again.

@@ -31,13 +31,13 @@ namespace VIEW.PAGE
             bool blRet = false;
             switch (_emWeb)
             {
-                case MgrControllayer.SharedSDKParam.AVT_SHARED_WEB.CLOUD_FB:
+                case MgrControllayer.SharedSDKParam.AVT_SHARED_WEB.AVT_SHARED_WEB_FACEBOOK:
 
                     // Starts as an empty string, so if the command leaves it unchanged the check
                     // below fails. The check binds at runtime, so the value has to be a string or
                     // null.
                     dynamic objGetAccessToken = "";
-                    MgrControllayer.CMgrControllayer.Singleton.GetCommand(MgrControllayer.MGR_CTRL_CMD.GET_FB_ACCESS_TOKEN, ref objGetAccessToken);
+                    MgrControllayer.CMgrControllayer.Singleton.GetCommand(MgrControllayer.MGR_CTRL_CMD.MGR_CTRL_CMD_GET_FACEBOOK_ACCESS_TOKEN, ref objGetAccessToken);
                     if (!string.IsNullOrEmpty(objGetAccessToken))
                     {
                         RECentral.REGISTRY.CRegistryManager.Signton.RegConfig.Write("\\UploadFileProfile\\Facebook", "AccessToken", objGetAccessToken);
@@ -45,18 +45,18 @@ namespace VIEW.PAGE
                         // Only the access token is checked. The screen name is stored as returned,
                         // even when empty.
                         dynamic objGetScreenName = "";
-                        MgrControllayer.CMgrControllayer.Singleton.GetCommand(MgrControllayer.MGR_CTRL_CMD.GET_FB_USER_SCREEN_NAME, ref objGetScreenName);
+                        MgrControllayer.CMgrControllayer.Singleton.GetCommand(MgrControllayer.MGR_CTRL_CMD.MGR_CTRL_CMD_GET_FACEBOOK_SCREEN_NAME, ref objGetScreenName);
                         RECentral.REGISTRY.CRegistryManager.Signton.RegConfig.Write("\\UploadFileProfile\\Facebook", "ScreenName", objGetScreenName);
                         blRet = true;
                     }
 
                     break;
-                case MgrControllayer.SharedSDKParam.AVT_SHARED_WEB.CLOUD_GOOGLE_YT:
+                case MgrControllayer.SharedSDKParam.AVT_SHARED_WEB.AVT_SHARED_WEB_YOUTUBE:
 
                     dynamic objGetAccessTokenGoogleYt = "";
                     dynamic objGetRefreshTokenGoogleYt = "";
-                    MgrControllayer.CMgrControllayer.Singleton.GetCommand(MgrControllayer.MGR_CTRL_CMD.GET_GOOGLE_YT_ACCESS_TOKEN, ref objGetAccessTokenGoogleYt);
-                    MgrControllayer.CMgrControllayer.Singleton.GetCommand(MgrControllayer.MGR_CTRL_CMD.GET_GOOGLE_YT_REFRESH_TOKEN, ref objGetRefreshTokenGoogleYt);      
+                    MgrControllayer.CMgrControllayer.Singleton.GetCommand(MgrControllayer.MGR_CTRL_CMD.MGR_CTRL_CMD_GET_YOUTUBE_ACCESS_TOKEN, ref objGetAccessTokenGoogleYt);
+                    MgrControllayer.CMgrControllayer.Singleton.GetCommand(MgrControllayer.MGR_CTRL_CMD.MGR_CTRL_CMD_GET_YOUTUBE_REFRESH_TOKEN, ref objGetRefreshTokenGoogleYt);      
                     // Both tokens must be present. If either is missing, neither is written, so a
                     // stored access token never lacks its refresh token.
                     if (
@@ -69,18 +69,18 @@ namespace VIEW.PAGE
                         RECentral.REGISTRY.CRegistryManager.Signton.RegConfig.Write("\\UploadFileProfile\\Youtube", "RefreshToken", objGetRefreshTokenGoogleYt);
 
                         dynamic objGetScreenName = "";
-                        MgrControllayer.CMgrControllayer.Singleton.GetCommand(MgrControllayer.MGR_CTRL_CMD.GET_GOOGLE_YT_SCREENN_NAME, ref objGetScreenName);
+                        MgrControllayer.CMgrControllayer.Singleton.GetCommand(MgrControllayer.MGR_CTRL_CMD.MGR_CTRL_CMD_GET_YOUTUBE_SCREEN_NAME, ref objGetScreenName);
                         RECentral.REGISTRY.CRegistryManager.Signton.RegConfig.Write("\\UploadFileProfile\\Youtube", "ScreenName", objGetScreenName);
                         blRet = true;
                     }
 
                     break;
-                case MgrControllayer.SharedSDKParam.AVT_SHARED_WEB.CLOUD_TWITTER:
+                case MgrControllayer.SharedSDKParam.AVT_SHARED_WEB.AVT_SHARED_WEB_TWITTER:
 
                     // Starts as a non-null object, so the null test below catches only a command
                     // that replaces it with null.
                     dynamic objTwitterOauthInfo = new MgrControllayer.SharedSDKParam.TwitterOauthInfo();
-                    MgrControllayer.CMgrControllayer.Singleton.GetCommand(MgrControllayer.MGR_CTRL_CMD.GET_TWITTER_OAUTH_INFO, ref objTwitterOauthInfo);
+                    MgrControllayer.CMgrControllayer.Singleton.GetCommand(MgrControllayer.MGR_CTRL_CMD.MGR_CTRL_CMD_GET_TWITTER_OAUTH_INFO, ref objTwitterOauthInfo);
 
                     // Only the OAuth token decides success. The access token, secret, verifier,
                     // screen name and user id are written as they are, empty or not.
