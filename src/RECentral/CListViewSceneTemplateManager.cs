@@ -125,8 +125,10 @@ namespace RECentral
             string tmpActiveSceneTemplate
                 = tmpRegSceneTemplateRootInfo.ActiveSceneTemplate;
 
+            // The stored scene keys are numbers but come back in text order ("10" before "2"), so
+            // they are put in numeric order to pair entry i with scene info i.
             List<string> tmpSceneTemplateList
-                = CRegistryManager.Signton.RegSceneTemplate.GetSceneTemplateList();
+                = CRegistryManager.Signton.RegSceneTemplate.GetSceneTemplateList().OrderBy(strKey => Convert.ToInt32(strKey)).ToList();
             List<string> tmpSceneTemplateChildList = null;
             for (int i = 0; i < tmpSceneTemplateList.Count; i++)
             {
@@ -149,7 +151,7 @@ namespace RECentral
                 tmpRegSTinfo = null;
 
                 tmpSceneTemplateChildList
-                    = CRegistryManager.Signton.RegSceneTemplate.GetSceneTemplateChildList(tmpSceneTemplateList[i]);
+                    = CRegistryManager.Signton.RegSceneTemplate.GetSceneTemplateChildList(tmpSceneTemplateList[i]).OrderBy(strKey => Convert.ToInt32(strKey)).ToList();
                 CRegSceneTemplateChildInfo tmpObj;
 
                 foreach (string obj in tmpSceneTemplateChildList)

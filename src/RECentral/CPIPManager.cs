@@ -8,8 +8,7 @@ using System.Collections.ObjectModel;
 using System.Threading;
 using DorteRo.UTIL;
 using RECentral.MDI;
-using RECentral.VIEW.USER_CONTROL;
-using RECentral.MODEL;
+using MODEL;
 using Controllayer;
 using InfoTracker;
 
@@ -155,13 +154,14 @@ namespace RECentral
             }
 
             m_DragDropManager = new CListViewDragDropManager<CSceneTemplate>(m_listView);
-            
+            m_DragDropManager.ProcessDrop += OnListViewProcessDrop;
         }
 
         private void UnInitListViewDragDropManager()
         {
             if (m_DragDropManager != null)
             {
+                m_DragDropManager.ProcessDrop -= OnListViewProcessDrop;
                 m_DragDropManager = null;
             }
         }
@@ -224,6 +224,7 @@ namespace RECentral
             if (!m_bEnabledSceneTemplate) return;
 
             m_SceneTemplateManager.AddSceneTemplate(true);
+            m_SceneTemplateManager.GetSceneTemplate(SceneTemplateTotalNum - 1).SaveSceneTemplateInfo();
             CRecMain.Singleton.vmCapturePage.CurrentSceneIndex = SelectedSceneTemplateIndex.ToString() + "/" + SceneTemplateTotalNum.ToString();
             // Selecting the new last item raises SelectionChanged, which starts the scene change
             // on the worker thread.
@@ -550,8 +551,9 @@ namespace RECentral
         }
 
         /// <summary>
-        /// The manager advances the active scene, then the list selection is synced from it. Pass
-        /// false to update the selection and counter without rebuilding the windows.
+        /// The manager renumbers and re-stores the scenes in list order, then the active scene is
+        /// synced from the list selection. Pass false to update the selection and counter without
+        /// rebuilding the windows.
         /// </summary>
         public void SwitchSceneTemplate(bool _bChangedScene = true)
         {
@@ -645,6 +647,10 @@ namespace RECentral
 
         public void RefreshAllMdiChildVideo()
         {
+            if (m_MDIManager != null)
+            {
+                m_MDIManager.RefreshAllMdiChildVideo();
+            }
         }
 
         public void ChangeAllMdiChildAction(bool bAction)
@@ -846,6 +852,15 @@ namespace RECentral
                 InfoTracker.CAVerDebug.Log("ChangedSceneTemplate -");
             }
             CRecMain.Singleton.vmCapturePage.CurrentSceneIndex = SelectedSceneTemplateIndex.ToString() + "/" + SceneTemplateTotalNum.ToString();
+        }
+
+        /// <summary>
+        /// A scene dragged to another place is stored under its new index with all the others;
+        /// the active scene stays the same, so the windows are not rebuilt.
+        /// </summary>
+        private void OnListViewProcessDrop(object sender, EventArgs e)
+        {
+            SwitchSceneTemplate(false);
         }
 
         private void OnListViewPreviewMouseRightButtonDown(object sender, MouseButtonEventArgs e)

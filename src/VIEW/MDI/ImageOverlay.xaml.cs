@@ -340,7 +340,7 @@ namespace VIEW.MDI
                 ViewModel.WinHeight = m_MdiChild.Height;
                 ViewModel.WinWidth = m_MdiChild.Width;
 
-                if (m_bIsInitialized)
+                if (m_bIsInitialized == false)
                 {
                     ViewModel.SetDeviceMdichildInfo();
                     CRecMain.Singleton.ManagerPIP.SetPIPMergeList();

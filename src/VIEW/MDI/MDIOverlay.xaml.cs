@@ -183,31 +183,17 @@ namespace VIEW.MDI
         {
             if (m_MdiChild != null)
             {
-                m_MdiChild.SizeChanged += (param0, param1) => { OnSizeLocationChanged(); };// ** 用+=加入事件
+                m_MdiChild.SizeChanged += OnMdiChildSizeChanged;// ** 用+=加入事件
 
                 // ** 拖曳
                 _resizeLeft.DragDelta += m_MdiChild.ResizeLeft_DragDelta;
                 _resizeTop.DragDelta += m_MdiChild.ResizeTop_DragDelta;
                 _resizeRight.DragDelta += m_MdiChild.ResizeRight_DragDelta;
                 _resizeBottom.DragDelta += m_MdiChild.ResizeBottom_DragDelta;
-                // With KeepRatio on, a top-left drag goes to a single corner handler. The other
-                // corners always apply one edge and add the second edge only when the ratio is
-                // free.
-                _resizeTopLeft.DragDelta += (sender, e) => 
-                        { 
-                            if (m_ViewModel.KeepRatio)
-                            {
-                                m_MdiChild.ResizeTopLeft_DragDelta(null, e); 
-                            }
-                            else
-                            {
-                                m_MdiChild.ResizeLeft_DragDelta(null, e);
-                                m_MdiChild.ResizeTop_DragDelta(null, e); 
-                            }
-                        };
-                _resizeTopRight.DragDelta += (sender, e) => { m_MdiChild.ResizeTop_DragDelta(null, e); if (!m_ViewModel.KeepRatio) m_MdiChild.ResizeRight_DragDelta(null, e); };
-                _resizeBottomRight.DragDelta += (sender, e) => { m_MdiChild.ResizeRight_DragDelta(null, e); if (!m_ViewModel.KeepRatio) m_MdiChild.ResizeBottom_DragDelta(null, e); };
-                _resizeBottomLeft.DragDelta += (sender, e) => { m_MdiChild.ResizeLeft_DragDelta(null, e); if (!m_ViewModel.KeepRatio) m_MdiChild.ResizeBottom_DragDelta(null, e); };
+                _resizeTopLeft.DragDelta += OnResizeTopLeftDragDelta;
+                _resizeTopRight.DragDelta += OnResizeTopRightDragDelta;
+                _resizeBottomRight.DragDelta += OnResizeBottomRightDragDelta;
+                _resizeBottomLeft.DragDelta += OnResizeBottomLeftDragDelta;
             }
         }
 
@@ -215,29 +201,44 @@ namespace VIEW.MDI
         {
             if (m_MdiChild != null)
             {
-                m_MdiChild.SizeChanged -= (param0, param1) => { OnSizeLocationChanged(); };
+                m_MdiChild.SizeChanged -= OnMdiChildSizeChanged;
                 // ** 拖曳
                 _resizeLeft.DragDelta -= m_MdiChild.ResizeLeft_DragDelta;
                 _resizeTop.DragDelta -= m_MdiChild.ResizeTop_DragDelta;
                 _resizeRight.DragDelta -= m_MdiChild.ResizeRight_DragDelta;
                 _resizeBottom.DragDelta -= m_MdiChild.ResizeBottom_DragDelta;
-                _resizeTopLeft.DragDelta -= (sender, e) =>
-                        {
-                            if (m_ViewModel.KeepRatio)
-                            {
-                                m_MdiChild.ResizeTopLeft_DragDelta(null, e);
-                            }
-                            else
-                            {
-                                m_MdiChild.ResizeLeft_DragDelta(null, e);
-                                m_MdiChild.ResizeTop_DragDelta(null, e);
-                            }
-                        };
-                _resizeTopRight.DragDelta -= (sender, e) => { m_MdiChild.ResizeTop_DragDelta(null, e); if (!m_ViewModel.KeepRatio) m_MdiChild.ResizeRight_DragDelta(null, e); };
-                _resizeBottomRight.DragDelta -= (sender, e) => { m_MdiChild.ResizeRight_DragDelta(null, e); if (!m_ViewModel.KeepRatio) m_MdiChild.ResizeBottom_DragDelta(null, e); };
-                _resizeBottomLeft.DragDelta -= (sender, e) => { m_MdiChild.ResizeLeft_DragDelta(null, e); if (!m_ViewModel.KeepRatio) m_MdiChild.ResizeBottom_DragDelta(null, e); };
+                _resizeTopLeft.DragDelta -= OnResizeTopLeftDragDelta;
+                _resizeTopRight.DragDelta -= OnResizeTopRightDragDelta;
+                _resizeBottomRight.DragDelta -= OnResizeBottomRightDragDelta;
+                _resizeBottomLeft.DragDelta -= OnResizeBottomLeftDragDelta;
             }
         }
+
+        private void OnMdiChildSizeChanged(object sender, SizeChangedEventArgs e)
+        {
+            OnSizeLocationChanged();
+        }
+
+        /// <summary>
+        /// With KeepRatio on, a top-left drag goes to a single corner handler. The other corners
+        /// always apply one edge and add the second edge only when the ratio is free.
+        /// </summary>
+        private void OnResizeTopLeftDragDelta(object sender, DragDeltaEventArgs e)
+        {
+            if (m_ViewModel.KeepRatio)
+            {
+                m_MdiChild.ResizeTopLeft_DragDelta(null, e);
+            }
+            else
+            {
+                m_MdiChild.ResizeLeft_DragDelta(null, e);
+                m_MdiChild.ResizeTop_DragDelta(null, e);
+            }
+        }
+
+        private void OnResizeTopRightDragDelta(object sender, DragDeltaEventArgs e) { m_MdiChild.ResizeTop_DragDelta(null, e); if (!m_ViewModel.KeepRatio) m_MdiChild.ResizeRight_DragDelta(null, e); }
+        private void OnResizeBottomRightDragDelta(object sender, DragDeltaEventArgs e) { m_MdiChild.ResizeRight_DragDelta(null, e); if (!m_ViewModel.KeepRatio) m_MdiChild.ResizeBottom_DragDelta(null, e); }
+        private void OnResizeBottomLeftDragDelta(object sender, DragDeltaEventArgs e) { m_MdiChild.ResizeLeft_DragDelta(null, e); if (!m_ViewModel.KeepRatio) m_MdiChild.ResizeBottom_DragDelta(null, e); }
 
         #endregion
 
@@ -385,8 +386,8 @@ namespace VIEW.MDI
                 {
                     return;
                 }
-                // DORVITEC_DEVICE elements ignore plug events.
-                if (strDisplayName == ViewModel.DeviceDisplayName && PIP_TYPE.DORVITEC_DEVICE != ViewModel.PIPType)
+                // AVER_DEVICE elements ignore plug events.
+                if (strDisplayName == ViewModel.DeviceDisplayName && PIP_TYPE.AVER_DEVICE != ViewModel.PIPType)
                 {
                     PLUG_STATE device_state = (PLUG_STATE)dicDeviceState[strDisplayName];
                     switch (device_state)
@@ -798,7 +799,7 @@ namespace VIEW.MDI
         {
             switch (ViewModel.PIPType)
             {
-                case PIP_TYPE.DORVITEC_DEVICE:
+                case PIP_TYPE.AVER_DEVICE:
                 case PIP_TYPE.WEBCAM:// ** 第一次啟始會發生HS絕圖
                     ViewModel.StartPreview();
                     break;

@@ -1,6 +1,5 @@
 using System.Windows.Interop;
 using VIEWMODELS.VIEWMODEL;
-using COMMONLIB;
 using System;
 using System.IO;
 using System.Windows;
@@ -13,9 +12,6 @@ using System.ComponentModel;
 using System.Runtime.CompilerServices;
 using RECentral;
 using RECentral.MDI;
-using RECentral.DIALOG;
-using RESOURCELIB;
-using AlphaBlendControlLib;
 using VIEW.USER_CONTROL;
 using VIEW.WINDOW;
 

@@ -7,10 +7,8 @@ using System.Text.RegularExpressions;
 using System.Windows;
 using System.Windows.Controls.Primitives;
 using System.Windows.Documents;
-using MODEL.DB;
 using RECentral.REGISTRY;
 using System.Windows.Controls;
-using RECentral.Utility;
 using System.Windows.Media;
 using Microsoft.Win32;
 using System.Windows.Interop;
@@ -489,7 +487,7 @@ namespace VIEW.MDI
                 oGraphics.ReleaseHdc();
             }
  
-            System.Drawing.Color color = oBitmap.GetPixel(x, y);
+            System.Drawing.Color color = oBitmap.GetPixel(x - Left, y - Top);
             CAVerDebug.Log("GetPixel: Color R={0}, G={1}, B={2}", color.R, color.G, color.B);
             return color;
         }

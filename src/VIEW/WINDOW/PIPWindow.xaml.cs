@@ -12,12 +12,10 @@ using System.Windows.Threading;
 using InfoTracker;
 using DorteRo.UTIL;
 using System.Windows.Shell;
-using Microsoft.WindowsAPICodePack.Shell;
 
 using Application = System.Windows.Application;
 using MessageBox = System.Windows.MessageBox;
 using ComboBox = System.Windows.Controls.ComboBox;
-using WindowPosition = VIEW.MDI.CMdiSettingDialogModel;
 
 namespace VIEW.WINDOW
 {

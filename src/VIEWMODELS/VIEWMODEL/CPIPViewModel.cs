@@ -38,6 +38,7 @@ namespace VIEWMODELS.VIEWMODEL
                 {
                     return;
                 }
+                m_PIPModel.bIsChecked = value;
                 OnPropertyChanged("bIsChecked");
             }
         }
