@@ -162,36 +162,37 @@ namespace VIEWMODELS.VIEWMODEL
         }
 
         /// <summary>
-        /// The layer as the capture layer merges it: source, stream id, place and size inside the
-        /// preview area, opacity and stacking order. A layer without a source, or one whose merge
-        /// is off, is passed disabled.
+        /// The layer as the capture layer merges it: source (a photo by its path), place and size
+        /// inside the preview area, stacking order and opacity.
         /// </summary>
         public PIP_SLAVE_INFO GetMdiChildInfo()
         {
-            PIP_SLAVE_INFO info = new PIP_SLAVE_INFO();
-            info.strDisplayName = (PIP_TYPE.MEDIA_PHOTO == m_Model.PIPType) ? m_Model.ImgPath : m_Model.DeviceDisplayName;
-            info.unStreamID = m_Model.StreamID;
-            info.bIsImage = (PIP_TYPE.MEDIA_PHOTO == m_Model.PIPType);
-            info.bEnable = !m_Model.IsNoSource && (info.bIsImage ? m_Model.ImgEnableMix : m_Model.MergeVideo);
+            bool bIsPhoto = (PIP_TYPE.MEDIA_PHOTO == m_Model.PIPType);
+            PIP_SLAVE_INFO info = bIsPhoto ? new PIP_IMAGE_INFO() { strImagePath = m_Model.ImgPath } : new PIP_SLAVE_INFO();
+            info.strDisplayName = bIsPhoto ? m_Model.ImgPath : m_Model.DeviceDisplayName;
             info.nLeft = (int)m_Model.WinLeft;
             info.nTop = (int)m_Model.WinTop;
             info.nWidth = (int)m_Model.WinWidth;
             info.nHeight = (int)m_Model.WinHeight;
-            info.nOpacity = m_Model.WinOpacity;
-            info.nOrder = m_Model.OrderIdx;
+            info.nZOrder = m_Model.OrderIdx;
+            info.dOpacity = m_Model.WinOpacity / 100.0;
             return info;
         }
 
         /// <summary>
-        /// Passes the layer's current place, size and opacity to the capture layer.
+        /// Passes the layer's current place, size and opacity to the capture layer while it is
+        /// merged (MergeVideo, or ImgEnableMix for a photo) and has a source.
         /// </summary>
         public void SetDeviceMdichildInfo()
         {
             if (PIP_TYPE.MEDIA_PHOTO == m_Model.PIPType)
             {
-                CRecMain.Singleton.MergePIPImage(GetMdiChildInfo());
+                if (m_Model.ImgEnableMix && !m_Model.IsNoSource)
+                {
+                    CRecMain.Singleton.MergePIPImage(GetMdiChildInfo());
+                }
             }
-            else
+            else if (m_Model.MergeVideo && !m_Model.IsNoSource)
             {
                 CRecMain.Singleton.MergePIPDevice(m_Model.DeviceDisplayName, GetMdiChildInfo());
             }
