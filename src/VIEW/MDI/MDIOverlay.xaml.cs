@@ -392,7 +392,7 @@ namespace VIEW.MDI
                     PLUG_STATE device_state = (PLUG_STATE)dicDeviceState[strDisplayName];
                     switch (device_state)
                     {
-                        case PLUG_STATE.DISCONNECTED:
+                        case PLUG_STATE.PLUG_OUT:
                             // If the device selection dialog is open, that dialog picks the
                             // replacement instead of resetting the device here.
                             if (null != webcamListWnd)
@@ -405,7 +405,7 @@ namespace VIEW.MDI
                                 ShowNoneIcon(false);
                             }
                             break;
-                        case PLUG_STATE.CONNECTED:
+                        case PLUG_STATE.PLUG_IN:
                             {
                                 ShowNoneIcon(true);
                                 ViewModel.StartPreview();
