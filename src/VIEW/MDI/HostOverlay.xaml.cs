@@ -180,7 +180,7 @@ namespace VIEW.MDI
         {
             // Only the z-order changes, because move, resize and activation are suppressed. The
             // window goes directly after the handle given as the second argument.
-            Win32Api.SetWindowPos(ViewModel.WinHandle, ViewModel.OwnerHandle, 0, 0, 0, 0, (uint)(Win32Api.SetWindowPosFlags.IgnoreMove | Win32Api.SetWindowPosFlags.IgnoreResize | Win32Api.SetWindowPosFlags.DoNotActivate));
+            Win32Api.SetWindowPos(ViewModel.WinHandle, ViewModel.OwnerHandle, 0, 0, 0, 0, (uint)(Win32Api.SET_POS_FLAGS.SWP_NOMOVE | Win32Api.SET_POS_FLAGS.SWP_NOSIZE | Win32Api.SET_POS_FLAGS.SWP_NOACTIVATE));
         }
 
         #endregion

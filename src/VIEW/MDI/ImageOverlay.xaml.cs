@@ -125,7 +125,7 @@ namespace VIEW.MDI
             // With the owner handle as the insert-after window, Win32 places this window directly
             // below the owner in the z-order. The flags keep its size and position and do not
             // activate it.
-            Win32Api.SetWindowPos(ViewModel.WinHandle, ViewModel.OwnerHandle, 0, 0, 0, 0, Win32Api.SWP_NOSIZE | Win32Api.SWP_NOMOVE | Win32Api.SWP_NOACTIVATE);
+            Win32Api.SetWindowPos(ViewModel.WinHandle, ViewModel.OwnerHandle, 0, 0, 0, 0, Win32Api.SET_POS_FLAGS.SWP_NOSIZE | Win32Api.SET_POS_FLAGS.SWP_NOMOVE | Win32Api.SET_POS_FLAGS.SWP_NOACTIVATE);
         }
 
         /// <summary>

@@ -728,7 +728,7 @@ namespace VIEW.PAGE
                                         deleteWindow.SetFileInfo(content);
                                         deleteWindow.SetThumbnail(fileInfo.imgThumbnail);
                                         deleteWindow.Owner = Application.Current.MainWindow;
-                                        if (deleteWindow.ShowDialogEx() != DeleteFileConfirmWindow.Button.OK)
+                                        if (deleteWindow.ShowDialogEx() != DeleteFileConfirmWindow.Button.DELETE)
                                         {
                                             // This break leaves the Delete case entirely, so
                                             // cancelling skips the removal below.

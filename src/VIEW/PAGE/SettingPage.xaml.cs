@@ -29,7 +29,7 @@ using MgrControllayer;
 using System.Windows.Forms;
 using RECentral;
 using System.Windows.Forms.Integration;
-using AVerSliderBar;
+using DorviTecSliderBar;
 using System.Drawing;
 #endregion
 

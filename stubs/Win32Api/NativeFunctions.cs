@@ -1,0 +1,33 @@
+// Stands in for the outside native helpers NativeFunctions and CPlusHelp: P/Invoke of user32
+// SetWindowPos for a WPF window and kernel32 GetDiskFreeSpaceEx.
+using System;
+using System.Runtime.InteropServices;
+using System.Windows;
+using System.Windows.Interop;
+
+namespace DorteRo.UTIL
+{
+    public static class NativeFunctions
+    {
+        private const uint SWP_NOZORDER = 0x0004;
+        private const uint SWP_NOACTIVATE = 0x0010;
+
+        [DllImport("user32.dll", EntryPoint = "SetWindowPos")]
+        private static extern bool SetWindowPosNative(IntPtr hWnd, IntPtr hWndInsertAfter, int X, int Y, int cx, int cy, uint uFlags);
+
+        /// <summary>
+        /// Moves and sizes the window; the values are device pixels.
+        /// </summary>
+        public static bool SetWindowPos(Window window, double dLeft, double dTop, double dWidth, double dHeight)
+        {
+            IntPtr hWnd = new WindowInteropHelper(window).Handle;
+            return SetWindowPosNative(hWnd, IntPtr.Zero, (int)dLeft, (int)dTop, (int)dWidth, (int)dHeight, SWP_NOZORDER | SWP_NOACTIVATE);
+        }
+    }
+
+    public static class CPlusHelp
+    {
+        [DllImport("kernel32.dll", CharSet = CharSet.Unicode, SetLastError = true)]
+        public static extern bool GetDiskFreeSpaceEx(string lpDirectoryName, ref ulong lpFreeBytesAvailable, ref ulong lpTotalNumberOfBytes, ref ulong lpTotalNumberOfFreeBytes);
+    }
+}
