@@ -5,8 +5,9 @@ using System.Collections.ObjectModel;
 using System.ComponentModel;
 using System.Linq;
 using System.Windows;
+using DorteRo;
 
-namespace DorteRo
+namespace DorviTecSliderBar
 {
     /// <summary>
     /// Base of the time-shift and live-editing bar view models. The position is kept in seconds

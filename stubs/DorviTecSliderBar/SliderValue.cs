@@ -2,6 +2,7 @@
 // raise (outside assembly DorviTecSliderBar).
 using System;
 using System.Windows;
+using DorviTecSliderBar;
 
 namespace DorteRo
 {

@@ -972,7 +972,7 @@ namespace VIEW.WINDOW
         {
             InfoTracker.CAVerDebug.Log("+");
             TimeShiftSliderBar timeShiftSliderBar = (TimeShiftSliderBar)sender;
-            InfoTracker.CAVerDebug.Log("CurrentPos = {0}", ((DorteRo.DorviTecScrollableSliderBarViewModel)timeShiftSliderBar.ViewModel).CurrentTimePosition.Ticks.ToString());
+            InfoTracker.CAVerDebug.Log("CurrentPos = {0}", ((DorviTecScrollableSliderBarViewModel)timeShiftSliderBar.ViewModel).CurrentTimePosition.Ticks.ToString());
             InfoTracker.CAVerDebug.Log("-");
         }
         /// <summary>
@@ -1007,7 +1007,7 @@ namespace VIEW.WINDOW
             long setpoint      = timeValue.Ticks;
             InfoTracker.CAVerDebug.Log("CurrentPos = {0}", setpoint.ToString());
 
-            long maximum = ((DorteRo.DorviTecScrollableSliderBarViewModel)CRecMain.Singleton.vmLiveEditing).Duration.Ticks;
+            long maximum = ((DorviTecScrollableSliderBarViewModel)CRecMain.Singleton.vmLiveEditing).Duration.Ticks;
             InfoTracker.CAVerDebug.Log("Duration = {0}", maximum.ToString());
         
             // A position within 1 ms of the end counts as live. The display switches to normal

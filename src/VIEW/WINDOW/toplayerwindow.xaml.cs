@@ -566,7 +566,7 @@ namespace VIEW.WINDOW {
             
             TimeShiftSliderBar bar = (TimeShiftSliderBar)sender;
             
-            CAVerDebug.Log("CurrentPos = {0}", ((DorviTecScrollableSliderBarViewModel)bar.ViewModel).CurrentTimePosition.Ticks.ToString());
+            CAVerDebug.Log("CurrentPos = {0}", ((DorviTecSliderBar.DorviTecScrollableSliderBarViewModel)bar.ViewModel).CurrentTimePosition.Ticks.ToString());
 
             CAVerDebug.Log("-");
         }
