@@ -60,7 +60,7 @@ namespace RECentral
         {
             get
             {
-                return m_vmCapturePage;
+                return m_vmEVRWindow;
             }
         }
 

@@ -1017,7 +1017,7 @@ namespace VIEWMODELS.VIEWMODEL
         /// </summary>
         public void FireDeviceActive(bool _bActive)
         {
-            CQualaRen.Log("+ bActive={0}", _bActive);
+            CAVerDebug.Log("+ bActive={0}", _bActive);
 
             if (_bActive)
             {
@@ -1028,7 +1028,7 @@ namespace VIEWMODELS.VIEWMODEL
                 CRecMain.Singleton.DeviceManager.SetMainGraphAction(DEVMGR_GRAPH_ACTION.START_BLANK, null, false);
             }
 
-            CQualaRen.Log("-");
+            CAVerDebug.Log("-");
         }
 
 
@@ -1140,16 +1140,11 @@ namespace VIEWMODELS.VIEWMODEL
         /// </summary>
         private SolidColorBrush m_PreviewScreenBG = Brushes.Black;
 
-        /// <summary>
-        /// Also forwards the brush to the shared EVR window view model, keeping both backgrounds
-        /// the same.
-        /// </summary>
         public SolidColorBrush PreviewScreenBG
         {
             set
             {
                 m_PreviewScreenBG = value;
-                CRecMain.Singleton.vmEVRWindow.PreviewScreenBG = value;
                 OnPropertyChanged("PreviewScreenBG");
             }
             get { return m_PreviewScreenBG; }

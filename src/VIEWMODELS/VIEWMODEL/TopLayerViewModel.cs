@@ -1,0 +1,25 @@
+using System.Windows.Input;
+using RECentral;
+
+namespace VIEWMODELS.VIEWMODEL
+{
+    /// <summary>
+    /// View model of the top-layer (full-screen overlay) window, held by CViewModelManager.
+    /// </summary>
+    class TopLayerViewModel : ViewModel
+    {
+        public RoutedCommand ButtonClickCommand { get; set; }
+
+        private UI_MODE m_eUiMode;
+        public UI_MODE eUiMode { get { return m_eUiMode; } set { m_eUiMode = value; OnPropertyChanged("eUiMode"); } }
+
+        private bool m_bIsUnMute;
+        public bool bIsUnMute { get { return m_bIsUnMute; } set { m_bIsUnMute = value; OnPropertyChanged("bIsUnMute"); } }
+
+        private bool m_bHttpLink = true;
+        public bool bHttpLink { get { return m_bHttpLink; } set { m_bHttpLink = value; OnPropertyChanged("bHttpLink"); } }
+
+        private string m_strStreamService = string.Empty;
+        public string strStreamService { get { return m_strStreamService; } set { m_strStreamService = value; OnPropertyChanged("strStreamService"); } }
+    }
+}
