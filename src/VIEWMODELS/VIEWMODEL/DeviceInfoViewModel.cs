@@ -22,7 +22,6 @@ using System.Windows.Interop;
 using System.Windows.Threading;
 using VIEW.WINDOW;
 using VIEWMODELS.VMPARAMETER;
-using VIEWMODELS.VMPARAMETER.COMMAND;
 
 namespace VIEWMODELS.VIEWMODEL
 {

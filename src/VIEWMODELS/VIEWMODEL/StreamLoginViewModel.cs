@@ -52,7 +52,7 @@ namespace VIEWMODELS.VIEWMODEL
         private const string FORMAT_STREAM_PROFILE_NAME = "{0}-{1}";
         private const string FORMAT_OAUTH_KEYVALUE = "{0};{1}";
 
-        private DorteRo.UTIL.TaskQueue m_TaskQueue = new DorteRo.UTIL.TaskQueue(false);
+        private DorteRo.UTIL.TaskQueue m_TaskQueue = new DorteRo.UTIL.TaskQueue(true);
         private bool m_bIsScreenCapture = false;
         private WindowCategory m_eWindowCategory = WindowCategory.UNKNOWN;
         private string m_strDeviceDisplayName = string.Empty;
@@ -1187,7 +1187,7 @@ namespace VIEWMODELS.VIEWMODEL
                                     ComboBoxItemData item = new ComboBoxItemData();
                                     // If the service returned no category list, the local YouTube
                                     // category enum is used instead.
-                                    item.Content = Application.Current.TryFindResource(EnumHelper.GetDescription(eCategoryId)).ToString();
+                                    item.Content = Application.Current.TryFindResource(EnumHelper.GetDescription(eCategoryId)) as string;
                                     item.Tag = Convert.ToInt32(eCategoryId);
                                     if (null != item.Content)
                                     {
@@ -1199,7 +1199,7 @@ namespace VIEWMODELS.VIEWMODEL
                             foreach (YOUTUBE_PRIVACY_TYPE ePrivacyType in Enum.GetValues(typeof(YOUTUBE_PRIVACY_TYPE)))
                             {
                                 ComboBoxItemData item = new ComboBoxItemData();
-                                item.Content = Application.Current.TryFindResource(EnumHelper.GetDescription(ePrivacyType)).ToString();
+                                item.Content = Application.Current.TryFindResource(EnumHelper.GetDescription(ePrivacyType)) as string;
                                 item.Tag = Convert.ToInt32(ePrivacyType);
                                 if (null != item.Content)
                                 {

@@ -424,7 +424,7 @@ namespace VIEWMODELS.VIEWMODEL
 			ClearViewModelInfo();
 			List<string> obcProfileNames = CRegistryManager.Signton.RegProfileInfo.GetProfileNameList(_strDeviceDisplayName, Category);
            
-			if (obcProfileNames != null && obcProfileNames.Count == 0)
+			if (obcProfileNames == null || obcProfileNames.Count == 0)
 			{
 				return;
 			}
