@@ -115,7 +115,7 @@ namespace VIEWMODELS.VIEWMODEL
 				CAVerDebug.Log("+ : {0}", EnumHelper.GetEnumDescription(Model.eDeviceState));
 				object objParam = new Dictionary<String, int> { { DeviceDisplayName, 0 } };
 
-				bool bRet = CControllayer.Singleton.GetCommand(CTRL_CMD.GET_DEVICESTATE, ref objParam);
+				bool bRet = CControllayer.Singleton.GetCommand(CTRL_CMD.COMMAND_GETDEVSTATE, ref objParam);
 				if (bRet == true)
 				{
 					Dictionary<String, int> dicRet = (Dictionary<String, int>)objParam;
@@ -1551,7 +1551,7 @@ namespace VIEWMODELS.VIEWMODEL
 			Param.IsKeepAspectRatio = bIsKeepAspectRatio;
 			Param.bIsPIPCapture = bIsPIPGraph;
 
-			CRecMain.Singleton.SetGraphAction(CTRL_CMD.START_STREAM, Param);
+			CRecMain.Singleton.SetGraphAction(CTRL_CMD.COMMAND_STREAM, Param);
 
             CAVerDebug.Log(" StartStream -");
         }
@@ -1680,7 +1680,7 @@ namespace VIEWMODELS.VIEWMODEL
 
 			Param.bIsPIPMode = CRecMain.Singleton.SupportPIP;
 
-			CRecMain.Singleton.SetGraphAction(CTRL_CMD.START_PREVIEW, Param);
+			CRecMain.Singleton.SetGraphAction(CTRL_CMD.COMMAND_PREVIEW, Param);
 
 			CAVerDebug.Log(" StartPreview -");
         }
@@ -1745,7 +1745,7 @@ namespace VIEWMODELS.VIEWMODEL
 			Param.IsKeepAspectRatio = bIsKeepAspectRatio;
 			Param.bIsPIPCapture = bIsPIPGraph;
 
-            CRecMain.Singleton.SetGraphAction(CTRL_CMD.START_RECORD, Param);
+            CRecMain.Singleton.SetGraphAction(CTRL_CMD.COMMAND_RECORD, Param);
 
 			CAVerDebug.Log(" StartRecord -");
 		}
@@ -1804,7 +1804,7 @@ namespace VIEWMODELS.VIEWMODEL
 			Param.objScreenCapRect = ScreenCapRect;
 			Param.IsKeepAspectRatio = bIsKeepAspectRatio;
 
-            CRecMain.Singleton.SetGraphAction(CTRL_CMD.START_TIMESHIFT, Param);
+            CRecMain.Singleton.SetGraphAction(CTRL_CMD.COMMAND_TIMESHIFT, Param);
 
 			CAVerDebug.Log(" StartTimeshift -");
 		}
@@ -1821,7 +1821,7 @@ namespace VIEWMODELS.VIEWMODEL
 			Param.strFileName = strFileName;
 			Param.strTagName = DefaultVideoTagName;
 			Param.strPath = strPath;
-            CRecMain.Singleton.SetGraphAction(CTRL_CMD.SNAPSHOT, Param);
+            CRecMain.Singleton.SetGraphAction(CTRL_CMD.COMMAND_SNAPSHOT, Param);
 
 			CAVerDebug.Log(" StartSnapshot -");
 		}
@@ -1830,7 +1830,7 @@ namespace VIEWMODELS.VIEWMODEL
 		{
 			CAVerDebug.Log(" StartBlank +");
 			StartRecStreamTimer(false);//set Rec timer state STOP
-			CRecMain.Singleton.SetGraphAction(CTRL_CMD.BLANK, DeviceDisplayName);
+			CRecMain.Singleton.SetGraphAction(CTRL_CMD.COMMAND_BLANK, DeviceDisplayName);
 			CAVerDebug.Log(" StartBlank -");
 		}
 		
@@ -2074,7 +2074,7 @@ namespace VIEWMODELS.VIEWMODEL
 			Param.objScreenCapRect = ScreenCapRect;
 			Param.IsKeepAspectRatio = bIsKeepAspectRatio;
 
-			CRecMain.Singleton.SetGraphAction(CTRL_CMD.START_LIVE_EDITING, Param);
+			CRecMain.Singleton.SetGraphAction(CTRL_CMD.COMMAND_LIVEEDIT, Param);
 		}
 		#endregion
 
