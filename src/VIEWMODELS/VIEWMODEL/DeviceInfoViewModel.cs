@@ -957,11 +957,22 @@ namespace VIEWMODELS.VIEWMODEL
 			}
 		}
 
+		private System.Threading.ManualResetEvent m_evtTaskFinish = new System.Threading.ManualResetEvent(true);
+		/// <summary>
+		/// Reset when a live-edit graph is queued and set again when the graph reports its state,
+		/// so the device manager can wait for it before the next graph action.
+		/// </summary>
+		public System.Threading.WaitHandle TaskFinish
+		{
+			get { return m_evtTaskFinish; }
+		}
+
 		public GRAPH_INFO_STATE GraphInfoState
 		{
 			get { return Model.GraphInfoState; }
 			set
 			{
+				m_evtTaskFinish.Set();
 				if (Model.GraphInfoState == value)
 				{
 					return;
@@ -2074,6 +2085,7 @@ namespace VIEWMODELS.VIEWMODEL
 			Param.objScreenCapRect = ScreenCapRect;
 			Param.IsKeepAspectRatio = bIsKeepAspectRatio;
 
+			m_evtTaskFinish.Reset();
 			CRecMain.Singleton.SetGraphAction(CTRL_CMD.COMMAND_LIVEEDIT, Param);
 		}
 		#endregion
