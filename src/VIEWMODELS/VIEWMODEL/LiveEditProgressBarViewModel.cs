@@ -69,17 +69,15 @@ namespace VIEWMODELS.VIEWMODEL
         }
 
         /// <summary>
-        /// Cancels the export: the bar is hidden first, so going back to live editing does not
-        /// report a completed export.
+        /// Cancels the export: live editing restarts with the export stopped at once. The bar is
+        /// hidden first, so CRecMain does not report a completed export.
         /// </summary>
         public void StopExport()
         {
             CAVerDebug.Log("+");
             StopLiveEditExportTimer();
             bIsShowExportProgressBar = false;
-            m_listExportProfile.Clear();
-            nLiveEditProfileTotal = 0;
-            CRecMain.Singleton.SetApCommand(AP_CMD.START_LIVE_EDITING);
+            CRecMain.Singleton.SetApCommand(AP_CMD.START_LIVE_EDITING, true);
         }
 
         private bool StopLiveEditExportTimer()
