@@ -2741,7 +2741,7 @@ namespace VIEWMODELS.VIEWMODEL
 
 			// KB/s times the live-edit buffer length in seconds gives the space the export needs,
 			// truncated to a whole number.
-			return (ulong)(fExportSpace * ((AVerScrollableSliderBarViewModel)CRecMain.Singleton.vmLiveEditing).Duration.TotalSeconds);
+			return (ulong)(fExportSpace * ((DorviTecSliderBar.DorviTecScrollableSliderBarViewModel)CRecMain.Singleton.vmLiveEditing).Duration.TotalSeconds);
 		}
 
 		public void StartLiveEditingExport(LIVE_EDIT_PARAM objLiveExportInfo)
