@@ -2060,6 +2060,7 @@ namespace VIEWMODELS.VIEWMODEL
 			{
 				return;
 			}
+			m_evtTaskFinish.Reset();
 
 			PREVIEW_PARAM Param = new PREVIEW_PARAM();
 			Param.strDisplayName = DeviceDisplayName;
@@ -2085,7 +2086,6 @@ namespace VIEWMODELS.VIEWMODEL
 			Param.objScreenCapRect = ScreenCapRect;
 			Param.IsKeepAspectRatio = bIsKeepAspectRatio;
 
-			m_evtTaskFinish.Reset();
 			CRecMain.Singleton.SetGraphAction(CTRL_CMD.COMMAND_LIVEEDIT, Param);
 		}
 		#endregion
