@@ -8,9 +8,9 @@ namespace VIEWMODELS.VIEWMODEL
 {
     /// <summary>
     /// Progress of a live-edit export. CRecMain fills listExportProfile with the marked ranges and
-    /// hands the same list to the export graph, which works through it. A timer follows the export
-    /// until the main device leaves the export state, then returns to live editing; CRecMain then
-    /// tells the user the export is complete.
+    /// hands the same list to the export graph, which works through it; a timer shows the share of
+    /// ranges done. When CRecMain posts LIVEEDIT_EXPORT_FINISH, live editing starts again and
+    /// CRecMain tells the user the export is complete.
     /// </summary>
     public class LiveEditProgressBarViewModel : ViewModel
     {
@@ -63,6 +63,7 @@ namespace VIEWMODELS.VIEWMODEL
             {
                 if (m_tExportTimer == null)
                 {
+                    CRecMain.Singleton.MgrAPEvent.RegEvent(AP_EVENT_ID.LIVEEDIT_EXPORT_FINISH, OnExportFinish);
                     m_tExportTimer = new System.Threading.Timer(OnExportTimer, null, EXPORT_TIMER_PERIOD, EXPORT_TIMER_PERIOD);
                 }
             }
@@ -88,34 +89,32 @@ namespace VIEWMODELS.VIEWMODEL
                 {
                     return false;
                 }
+                CRecMain.Singleton.MgrAPEvent.UnRegEvent(AP_EVENT_ID.LIVEEDIT_EXPORT_FINISH, OnExportFinish);
                 m_tExportTimer.Dispose();
                 m_tExportTimer = null;
                 return true;
             }
         }
 
-        /// <summary>
-        /// The percentage counts the ranges the graph has taken off the list.
-        /// </summary>
+        /// <summary>The percentage counts the ranges the graph has taken off the list.</summary>
         private void OnExportTimer(object state)
         {
-            DeviceInfoViewModel vmDevInfo = CRecMain.Singleton.DeviceManager.GetMainDevInfoViewModel();
-            if (vmDevInfo != null && vmDevInfo.IsExporting)
+            int nTotal = nLiveEditProfileTotal;
+            if (nTotal > 0)
             {
-                int nTotal = nLiveEditProfileTotal;
-                if (nTotal > 0)
-                {
-                    nExportValue = Math.Max(0, nTotal - m_listExportProfile.Count) * 100 / nTotal;
-                }
-                return;
+                nExportValue = Math.Max(0, nTotal - m_listExportProfile.Count) * 100 / nTotal;
             }
+        }
 
+        private void OnExportFinish(object sender, EventArgs e)
+        {
             if (!StopLiveEditExportTimer())
             {
                 return;
             }
             CAVerDebug.Log("Export finished");
             nExportValue = 100;
+            // Runs after the completion message that posted this event has been handled.
             Application.Current.Dispatcher.BeginInvoke(new Action(() => CRecMain.Singleton.SetApCommand(AP_CMD.START_LIVE_EDITING)));
         }
     }
