@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Globalization;
 using System.IO;
@@ -20,11 +21,11 @@ namespace VIEWMODELS.VIEWMODEL
         private readonly string m_strThumbnailDir = Path.Combine(Path.GetTempPath(), "RECentral", "LiveEditThumbnail");
         private readonly object m_lockThumbnail = new object();
 
-        private ObservableCollection<FileInfoViewModel> m_obcFileList = new ObservableCollection<FileInfoViewModel>();
-        /// <summary>The recordings listed on the page.</summary>
-        public ObservableCollection<FileInfoViewModel> obcFileList
+        private ObservableCollection<FileInfoViewModel> m_obcFileInfo = new ObservableCollection<FileInfoViewModel>();
+        /// <summary>The recordings of every media-library database, listed on the page.</summary>
+        public ObservableCollection<FileInfoViewModel> obcFileInfo
         {
-            get { return m_obcFileList; }
+            get { return m_obcFileInfo; }
         }
 
         private string m_strShareWeb1 = string.Empty;
@@ -45,8 +46,76 @@ namespace VIEWMODELS.VIEWMODEL
         /// <summary>Set when the program closes, so running uploads stop.</summary>
         public bool bTermintateUpload { get; set; }
 
-        /// <summary>True while the management page is shown; the upload thread keeps running then.</summary>
-        public bool bIsManagementPage { get; set; }
+        private bool m_bIsManagementPage;
+        /// <summary>
+        /// True while the management page is shown; the upload thread keeps running then. Showing
+        /// the page lists the recordings anew.
+        /// </summary>
+        public bool bIsManagementPage
+        {
+            get { return m_bIsManagementPage; }
+            set
+            {
+                m_bIsManagementPage = value;
+                if (m_bIsManagementPage)
+                {
+                    UpdateFileInfo();
+                }
+            }
+        }
+
+        /// <summary>Lists the files of every database of the media library.</summary>
+        public void UpdateFileInfo()
+        {
+            object objDatabases = null;
+            if (!CMgrControllayer.Singleton.GetCommand(MGR_CTRL_CMD.MGR_CTRL_CMD_SETTING_PAGE_DATABASE_GET_LIST, ref objDatabases))
+            {
+                return;
+            }
+            m_obcFileInfo.Clear();
+            foreach (string strDatabase in (List<string>)objDatabases)
+            {
+                object objFiles = null;
+                if (!CMgrControllayer.Singleton.GetCommand(MGR_CTRL_CMD.MGR_CTRL_CMD_DATABASE_GET_FILE_LIST, ref objFiles, strDatabase))
+                {
+                    continue;
+                }
+                foreach (DbFile file in (List<DbFile>)objFiles)
+                {
+                    FileInfoViewModel item = new FileInfoViewModel();
+                    item.dbFile = file;
+                    item.strFileFullPath = file.FilePath;
+                    item.strFileName = file.FileName;
+                    item.strExtension = file.Extension;
+                    item.strFileSize = string.Format(CultureInfo.InvariantCulture, "{0:0.0} MB", file.FileSize / (1024.0 * 1024.0));
+                    item.Group.TypeofFile = GetFileType(file.Extension);
+                    if (item.Group.TypeofFile == GROUP.GroupDescription.FileType.Photo)
+                    {
+                        item.imgThumbnail = LoadImage(File.ReadAllBytes(file.FilePath));
+                    }
+                    m_obcFileInfo.Add(item);
+                }
+            }
+        }
+
+        private static GROUP.GroupDescription.FileType GetFileType(string _strExtension)
+        {
+            switch ((_strExtension ?? string.Empty).ToLowerInvariant())
+            {
+                case ".mp4":
+                case ".ts":
+                    return GROUP.GroupDescription.FileType.Video;
+                case ".jpg":
+                case ".jpeg":
+                case ".png":
+                case ".bmp":
+                    return GROUP.GroupDescription.FileType.Photo;
+                case ".mp3":
+                    return GROUP.GroupDescription.FileType.Audio;
+                default:
+                    return GROUP.GroupDescription.FileType.Other;
+            }
+        }
 
         /// <summary>
         /// Gives the listed recording its game tag and saves it in the media library. False while
@@ -54,7 +123,7 @@ namespace VIEWMODELS.VIEWMODEL
         /// </summary>
         public bool SetGameTagbyFileName(string _strFileName, string _strTagName)
         {
-            foreach (FileInfoViewModel item in m_obcFileList)
+            foreach (FileInfoViewModel item in m_obcFileInfo)
             {
                 if (string.Equals(item.strFileFullPath, _strFileName, StringComparison.OrdinalIgnoreCase)
                     || string.Equals(Path.GetFileName(item.strFileFullPath), _strFileName, StringComparison.OrdinalIgnoreCase))
@@ -123,12 +192,18 @@ namespace VIEWMODELS.VIEWMODEL
                 }
                 buffer = File.ReadAllBytes(strPath);
             }
+            return LoadImage(buffer);
+        }
+
+        /// <summary>The decoded image, or null when the bytes are no image.</summary>
+        private static BitmapImage LoadImage(byte[] _buffer)
+        {
             try
             {
                 BitmapImage bmp = new BitmapImage();
                 bmp.BeginInit();
                 bmp.CacheOption = BitmapCacheOption.OnLoad;
-                bmp.StreamSource = new MemoryStream(buffer);
+                bmp.StreamSource = new MemoryStream(_buffer);
                 bmp.EndInit();
                 bmp.Freeze();
                 return bmp;
