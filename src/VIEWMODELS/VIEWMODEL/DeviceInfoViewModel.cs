@@ -22,7 +22,6 @@ using System.Windows.Interop;
 using System.Windows.Threading;
 using VIEW.WINDOW;
 using VIEWMODELS.VMPARAMETER;
-using VIEWMODELS.VMPARAMETER.COMMAND;
 
 namespace VIEWMODELS.VIEWMODEL
 {
@@ -116,7 +115,7 @@ namespace VIEWMODELS.VIEWMODEL
 				CAVerDebug.Log("+ : {0}", EnumHelper.GetEnumDescription(Model.eDeviceState));
 				object objParam = new Dictionary<String, int> { { DeviceDisplayName, 0 } };
 
-				bool bRet = CControllayer.Singleton.GetCommand(CTRL_CMD.GET_DEVICESTATE, ref objParam);
+				bool bRet = CControllayer.Singleton.GetCommand(CTRL_CMD.COMMAND_GETDEVSTATE, ref objParam);
 				if (bRet == true)
 				{
 					Dictionary<String, int> dicRet = (Dictionary<String, int>)objParam;
@@ -958,11 +957,22 @@ namespace VIEWMODELS.VIEWMODEL
 			}
 		}
 
+		private System.Threading.ManualResetEvent m_evtTaskFinish = new System.Threading.ManualResetEvent(true);
+		/// <summary>
+		/// Reset when a live-edit graph is queued and set again when the graph reports its state,
+		/// so the device manager can wait for it before the next graph action.
+		/// </summary>
+		public System.Threading.WaitHandle TaskFinish
+		{
+			get { return m_evtTaskFinish; }
+		}
+
 		public GRAPH_INFO_STATE GraphInfoState
 		{
 			get { return Model.GraphInfoState; }
 			set
 			{
+				m_evtTaskFinish.Set();
 				if (Model.GraphInfoState == value)
 				{
 					return;
@@ -1552,7 +1562,7 @@ namespace VIEWMODELS.VIEWMODEL
 			Param.IsKeepAspectRatio = bIsKeepAspectRatio;
 			Param.bIsPIPCapture = bIsPIPGraph;
 
-			CRecMain.Singleton.SetGraphAction(CTRL_CMD.START_STREAM, Param);
+			CRecMain.Singleton.SetGraphAction(CTRL_CMD.COMMAND_STREAM, Param);
 
             CAVerDebug.Log(" StartStream -");
         }
@@ -1681,7 +1691,7 @@ namespace VIEWMODELS.VIEWMODEL
 
 			Param.bIsPIPMode = CRecMain.Singleton.SupportPIP;
 
-			CRecMain.Singleton.SetGraphAction(CTRL_CMD.START_PREVIEW, Param);
+			CRecMain.Singleton.SetGraphAction(CTRL_CMD.COMMAND_PREVIEW, Param);
 
 			CAVerDebug.Log(" StartPreview -");
         }
@@ -1746,7 +1756,7 @@ namespace VIEWMODELS.VIEWMODEL
 			Param.IsKeepAspectRatio = bIsKeepAspectRatio;
 			Param.bIsPIPCapture = bIsPIPGraph;
 
-            CRecMain.Singleton.SetGraphAction(CTRL_CMD.START_RECORD, Param);
+            CRecMain.Singleton.SetGraphAction(CTRL_CMD.COMMAND_RECORD, Param);
 
 			CAVerDebug.Log(" StartRecord -");
 		}
@@ -1805,7 +1815,7 @@ namespace VIEWMODELS.VIEWMODEL
 			Param.objScreenCapRect = ScreenCapRect;
 			Param.IsKeepAspectRatio = bIsKeepAspectRatio;
 
-            CRecMain.Singleton.SetGraphAction(CTRL_CMD.START_TIMESHIFT, Param);
+            CRecMain.Singleton.SetGraphAction(CTRL_CMD.COMMAND_TIMESHIFT, Param);
 
 			CAVerDebug.Log(" StartTimeshift -");
 		}
@@ -1822,7 +1832,7 @@ namespace VIEWMODELS.VIEWMODEL
 			Param.strFileName = strFileName;
 			Param.strTagName = DefaultVideoTagName;
 			Param.strPath = strPath;
-            CRecMain.Singleton.SetGraphAction(CTRL_CMD.SNAPSHOT, Param);
+            CRecMain.Singleton.SetGraphAction(CTRL_CMD.COMMAND_SNAPSHOT, Param);
 
 			CAVerDebug.Log(" StartSnapshot -");
 		}
@@ -1831,7 +1841,7 @@ namespace VIEWMODELS.VIEWMODEL
 		{
 			CAVerDebug.Log(" StartBlank +");
 			StartRecStreamTimer(false);//set Rec timer state STOP
-			CRecMain.Singleton.SetGraphAction(CTRL_CMD.BLANK, DeviceDisplayName);
+			CRecMain.Singleton.SetGraphAction(CTRL_CMD.COMMAND_BLANK, DeviceDisplayName);
 			CAVerDebug.Log(" StartBlank -");
 		}
 		
@@ -2050,6 +2060,7 @@ namespace VIEWMODELS.VIEWMODEL
 			{
 				return;
 			}
+			m_evtTaskFinish.Reset();
 
 			PREVIEW_PARAM Param = new PREVIEW_PARAM();
 			Param.strDisplayName = DeviceDisplayName;
@@ -2075,7 +2086,7 @@ namespace VIEWMODELS.VIEWMODEL
 			Param.objScreenCapRect = ScreenCapRect;
 			Param.IsKeepAspectRatio = bIsKeepAspectRatio;
 
-			CRecMain.Singleton.SetGraphAction(CTRL_CMD.START_LIVE_EDITING, Param);
+			CRecMain.Singleton.SetGraphAction(CTRL_CMD.COMMAND_LIVEEDIT, Param);
 		}
 		#endregion
 
