@@ -66,11 +66,11 @@ namespace RECentral
                         // starts a timeshift recording, and timeshift recording goes back to plain
                         // timeshift. In any other state nothing is done and the EVR refresh below
                         // is skipped.
-                        if (Controllayer.DeviceState.DEVICE_STATE_RECORDING == eState)
+                        if (Controllayer.DeviceState.DEVICESTATE_RECORD == eState)
                         {
                             DeviceManager.SetMainGraphAction(DEVMGR_GRAPH_ACTION.START_PREVIEW);
                         }
-                        else if (Controllayer.DeviceState.DEVICE_STATE_PREVIEW == eState)
+                        else if (Controllayer.DeviceState.STATE_PREVIEW == eState)
                         {
                             DeviceManager.SetMainGraphAction(DEVMGR_GRAPH_ACTION.START_RECORD);
                         }
@@ -387,7 +387,7 @@ namespace RECentral
                         // succeeded.
                         if ((Int32)Controllayer.DeviceState.DEVICE_STATE_TIMESHIFT == eCurState ||
                             (Int32)Controllayer.DeviceState.DEVICE_STATE_TIMESHIFT_RECORDING == eCurState ||
-                            (Int32)Controllayer.DeviceState.DEVICE_STATE_LIVEEDIT == eCurState ||
+                            (Int32)Controllayer.DeviceState.DEVICESTATE_LIVE == eCurState ||
                             (Int32)Controllayer.DeviceState.DEVICE_STATE_LIVEEDIT_RECORDING == eCurState)
                         {
                             return false;
@@ -554,7 +554,7 @@ namespace RECentral
                         DeviceInfoViewModel info = DeviceManager.GetMainDevInfoViewModel();
                         if (null != info) {
                             switch (info.DeviceState) {
-                            case Controllayer.DeviceState.DEVICE_STATE_RECORDING:
+                            case Controllayer.DeviceState.DEVICESTATE_RECORD:
                                     body += "\n- " + Application.Current.TryFindResource("LAB_QUIT_AP_REMIND_RECORD");
                                     bIsRemind = true;
                                     break;
@@ -567,13 +567,13 @@ namespace RECentral
                                     body += "\n- " + Application.Current.TryFindResource("LAB_QUIT_AP_REMIND_LIVE_EDIT");
                                     bIsRemind = true;
                                     break;
-                                case Controllayer.DeviceState.DEVICE_STATE_LIVEEDIT:
+                                case Controllayer.DeviceState.DEVICESTATE_LIVE:
                                 case Controllayer.DeviceState.DEVICE_STATE_LIVEEDIT_PAUSE:
                                 case Controllayer.DeviceState.DEVICE_STATE_LIVEEDIT_RECORDING:
                                     body += "\n- " + Application.Current.TryFindResource("LAB_QUIT_AP_REMIND_LIVE_EDIT");
                                     bIsRemind = true;
                                     break;
-                                case Controllayer.DeviceState.DEVICE_STATE_STREAMING:
+                                case Controllayer.DeviceState.DEVICESTATE_STREAM:
                                     body += "\n- " + Application.Current.TryFindResource("LAB_QUIT_AP_REMIND_STREAM");
                                     bIsRemind = true;
                                     break;

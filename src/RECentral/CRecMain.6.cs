@@ -447,8 +447,8 @@ namespace RECentral
             // A service not listed here leaves bRetVal false, so the stream is cancelled.
             switch (objDevInfo.vmStreamProfile.eStreamService)
             {
-                case STREAM_SERVICE.USTREAM_PUB:
-                case STREAM_SERVICE.CUSTOM_RTMP:
+                case STREAM_SERVICE.USTREAM:
+                case STREAM_SERVICE.RTMP:
                 case STREAM_SERVICE.CUSTOM_HTTP:
                     bRetVal = objDevInfo.vmStreamProfile.GetStreamKey(ref strStreamKey, ref strStreamURL);
                     break;
@@ -457,7 +457,7 @@ namespace RECentral
                     break;
                 // For this service the key and URL are read from the profile's password and
                 // account fields. Both must be non-empty.
-                case STREAM_SERVICE.FB:
+                case STREAM_SERVICE.STREAM_SERVICE_FB_BROADCAST_ME:
                     strStreamKey = objDevInfo.vmStreamProfile.strPassWord;
                     strStreamURL = objDevInfo.vmStreamProfile.strUserAccount;
 

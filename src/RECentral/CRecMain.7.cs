@@ -130,7 +130,7 @@ namespace RECentral
           double dividedHW = 1;
           switch (infoMainDevice.DeviceState)
           {
-            case DeviceState.PLUG_IN:
+            case DeviceState.PlugIn:
               {
                 // Aspect ratio as width over height. A plugged-in device uses the live (air)
                 // resolution, and any other state uses the recording resolution, e.g. 1920/1080 ≈

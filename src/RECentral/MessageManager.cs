@@ -6,7 +6,6 @@ using System.Windows.Interop;
 using DorteRo.UTIL;
 using DorteRo.WEBAPI.INFO;
 using Controllayer;
-using Controllayer.EDID;
 using Controllayer.REGISTRY;
 using Controllayer.REGISTRY.CONSTANCES;
 using HC.RECENTRAL.SERVICE;

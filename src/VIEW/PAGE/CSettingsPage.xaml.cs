@@ -519,7 +519,7 @@ namespace VIEW.PAGE
                     DeviceState.PlugIn == this.m_vmSelectedDeviceInfo.DeviceState ||
                     DeviceState.Suspend == this.m_vmSelectedDeviceInfo.DeviceState ||
                     DeviceState.Prepare == this.m_vmSelectedDeviceInfo.DeviceState ||
-                    DeviceState.Streaming == this.m_vmSelectedDeviceInfo.DeviceState ||
+                    DeviceState.DEVICESTATE_STREAM == this.m_vmSelectedDeviceInfo.DeviceState ||
                     DeviceState.AudioSrcChanging == this.m_vmSelectedDeviceInfo.DeviceState ||
                     DeviceState.Starting == this.m_vmSelectedDeviceInfo.DeviceState)
                 {
@@ -557,7 +557,7 @@ namespace VIEW.PAGE
                 {
                     // While recording or capturing the screen, every settings tab except the last
                     // one is locked, and the last tab is selected.
-                    if (DeviceState.Recording == this.m_vmSelectedDeviceInfo.DeviceState ||
+                    if (DeviceState.DEVICESTATE_RECORD == this.m_vmSelectedDeviceInfo.DeviceState ||
                         true == this.m_vmSelectedDeviceInfo.IsScreenCapture)
                     {
                         this.itemGen.IsEnabled = false;

@@ -470,7 +470,7 @@ namespace VIEW.WINDOW
                         url += devInfoViewModel.vmStreamProfile.strChannelID;
                         break;
 
-                    case STREAM_SERVICE.NICOLIVE:
+                    case STREAM_SERVICE.NICONICO:
                         url += "http://live.nicovideo.jp/watch/";
                         string strNicoKey = string.Empty;
                         string strNicoToken = string.Empty;
@@ -525,11 +525,11 @@ namespace VIEW.WINDOW
         {
             switch (CRecMain.Singleton.DeviceManager.GetMainDeviceState())
             {
-                case Controllayer.DeviceState.READY_TO_STREAM_PREVIEW:
+                case Controllayer.DeviceState.STATE_STREAM_LISTEN:
                     CRecMain.Singleton.SetApCommand(AP_CMD.START_STREAM_PREVIEW);
                     break;
 
-                case Controllayer.DeviceState.READY_TO_STREAM:
+                case Controllayer.DeviceState.STATE_STREAM_LOGIN:
                     {
                         if (CRecMain.Singleton.DeviceManager.IsStreamLogin())
                         {
@@ -1015,13 +1015,13 @@ namespace VIEW.WINDOW
             // a duration of 60 s the point becomes 59 s.
             if ((maximum - setpoint) <= TimeSpan.FromMilliseconds(1).Ticks)
             {
-                CControllayer.Singleton.SwitchEVRWindow(szDisplayName, EVR_SWITCH_MODE.NORMAL);
+                CControllayer.Singleton.SwitchEVRWindow(szDisplayName, EVR_SWITCH_MODE.SWITCH_TO_LIVEEDITING);
                 //Set the write point to max duration - 1 second.
                 setpoint = maximum - TimeSpan.FromSeconds(1).Ticks;
             }
             else
             {
-                CControllayer.Singleton.SwitchEVRWindow(szDisplayName, EVR_SWITCH_MODE.TIMESHIFT);
+                CControllayer.Singleton.SwitchEVRWindow(szDisplayName, EVR_SWITCH_MODE.SWITCH_TO_REPLAY);
             }
 
             Dictionary<string, long> dicParam = new Dictionary<string, long>();
@@ -1029,11 +1029,11 @@ namespace VIEW.WINDOW
 
             // The position is keyed by the device display name, so the control layer applies it to
             // that device only.
-            bool bIsGoodStatus = CControllayer.Singleton.SetCommand(CTRL_CMD.CUREENT_POSITION, dicParam);
+            bool bIsGoodStatus = CControllayer.Singleton.SetCommand(CTRL_CMD.COMMAND_SETCURPOS, dicParam);
 
             if (!bIsGoodStatus)
             {
-                InfoTracker.CAVerDebug.Log("[Set - CTRL_CMD.CUREENT_POSITION]is Fail.");
+                InfoTracker.CAVerDebug.Log("[Set - CTRL_CMD.COMMAND_SETCURPOS]is Fail.");
             }
         }
         #endregion

@@ -184,8 +184,8 @@ namespace VIEW.WINDOW
 									switch (devState)
 									{
 										case DeviceState.STATE_PREVIEW:
-										case DeviceState.STATE_LIVEEDIT_RECORD:
-										case DeviceState.STATE_STREAM_STREAMING:
+										case DeviceState.DEVICE_STATE_LIVEEDIT_RECORDING:
+										case DeviceState.DEVICESTATE_STREAM:
 										case DeviceState.STATE_PUBLIC_SHOW_ON_DEVICE_PREVIEW:
 										case DeviceState.STATE_PUBLIC_SHOW_ON_DEVICE_PREVIEW_HD:
 										case DeviceState.STATE_PUBLIC_SHOW_ON_DEVICE_PREVIEW_SD:
@@ -198,9 +198,9 @@ namespace VIEW.WINDOW
 
 											CRecMain.Singleton.SetApCommand(AP_CMD.START_RECORD);
 											break;
-										case DeviceState.STATE_TIME_SHIFT_RECORD:
-										case DeviceState.STATE_TIME_SHIFT_PLAY:
-										case DeviceState.STATE_TIME_SHIFT_PAUSE:
+										case DeviceState.DEVICE_STATE_TIMESHIFT_RECORDING:
+										case DeviceState.DEVICE_STATE_TIMESHIFT:
+										case DeviceState.DEVICE_STATE_TIMESHIFT_PAUSE:
 											if (!CRecMain.Singleton.vmSettingPage.bRecVideoIsEnable)
 												break;
 
@@ -244,7 +244,7 @@ namespace VIEW.WINDOW
 									switch (devState)
 									{
 										case DeviceState.STATE_STREAM_LOGIN:
-										case DeviceState.STATE_LIVEEDIT_PREVIEW:
+										case DeviceState.DEVICESTATE_LIVE:
 										case DeviceState.STATE_PREVIEW:
 											DeviceInfoViewModel dinfoVM = CRecMain.Singleton.DeviceManager.GetMainDevInfoViewModel();
 											// The mic toggle flips only when a microphone is
@@ -279,9 +279,9 @@ namespace VIEW.WINDOW
 
 									switch (devState)
 									{
-										case DeviceState.STATE_TIME_SHIFT_RECORD:
-										case DeviceState.STATE_TIME_SHIFT_PLAY:
-										case DeviceState.STATE_TIME_SHIFT_PAUSE:
+										case DeviceState.DEVICE_STATE_TIMESHIFT_RECORDING:
+										case DeviceState.DEVICE_STATE_TIMESHIFT:
+										case DeviceState.DEVICE_STATE_TIMESHIFT_PAUSE:
 											this.Dispatcher.BeginInvoke(new Action(() =>
 											{
 												CRecMain.Singleton.SetApCommand(AP_CMD.LIVE_EDIT_THUMB_CUT);
@@ -456,7 +456,7 @@ namespace VIEW.WINDOW
 			RegSettingHotKey(true);
 
 			// Turns the device live LED on once the window is up.
-			CControllayer.Singleton.SetCommand(CTRL_CMD.GRAPH_LIVE_STATUS, GraphManagerParam.AVLED_STATUS.ON);
+			CControllayer.Singleton.SetCommand(CTRL_CMD.COMMAND_LED, GraphManagerParam.AVLED_STATUS.ON);
 		}
 
 		void OnWindowUnloadedEvent(object sender, RoutedEventArgs e)
@@ -726,17 +726,17 @@ namespace VIEW.WINDOW
 
 			switch (ePlugState)
 			{
-				case PLUG_STATE.DEVICE_ARRIVAL:
+				case PLUG_STATE.PLUG_IN:
 					// Guards against arrival and removal notices that come twice for the same
 					// device.
 					if (!CRecMain.Singleton.DeviceManager.IsExistDevInfoViewModel(strKey))
 					{
-						DORVITEC_DEVICE_INFO pDevInfo = CControllayer.Singleton.GetActiveDeviceInfo(strKey);
+						AVER_DEVICE_INFO pDevInfo = CControllayer.Singleton.GetActiveDeviceInfo(strKey);
 
 						DeviceInfoViewModel devInfoVM = new DeviceInfoViewModel(
 							strKey,
 							CRecMain.Singleton.CheckDeviceName(pDevInfo.strDriverName),
-							pDevInfo.bIsDorviTecCapDevice,
+							pDevInfo.bIsAVerCapDevice,
 							false,
 							false
 						);
@@ -744,7 +744,7 @@ namespace VIEW.WINDOW
 					}
 
 					break;
-				case PLUG_STATE.DEVICE_REMOVAL:
+				case PLUG_STATE.PLUG_OUT:
 					if (CRecMain.Singleton.DeviceManager.IsExistDevInfoViewModel(strKey))
 					{
 						CRecMain.Singleton.DeviceManager.RemoveDeviceInfoViewModel(strKey);

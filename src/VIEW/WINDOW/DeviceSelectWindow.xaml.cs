@@ -95,17 +95,17 @@ namespace VIEW.WINDOW
             bool bResult = false;
 
             // Typed as object because GetCommand takes it by ref and may hand back a filled list.
-            object obcDevInfo = new List<DORVITEC_DEVICE_INFO>();
+            object obcDevInfo = new List<AVER_DEVICE_INFO>();
 
             bResult = CControllayer.Singleton.GetCommand(CTRL_CMD.DETECT_DEVICE, ref obcDevInfo);
 
             if (bResult)
             {
-                foreach (DORVITEC_DEVICE_INFO strDevInfo in (List<DORVITEC_DEVICE_INFO>)obcDevInfo)
+                foreach (AVER_DEVICE_INFO strDevInfo in (List<AVER_DEVICE_INFO>)obcDevInfo)
                 {
                     // The vendor's own capture cards and the PIP base capture entry are left out
                     // of the list.
-                    if (false == strDevInfo.bIsDorviTecCapDevice)
+                    if (false == strDevInfo.bIsAVerCapDevice)
                     {
                         if (ControllayerConstance.PIP_BASE_CAPTURE != strDevInfo.strDeviceName)
                         {

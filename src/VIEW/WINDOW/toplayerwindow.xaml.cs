@@ -319,7 +319,7 @@ namespace VIEW.WINDOW {
                         url += "http://www.ustream.tv/channel/id/";
                         url += devInfoViewModel.vmStreamProfile.strChannelID;
                         break;
-                    case Controllayer.STREAM_SERVICE.NICO_NICO_DOUGA:
+                    case Controllayer.STREAM_SERVICE.NICONICO:
                         url += "http://live.nicovideo.jp/watch/";
                         string strLiveNumber = string.Empty;
                         string strStreamKeyTemp = string.Empty;
@@ -346,11 +346,11 @@ namespace VIEW.WINDOW {
         private void ChangeStreamState() {
             Controllayer.DeviceState state = CRecMain.Singleton.DeviceManager.GetMainDeviceState();
             switch (state) {
-                case Controllayer.DeviceState.State_Ready: {
+                case Controllayer.DeviceState.STATE_STREAM_LISTEN: {
                         CRecMain.Singleton.SetApCommand(AP_CMD.START_STREAM_PREVIEW);
                         break;
                     }
-                case Controllayer.DeviceState.State_Preview:
+                case Controllayer.DeviceState.STATE_STREAM_LOGIN:
                     {
                         string sDevName = CRecMain.Singleton.DeviceManager.CurDevDisplayName;
                         Controllayer.REGISTRY.STRUCTURE.CREG_USER_PROFILE uProfile = null;
@@ -607,12 +607,12 @@ namespace VIEW.WINDOW {
             d.Add(strCurDevDeviceName, ulPositionTicks);
 
             
-            Boolean bRet = Controllayer.CControllayer.Singleton.SetCommand(Controllayer.CTRL_CMD.CUREENT_POSITION, d);
+            Boolean bRet = Controllayer.CControllayer.Singleton.SetCommand(Controllayer.CTRL_CMD.COMMAND_SETCURPOS, d);
 
 
             // A failure is only logged; the slider keeps the position the user chose.
             if (!bRet) {
-                CAVerDebug.Log("[Set - CTRL_CMD.CUREENT_POSITION]is Fail.");
+                CAVerDebug.Log("[Set - CTRL_CMD.COMMAND_SETCURPOS]is Fail.");
             }
 
         }

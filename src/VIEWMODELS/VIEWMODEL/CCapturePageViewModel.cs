@@ -188,18 +188,18 @@ namespace VIEWMODELS.VIEWMODEL
            
                 switch (mDeviceState)
                 {
-                    case DeviceState.DEVICE_PREVIEW:
+                    case DeviceState.STATE_PREVIEW:
                     case DeviceState.DEVICE_NO_NETWORK:
                         bShowTime = false;
                         break;
-                    case DeviceState.DEVICE_STREAM:
-                    case DeviceState.DEVICE_STREAMING_RECORDING:
+                    case DeviceState.DEVICESTATE_STREAM:
+                    case DeviceState.DEVICESTATE_STREAM_RECORD:
                         if (m_bHideTimeSmall == true)
                         {
                             bShowTime = false;
                         }
                         break;
-                    case DeviceState.DEVICE_STREAM_DUMP:
+                    case DeviceState.DEVICE_RECORDING_STREAM:
                         if (!bStreamDump || m_bHideTimeSmall == true)
                         {
                            bShowTime = false;
@@ -230,7 +230,7 @@ namespace VIEWMODELS.VIEWMODEL
 
                 switch (mDeviceState)
                 {
-                    case DeviceState.DEVICE_PREVIEW:
+                    case DeviceState.STATE_PREVIEW:
                     case DeviceState.DEVICE_NO_NETWORK:
                         bShowTime = false;
                         break;
@@ -727,7 +727,7 @@ namespace VIEWMODELS.VIEWMODEL
                     
                 }
                 
-                if (DeviceState.DEVICE_STREAM == DeviceState)
+                if (DeviceState.DEVICESTATE_STREAM == DeviceState)
                 {
                     bCanEnableLiveEdit = false;
                 }

@@ -404,7 +404,7 @@ namespace VIEWMODELS.VIEWMODEL
                     m_TaskQueue.AddTask((o) =>
                     {
                         PREVIEW_PARAM objPIPParam = new PREVIEW_PARAM();
-                        objPIPParam.strDisPlayName = strDisplayName;
+                        objPIPParam.strDisplayName = strDisplayName;
                         objPIPParam.strPath = "";
                         objPIPParam.bIsTimeShiftMode = false;
                         objPIPParam.bIsLiveEditMode = false;
@@ -424,7 +424,7 @@ namespace VIEWMODELS.VIEWMODEL
                     m_TaskQueue.AddTask((o) =>
                     {
                         PREVIEW_PARAM objPIPParam = new PREVIEW_PARAM();
-                        objPIPParam.strDisPlayName = strDisplayName;
+                        objPIPParam.strDisplayName = strDisplayName;
                         objPIPParam.strPath = "";
                         objPIPParam.bIsTimeShiftMode = false;
                         objPIPParam.bIsLiveEditMode = false;

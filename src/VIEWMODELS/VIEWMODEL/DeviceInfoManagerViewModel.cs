@@ -580,7 +580,7 @@ namespace VIEWMODELS.VIEWMODEL
                         DeviceState eDeviceState = pair.Value.DeviceState;
                         switch (eDeviceState)
                         {
-                            case Controllayer.DeviceState.Stream_Live:
+                            case Controllayer.DeviceState.DEVICESTATE_STREAM:
                                 // stream already inited, so we just call startstreampreview
                                 // to continue the running device state.
                                 pair.Value.StartStreamPreview();

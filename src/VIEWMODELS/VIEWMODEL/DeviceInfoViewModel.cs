@@ -116,7 +116,7 @@ namespace VIEWMODELS.VIEWMODEL
 				CAVerDebug.Log("+ : {0}", EnumHelper.GetEnumDescription(Model.eDeviceState));
 				object objParam = new Dictionary<String, int> { { DeviceDisplayName, 0 } };
 
-				bool bRet = CControllayer.Singleton.GetCommand(CTRL_CMD.GET_DEVICESTATE, ref objParam);
+				bool bRet = CControllayer.Singleton.GetCommand(CTRL_CMD.COMMAND_GETDEVSTATE, ref objParam);
 				if (bRet == true)
 				{
 					Dictionary<String, int> dicRet = (Dictionary<String, int>)objParam;
@@ -1552,7 +1552,7 @@ namespace VIEWMODELS.VIEWMODEL
 			Param.IsKeepAspectRatio = bIsKeepAspectRatio;
 			Param.bIsPIPCapture = bIsPIPGraph;
 
-			CRecMain.Singleton.SetGraphAction(CTRL_CMD.START_STREAM, Param);
+			CRecMain.Singleton.SetGraphAction(CTRL_CMD.COMMAND_STREAM, Param);
 
             CAVerDebug.Log(" StartStream -");
         }
@@ -1681,7 +1681,7 @@ namespace VIEWMODELS.VIEWMODEL
 
 			Param.bIsPIPMode = CRecMain.Singleton.SupportPIP;
 
-			CRecMain.Singleton.SetGraphAction(CTRL_CMD.START_PREVIEW, Param);
+			CRecMain.Singleton.SetGraphAction(CTRL_CMD.COMMAND_PREVIEW, Param);
 
 			CAVerDebug.Log(" StartPreview -");
         }
@@ -1746,7 +1746,7 @@ namespace VIEWMODELS.VIEWMODEL
 			Param.IsKeepAspectRatio = bIsKeepAspectRatio;
 			Param.bIsPIPCapture = bIsPIPGraph;
 
-            CRecMain.Singleton.SetGraphAction(CTRL_CMD.START_RECORD, Param);
+            CRecMain.Singleton.SetGraphAction(CTRL_CMD.COMMAND_RECORD, Param);
 
 			CAVerDebug.Log(" StartRecord -");
 		}
@@ -1805,7 +1805,7 @@ namespace VIEWMODELS.VIEWMODEL
 			Param.objScreenCapRect = ScreenCapRect;
 			Param.IsKeepAspectRatio = bIsKeepAspectRatio;
 
-            CRecMain.Singleton.SetGraphAction(CTRL_CMD.START_TIMESHIFT, Param);
+            CRecMain.Singleton.SetGraphAction(CTRL_CMD.COMMAND_TIMESHIFT, Param);
 
 			CAVerDebug.Log(" StartTimeshift -");
 		}
@@ -1822,7 +1822,7 @@ namespace VIEWMODELS.VIEWMODEL
 			Param.strFileName = strFileName;
 			Param.strTagName = DefaultVideoTagName;
 			Param.strPath = strPath;
-            CRecMain.Singleton.SetGraphAction(CTRL_CMD.SNAPSHOT, Param);
+            CRecMain.Singleton.SetGraphAction(CTRL_CMD.COMMAND_SNAPSHOT, Param);
 
 			CAVerDebug.Log(" StartSnapshot -");
 		}
@@ -1831,7 +1831,7 @@ namespace VIEWMODELS.VIEWMODEL
 		{
 			CAVerDebug.Log(" StartBlank +");
 			StartRecStreamTimer(false);//set Rec timer state STOP
-			CRecMain.Singleton.SetGraphAction(CTRL_CMD.BLANK, DeviceDisplayName);
+			CRecMain.Singleton.SetGraphAction(CTRL_CMD.COMMAND_BLANK, DeviceDisplayName);
 			CAVerDebug.Log(" StartBlank -");
 		}
 		
@@ -1923,18 +1923,18 @@ namespace VIEWMODELS.VIEWMODEL
             DeviceState status = DeviceState;
 			switch (status)
 			{
-				case DeviceState.DEVICESTATE_PREVIEW:
+				case DeviceState.STATE_PREVIEW:
 					StartPreview();
 					break;
-				case DeviceState.DEVICESTATE_TIMESHIFT:
-				case DeviceState.DEVICESTATE_TIMESHIFT_RECORD:
+				case DeviceState.DEVICE_STATE_TIMESHIFT:
+				case DeviceState.DEVICE_STATE_TIMESHIFT_RECORDING:
 					StartTimeShift();
 					break;
 				case DeviceState.DEVICESTATE_LIVE:
-				case DeviceState.DEVICESTATE_LIVEEDITING_RECORD:
+				case DeviceState.DEVICE_STATE_LIVEEDIT_RECORDING:
 					StartLiveEditing();
 					break;
-				case DeviceState.DEVICESTATE_STREAM_PREVIEW:
+				case DeviceState.STATE_STREAM_LOGIN:
 					StartStreamPreview();
 					break;
 				default:
@@ -1961,11 +1961,11 @@ namespace VIEWMODELS.VIEWMODEL
 			switch (status)
 			{
 				case DeviceState.DEVICESTATE_RECORD:
-				case DeviceState.DEVICESTATE_TIMESHIFT:
-				case DeviceState.DEVICESTATE_TIMESHIFT_RECORD:
+				case DeviceState.DEVICE_STATE_TIMESHIFT:
+				case DeviceState.DEVICE_STATE_TIMESHIFT_RECORDING:
 				case DeviceState.DEVICESTATE_STREAM_RECORD:
 				case DeviceState.DEVICESTATE_LIVE:
-				case DeviceState.DEVICESTATE_LIVEEDITING_RECORD:
+				case DeviceState.DEVICE_STATE_LIVEEDIT_RECORDING:
 				case DeviceState.DEVICESTATE_EXPORT:
 				{
 					try
@@ -2075,7 +2075,7 @@ namespace VIEWMODELS.VIEWMODEL
 			Param.objScreenCapRect = ScreenCapRect;
 			Param.IsKeepAspectRatio = bIsKeepAspectRatio;
 
-			CRecMain.Singleton.SetGraphAction(CTRL_CMD.START_LIVE_EDITING, Param);
+			CRecMain.Singleton.SetGraphAction(CTRL_CMD.COMMAND_LIVEEDIT, Param);
 		}
 		#endregion
 

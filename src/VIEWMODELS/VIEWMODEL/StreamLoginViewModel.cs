@@ -516,7 +516,7 @@ namespace VIEWMODELS.VIEWMODEL
                 STREAM_SERVICE eService = (STREAM_SERVICE)Convert.ToInt32(cbbxStreamService.Tag);
                 switch (eReqLevel)
                 {
-                    case STREAM_QUALITY_REQ_LEVEL.SELF: break;
+                    case STREAM_QUALITY_REQ_LEVEL.STREAM_QUALITY_UNKNOWN: break;
                     case STREAM_QUALITY_REQ_LEVEL.HIGH:
                     case STREAM_QUALITY_REQ_LEVEL.MIDDLE:
                     case STREAM_QUALITY_REQ_LEVEL.LOW:
@@ -648,7 +648,7 @@ namespace VIEWMODELS.VIEWMODEL
                 STREAM_SERVICE eService = (STREAM_SERVICE)Convert.ToInt32(cbbxStreamService.Tag);
                 switch (eReqLevel)
                 {
-                    case STREAM_QUALITY_REQ_LEVEL.SELF:
+                    case STREAM_QUALITY_REQ_LEVEL.STREAM_QUALITY_UNKNOWN:
                         {
                             bEnableAdvanceSetting = true;
                             break;
@@ -678,7 +678,7 @@ namespace VIEWMODELS.VIEWMODEL
                 object objParam = new Dictionary<string, int>(){
                     {strDeviceDisplayName, 0}
                 };
-                bool bFlag = Controllayer.CControllayer.Singleton.GetCommand(CTRL_CMD.GET_DEVICE_STATE, ref objParam);
+                bool bFlag = Controllayer.CControllayer.Singleton.GetCommand(CTRL_CMD.COMMAND_GETDEVSTATE, ref objParam);
                 if (true == bFlag)
                 {
                     Dictionary<string, int> objDicDevState = (Dictionary<string, int>)objParam;
@@ -1699,7 +1699,7 @@ namespace VIEWMODELS.VIEWMODEL
             get
             {
                 bool bIsSelf = false;
-                if (null != cbbxQuality && (Convert.ToInt32(STREAM_QUALITY_REQ_LEVEL.SELF)) == Convert.ToInt32(cbbxQuality.Tag))
+                if (null != cbbxQuality && (Convert.ToInt32(STREAM_QUALITY_REQ_LEVEL.STREAM_QUALITY_UNKNOWN)) == Convert.ToInt32(cbbxQuality.Tag))
                 {
                     bIsSelf = true;
                 }
@@ -1717,7 +1717,7 @@ namespace VIEWMODELS.VIEWMODEL
             #region Base on devElOPMent to Update Value
             // SELF has no preset, so its display values stay null and the strings fall back to the
             // user's own combo choices.
-            if (STREAM_QUALITY_REQ_LEVEL.SELF != _eQualityLevel)
+            if (STREAM_QUALITY_REQ_LEVEL.STREAM_QUALITY_UNKNOWN != _eQualityLevel)
             {
                 STREAM_QUALITY_PARAM objStreamQuality = new STREAM_QUALITY_PARAM();
                 objStreamQuality.strDisplayName = _strDeviceDisplayName;

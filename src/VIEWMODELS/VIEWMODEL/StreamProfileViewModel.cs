@@ -861,9 +861,9 @@ namespace VIEWMODELS.VIEWMODEL
                         cbbxEncoderQuality = null;
 					}
 					break;
-				case STREAM_QUALITY_REQ_LEVEL.STREAM_QUALITY_HIGH:
-				case STREAM_QUALITY_REQ_LEVEL.STREAM_QUALITY_MIDDLE:
-				case STREAM_QUALITY_REQ_LEVEL.STREAM_QUALITY_LOW:
+				case STREAM_QUALITY_REQ_LEVEL.HIGH:
+				case STREAM_QUALITY_REQ_LEVEL.MIDDLE:
+				case STREAM_QUALITY_REQ_LEVEL.LOW:
 					{
 						UpdateQualityValue(strDeviceDisplayName, eStreamService, eStreamQuality);
 					}
@@ -1094,7 +1094,7 @@ namespace VIEWMODELS.VIEWMODEL
 							}
 						}
 						break;
-					case STREAM_SERVICE.STREAM_SERVICE_U2BE_BROADCAST:
+					case STREAM_SERVICE.YOUTUBE:
 						{
 							if (!string.IsNullOrEmpty(strAccessToken))
 							{
@@ -1107,7 +1107,7 @@ namespace VIEWMODELS.VIEWMODEL
 
 						}
 						break;
-					case STREAM_SERVICE.STREAM_SERVICE_USTREAM:
+					case STREAM_SERVICE.USTREAM:
 						{
 							if (!string.IsNullOrEmpty(strUserAccount) &&
 								!string.IsNullOrEmpty(strPassWord))
@@ -1261,7 +1261,7 @@ namespace VIEWMODELS.VIEWMODEL
 				_objStreamOauthParam.eServiceName = _eService; 
 				switch (_eService)
 				{
-					case STREAM_SERVICE.STREAM_SERVICE_U2BE_BROADCAST:
+					case STREAM_SERVICE.YOUTUBE:
 						{
 							_objStreamOauthParam.strAccessToken = _strAccessToken;
 						}
@@ -1278,7 +1278,7 @@ namespace VIEWMODELS.VIEWMODEL
 							_objStreamOauthParam.strAccessToken = _strAccessToken;
 						}
 						break;
-					case STREAM_SERVICE.STREAM_SERVICE_USTREAM:
+					case STREAM_SERVICE.USTREAM:
 						{
 							_objStreamOauthParam.strUserName = _strID;
 							_objStreamOauthParam.strUserPassword = _strPW;
