@@ -30,6 +30,7 @@ namespace Controllayer
             public uint unBalance = 50;
             public uint unVideoInput;
             public uint unAudioInput;
+            public uint[] arrKeying;
             public string strMicName;
             public bool bDesktopAudio;
             public long lCurPos;
@@ -352,6 +353,17 @@ namespace Controllayer
                             dev.unVideoInput = (uint)input.Value;
                         else
                             dev.unAudioInput = (uint)input.Value;
+                    }
+                    return true;
+
+                case CTRL_CMD.SET_KEYING_EFFECT:
+                    // Per device: keying type, colour, offset and the two SmartCam settings.
+                    foreach (KeyValuePair<string, uint[]> keying in (Dictionary<string, uint[]>)_objParam)
+                    {
+                        dev = GetDevice(keying.Key);
+                        if (dev == null)
+                            return false;
+                        dev.arrKeying = keying.Value;
                     }
                     return true;
 

@@ -232,6 +232,18 @@ namespace Controllayer.StreamPlug.LibStreamAuth
             }
 
             _param.listUstreamInfo = new List<STREAM_LIB_STREAM_INFO>();
+            if (_param.eServiceName == STREAM_SERVICE.RTMP)
+            {
+                // A custom server: the account is the server address, the password the stream key.
+                _param.listUstreamInfo.Add(new STREAM_LIB_STREAM_INFO()
+                {
+                    strChannelName = _param.strUserName,
+                    strChannelID = Derive("channel", strToken).Substring(0, 16),
+                    strUrl = _param.strUserName,
+                    strStreamKey = _param.strUserPassword,
+                });
+                return true;
+            }
             foreach (string strServer in new[] { "auto", "primary", "backup" })
             {
                 _param.listUstreamInfo.Add(new STREAM_LIB_STREAM_INFO()

@@ -41,6 +41,7 @@ namespace Controllayer
         COMMAND_UNINIT,
         SET_VIDEOINPUT,
         SET_AUDIOINPUT,
+        SET_KEYING_EFFECT,
         MICVOL,
         STOP_MICVOL,
         GET_AUDIO_SIGNAL_LEVEL,

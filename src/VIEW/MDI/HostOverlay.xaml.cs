@@ -1147,7 +1147,7 @@ namespace VIEW.MDI
                 case PIP_TYPE.WEBCAM:
                     m_ViewModel.StartPreview();
                     break;
-                case PIP_TYPE.AVER_DEVICE:
+                case PIP_TYPE.DORVITEC_DEVICE:
                     m_ViewModel.StartPreview();
                     break;
                 default:

@@ -386,12 +386,12 @@ namespace VIEW.MDI
                     return;
                 }
                 // DORVITEC_DEVICE elements ignore plug events.
-                if (strDisplayName == ViewModel.DeviceDisplayName && PIP_TYPE.AVER_DEVICE != ViewModel.PIPType)
+                if (strDisplayName == ViewModel.DeviceDisplayName && PIP_TYPE.DORVITEC_DEVICE != ViewModel.PIPType)
                 {
                     PLUG_STATE device_state = (PLUG_STATE)dicDeviceState[strDisplayName];
                     switch (device_state)
                     {
-                        case PLUG_STATE.PLUG_OUT:
+                        case PLUG_STATE.DISCONNECTED:
                             // If the device selection dialog is open, that dialog picks the
                             // replacement instead of resetting the device here.
                             if (null != webcamListWnd)
@@ -404,7 +404,7 @@ namespace VIEW.MDI
                                 ShowNoneIcon(false);
                             }
                             break;
-                        case PLUG_STATE.PLUG_IN:
+                        case PLUG_STATE.CONNECTED:
                             {
                                 ShowNoneIcon(true);
                                 ViewModel.StartPreview();
@@ -798,7 +798,7 @@ namespace VIEW.MDI
         {
             switch (ViewModel.PIPType)
             {
-                case PIP_TYPE.AVER_DEVICE:
+                case PIP_TYPE.DORVITEC_DEVICE:
                 case PIP_TYPE.WEBCAM:// ** 第一次啟始會發生HS絕圖
                     ViewModel.StartPreview();
                     break;

@@ -179,7 +179,7 @@ namespace VIEWMODELS.VIEWMODEL
         {
             // Decides whether the elapsed-time digits are shown while streaming. Preview and
             // no-network states never show them. Stream states hide them when HideTimenotEnough is
-            // set. DEVICE_STREAM_DUMP also hides them unless stream dump is enabled.
+            // set. DEVICE_RECORDING_STREAM also hides them unless stream dump is enabled.
             get
             {
                 bool bShowTime = true;

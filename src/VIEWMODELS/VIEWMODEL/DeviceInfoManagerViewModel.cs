@@ -572,7 +572,7 @@ namespace VIEWMODELS.VIEWMODEL
                     }
                 }
                 // Runs whether or not a current device exists. It restarts the stream preview on
-                // every device in Stream_Live, not only the current one.
+                // every device in DEVICESTATE_STREAM, not only the current one.
                 if (GRAPH_INFO_STATE.GRAPH_INFO_NO_NET == value)
                 {
                     foreach (KeyValuePair<string, DeviceInfoViewModel> pair in vmDicDeviceInfo)

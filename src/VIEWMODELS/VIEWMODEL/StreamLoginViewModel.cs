@@ -523,7 +523,7 @@ namespace VIEWMODELS.VIEWMODEL
                         {
                             UpdateQualityValue(strDeviceDisplayName, eService, eReqLevel);
                             // Preset levels return here after loading their fixed values. Only
-                            // SELF reaches the lines that clear the preset display values.
+                            // STREAM_QUALITY_UNKNOWN reaches the lines that clear the preset display values.
                             return;
                         }
                     default: return;
@@ -1715,7 +1715,7 @@ namespace VIEWMODELS.VIEWMODEL
             cbbxResolutionQuality = null;
             cbbxFramRateQuality = null;
             #region Base on devElOPMent to Update Value
-            // SELF has no preset, so its display values stay null and the strings fall back to the
+            // STREAM_QUALITY_UNKNOWN has no preset, so its display values stay null and the strings fall back to the
             // user's own combo choices.
             if (STREAM_QUALITY_REQ_LEVEL.STREAM_QUALITY_UNKNOWN != _eQualityLevel)
             {
