@@ -379,7 +379,7 @@ namespace Controllayer
         public string strUserName { get; set; }
         public string strUserPassword { get; set; }
         public string strAccessToken { get; set; }
-        public bool bGetStreamURL { get; set; } = true;
+        public bool bGetStreamURL { get; set; }
         public YOUTUBE_PARAM objYoutubeParam { get; set; }
         public StreamPlug.LibStreamAuth.AVT_LIB_STREAM_ERROR eReturnValue { get; set; }
         public List<StreamPlug.STREAM_LIB_STREAM_INFO> listUstreamInfo { get; set; }
