@@ -572,7 +572,7 @@ namespace VIEWMODELS.VIEWMODEL
                     }
                 }
                 // Runs whether or not a current device exists. It restarts the stream preview on
-                // every device in Stream_Live, not only the current one.
+                // every device in DEVICESTATE_STREAM, not only the current one.
                 if (GRAPH_INFO_STATE.GRAPH_INFO_NO_NET == value)
                 {
                     foreach (KeyValuePair<string, DeviceInfoViewModel> pair in vmDicDeviceInfo)
@@ -580,7 +580,7 @@ namespace VIEWMODELS.VIEWMODEL
                         DeviceState eDeviceState = pair.Value.DeviceState;
                         switch (eDeviceState)
                         {
-                            case Controllayer.DeviceState.Stream_Live:
+                            case Controllayer.DeviceState.DEVICESTATE_STREAM:
                                 // stream already inited, so we just call startstreampreview
                                 // to continue the running device state.
                                 pair.Value.StartStreamPreview();

@@ -1933,18 +1933,18 @@ namespace VIEWMODELS.VIEWMODEL
             DeviceState status = DeviceState;
 			switch (status)
 			{
-				case DeviceState.DEVICESTATE_PREVIEW:
+				case DeviceState.STATE_PREVIEW:
 					StartPreview();
 					break;
-				case DeviceState.DEVICESTATE_TIMESHIFT:
-				case DeviceState.DEVICESTATE_TIMESHIFT_RECORD:
+				case DeviceState.DEVICE_STATE_TIMESHIFT:
+				case DeviceState.DEVICE_STATE_TIMESHIFT_RECORDING:
 					StartTimeShift();
 					break;
 				case DeviceState.DEVICESTATE_LIVE:
-				case DeviceState.DEVICESTATE_LIVEEDITING_RECORD:
+				case DeviceState.DEVICE_STATE_LIVEEDIT_RECORDING:
 					StartLiveEditing();
 					break;
-				case DeviceState.DEVICESTATE_STREAM_PREVIEW:
+				case DeviceState.STATE_STREAM_LOGIN:
 					StartStreamPreview();
 					break;
 				default:
@@ -1971,11 +1971,11 @@ namespace VIEWMODELS.VIEWMODEL
 			switch (status)
 			{
 				case DeviceState.DEVICESTATE_RECORD:
-				case DeviceState.DEVICESTATE_TIMESHIFT:
-				case DeviceState.DEVICESTATE_TIMESHIFT_RECORD:
+				case DeviceState.DEVICE_STATE_TIMESHIFT:
+				case DeviceState.DEVICE_STATE_TIMESHIFT_RECORDING:
 				case DeviceState.DEVICESTATE_STREAM_RECORD:
 				case DeviceState.DEVICESTATE_LIVE:
-				case DeviceState.DEVICESTATE_LIVEEDITING_RECORD:
+				case DeviceState.DEVICE_STATE_LIVEEDIT_RECORDING:
 				case DeviceState.DEVICESTATE_EXPORT:
 				{
 					try
