@@ -1,8 +1,6 @@
 using Microsoft.Win32;
 using QuickZip.Windows.Controls;
-using QuickZip.Windows.Controls.Thumb;
 using RECentral.REGISTRY;
-using HidDevice;
 
 namespace RECentral
 {

@@ -69,8 +69,8 @@ namespace RECentral.REGISTRY
 
         /// <summary>
         /// Saves a single attribute. Only the text and numeric attributes are handled, and any
-        /// other attribute is ignored without a write. Convert.ToUInt32 throws when given a
-        /// negative or non-numeric value.
+        /// other attribute is ignored without a write. Convert.ToInt32 throws when given a
+        /// non-numeric value.
         /// </summary>
         public void SaveU2beInfo(string _strDeviceDisplayName, string _strProfileName, STREAMYOUTUBEATTRIBUTE _Attribute, object _objVal)
         {
@@ -84,7 +84,7 @@ namespace RECentral.REGISTRY
                     break;
                 case STREAMYOUTUBEATTRIBUTE.CATEGORY:
                 case STREAMYOUTUBEATTRIBUTE.PRIVACY:
-                    RegistryAdapter.Write(m_category, path, _Attribute, Convert.ToUInt32(_objVal));
+                    RegistryAdapter.Write(m_category, path, _Attribute, Convert.ToInt32(_objVal));
                     break;
             }
         }

@@ -87,6 +87,8 @@ namespace RECentral.REGISTRY
         MIXER_MIC_VOLUME,
         [Description("MixerAuxVolume")] 
         MIXER_AUX_VOLUME,
+        [Description("VideoPreview")]
+        VIDEO_PREVIEW,
     }
 
     #endregion
