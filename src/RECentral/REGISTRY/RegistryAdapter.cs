@@ -261,7 +261,7 @@ namespace RECentral.REGISTRY
             }
             else
             {
-                Write(rootCategory, path, keyName, value, RegistryValueKind.String);
+                Write(rootCategory, path, keyName, value.ToString(), RegistryValueKind.String);
             }
         }
 
@@ -296,7 +296,7 @@ namespace RECentral.REGISTRY
             }
             else
             {
-                Write(rootCategory, path, eKeyName.GetDescription(), value, RegistryValueKind.String);
+                Write(rootCategory, path, eKeyName.GetDescription(), value.ToString(), RegistryValueKind.String);
             }
         }
         /// <summary>

@@ -47,22 +47,22 @@ namespace VIEW.WINDOW
             // must stay paired.
             switch (eAudioInput)
             {
-                case CONSTANCES.AVT_PROFILE_AUDIO_CAPTURE_INPUT.AVT_PROFILE_AUDIO_CAPTURE_INPUT_MIC:
+                case CONSTANCES.AVT_PROFILE_AUDIO_CAPTURE_INPUT.AUDIOCAPTURE_PCMIC:
                     m_ViewModel.InputSource = AV_AUDIO_SOURCE.AV_SOURCE_CONTENT;
                     m_ViewModel.ExternalSource = DORVITEC_AUDIOMIX_EXTERNAL_SOURCE.DORVITEC_MIXING_EXT_AUD_SRC_2;
                     objVolume = CRegistryManager.Signton.RegDeviceInfo.GetRegDeviceInfo(m_ViewModel.DisplayName, REG_DEVICEINFO_ATTRIBUTE.MIXER_MIC_VOLUME);
                     break;
-                case CONSTANCES.AVT_PROFILE_AUDIO_CAPTURE_INPUT.AVT_PROFILE_AUDIO_CAPTURE_INPUT_LINEIN:
+                case CONSTANCES.AVT_PROFILE_AUDIO_CAPTURE_INPUT.AUDIOCAPTURE_WINDOW:
                     m_ViewModel.InputSource = AV_AUDIO_SOURCE.AV_SOURCE_CONTENT;
                     m_ViewModel.ExternalSource = DORVITEC_AUDIOMIX_EXTERNAL_SOURCE.DORVITEC_MIXING_EXT_AUD_SRC_1;
                     objVolume = CRegistryManager.Signton.RegDeviceInfo.GetRegDeviceInfo(m_ViewModel.DisplayName, REG_DEVICEINFO_ATTRIBUTE.MIXER_AUX_VOLUME);
                     break;
-                case CONSTANCES.AVT_PROFILE_AUDIO_CAPTURE_INPUT.AVT_PROFILE_AUDIO_CAPTURE_INPUT_STEREO_MIC:
+                case CONSTANCES.AVT_PROFILE_AUDIO_CAPTURE_INPUT.AUDIOCAPTURE_PCLINEIN:
                     m_ViewModel.InputSource = AV_AUDIO_SOURCE.AV_SOURCE_RECORD;
                     m_ViewModel.ExternalSource = DORVITEC_AUDIOMIX_EXTERNAL_SOURCE.DORVITEC_MIXING_EXT_AUD_SRC_2;
                     objVolume = CRegistryManager.Signton.RegDeviceInfo.GetRegDeviceInfo(m_ViewModel.DisplayName, REG_DEVICEINFO_ATTRIBUTE.MIXER_MIC_VOLUME);
                     break;
-                case CONSTANCES.AVT_PROFILE_AUDIO_CAPTURE_INPUT.AVT_PROFILE_AUDIO_CAPTURE_INPUT_STEREO_LINEIN:
+                case CONSTANCES.AVT_PROFILE_AUDIO_CAPTURE_INPUT.AUDIOCAPTURE_PCSPEAKER:
                     m_ViewModel.InputSource = AV_AUDIO_SOURCE.AV_SOURCE_RECORD;
                     m_ViewModel.ExternalSource = DORVITEC_AUDIOMIX_EXTERNAL_SOURCE.DORVITEC_MIXING_EXT_AUD_SRC_1;
                     objVolume = CRegistryManager.Signton.RegDeviceInfo.GetRegDeviceInfo(m_ViewModel.DisplayName, REG_DEVICEINFO_ATTRIBUTE.MIXER_AUX_VOLUME);

@@ -834,7 +834,7 @@ namespace VIEWMODELS.VIEWMODEL
 
                 // The level is matched against a fixed constant, not against a value saved in the
                 // profile. So the saved level never decides the selection here.
-                if (Convert.ToUInt64(Controllayer.REGISTRY.CONSTANCES.AVT_PROFILE__H264_LEVEL.STREAM_USTREAM_PROFILE_LEVEL) == Convert.ToUInt64(cbbxItemData.Tag))
+                if (Convert.ToUInt64(Controllayer.REGISTRY.CONSTANCES.AVT_PROFILE__H264_LEVEL.AVT_PROFILE_H264_LEVEL_5_1) == Convert.ToUInt64(cbbxItemData.Tag))
                 {
                     bFoundMatched = true;
                     cbbxLevel = cbbxItemData;
