@@ -11,10 +11,17 @@ using Xunit;
 
 namespace RECentral.Tests
 {
+    [CollectionDefinition("Registry", DisableParallelization = true)]
+    public class RegistryCollection
+    {
+    }
+
     /// <summary>
     /// The settings the program keeps under HKCU\SOFTWARE\DorteRo\RECentralV2, through its own
-    /// registry classes. Each test works on names of its own and deletes what it wrote.
+    /// registry classes. Each test works on names of its own and deletes what it wrote; the
+    /// collection keeps them from running beside other tests that share the program's key.
     /// </summary>
+    [Collection("Registry")]
     public class RegistryTests
     {
         private const string ROOT = @"SOFTWARE\DorteRo\RECentralV2";
