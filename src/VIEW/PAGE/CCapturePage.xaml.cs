@@ -1,0 +1,97 @@
+using System.Windows;
+using System.Windows.Controls;
+
+using HCControlLibrary;
+using RECentral;
+using VIEW.WINDOW;
+
+namespace VIEW.PAGE
+{
+    /// <summary>
+    /// The capture page: device tabs, the preview area and the scene list. It creates the preview
+    /// windows over the preview area each time it is shown and hands the scene list and the MDI
+    /// container to the PIP manager.
+    /// </summary>
+    public partial class CCapturePage : Page
+    {
+        public CCapturePage()
+        {
+            InitializeComponent();
+        }
+
+        private void OnPageLoaded(object sender, RoutedEventArgs e)
+        {
+            this.DataContext = CRecMain.Singleton.vmCapturePage;
+
+            FillDeviceTabs();
+
+            // The preview windows need the page inside a visible window, which it is once loaded.
+            if (null == CRecMain.Singleton.vmCapturePage.EVRWindow)
+            {
+                CRecMain.Singleton.vmCapturePage.EVRWindow = new CEVRWindow(this.bdPreview);
+            }
+            if (null == CRecMain.Singleton.vmCapturePage.MDIWindow)
+            {
+                CRecMain.Singleton.vmCapturePage.MDIWindow = new CMDIWindow(this.bdPreview);
+            }
+
+            CRecMain.Singleton.ManagerPIP.Initialize(this.lvSceneTemplate, CRecMain.Singleton.vmCapturePage.MDIWindow.MDIContainer, this.bdPreview);
+
+            CRecMain.Singleton.vmCapturePage.FireDeviceActive(true);
+        }
+
+        private void OnPageUnloaded(object sender, RoutedEventArgs e)
+        {
+            CRecMain.Singleton.vmCapturePage.FireDeviceActive(false);
+
+            CRecMain.Singleton.ManagerPIP.UnInitialize();
+
+            if (null != CRecMain.Singleton.vmCapturePage.MDIWindow)
+            {
+                CRecMain.Singleton.vmCapturePage.MDIWindow.Close();
+                CRecMain.Singleton.vmCapturePage.MDIWindow = null;
+            }
+            if (null != CRecMain.Singleton.vmCapturePage.EVRWindow)
+            {
+                CRecMain.Singleton.vmCapturePage.EVRWindow.Close();
+                CRecMain.Singleton.vmCapturePage.EVRWindow = null;
+            }
+
+            this.tcDevice.SelectionChanged -= OnSelectionChangedDevice;
+            this.DataContext = null;
+        }
+
+        /// <summary>
+        /// One tab per device, Tag = display name; the current device's tab is selected before
+        /// the handler is attached, so only a user's choice switches the device.
+        /// </summary>
+        private void FillDeviceTabs()
+        {
+            this.tcDevice.SelectionChanged -= OnSelectionChangedDevice;
+            this.tcDevice.Items.Clear();
+
+            string strCurDevice = CRecMain.Singleton.DeviceManager.CurDevDisplayName;
+            foreach (string strDisplayName in CRecMain.Singleton.DeviceManager.GetDevInfoMgrList())
+            {
+                HCImageTabItem tabItem = new HCImageTabItem();
+                tabItem.Header = strDisplayName;
+                tabItem.Tag = strDisplayName;
+                this.tcDevice.Items.Add(tabItem);
+                if (strDisplayName == strCurDevice)
+                {
+                    tabItem.IsSelected = true;
+                }
+            }
+
+            this.tcDevice.SelectionChanged += OnSelectionChangedDevice;
+        }
+
+        private void OnSelectionChangedDevice(object sender, SelectionChangedEventArgs e)
+        {
+            if (e.OriginalSource == this.tcDevice)
+            {
+                CRecMain.Singleton.vmCapturePage.CurDeviceTabItem = this.tcDevice.SelectedItem as HCImageTabItem;
+            }
+        }
+    }
+}
