@@ -609,8 +609,8 @@ namespace VIEW.WINDOW
                     // FindResource throws when the key is missing, and the catch below sees that
                     // only if it happens synchronously. Because the work runs through BeginInvoke,
                     // failures inside the lambda escape this try.
-                    Storyboard storyboard = this.FindResource("FlashSB") as Storyboard;
-                    storyboard.Begin();
+                    Storyboard storyboard = this.FindResource("FlashStoryboard") as Storyboard;
+                    storyboard.Begin(this.FlashCanvas);
                 }));
             }
             catch(Exception exp) 
