@@ -287,6 +287,17 @@ namespace VIEW.WINDOW
             }
         }
 
+        /// <summary>
+        /// A PasswordBox does not bind: its text is handed to the view model here.
+        /// </summary>
+        private void OnPassWordChanged(object sender, RoutedEventArgs e)
+        {
+            if (m_vmStreamLogin != null)
+            {
+                m_vmStreamLogin.strPassWord = pbPassWord.Password;
+            }
+        }
+
         private void OnServerInfoClick(object sender, RoutedEventArgs e)
         {
             var hcBtn = (HCControlLibrary.HCButton)sender;
