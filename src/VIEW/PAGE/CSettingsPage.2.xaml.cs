@@ -7,11 +7,10 @@ using System.Windows.Controls;
 using System.Windows.Interop;
 using System.Windows.Threading;
 using Microsoft.Win32;
-using VIEW.CONTROL.COMBOBOX;
 using VIEW.PAGE;
-using VIEW.COMMON;
 using VIEW.WINDOW;
 using VIEWMODELS.VIEWMODEL;
+using REGISTRY = RECentral.REGISTRY;
 
 namespace VIEW.PAGE
 {
@@ -26,12 +25,12 @@ namespace VIEW.PAGE
         /// sign-out prompt. Cancel, closing the dialog, or an action with no case here leaves it
         /// false.
         /// </summary>
-        private bool LoginSharedWeb(GARVIDEX_WEB_ACTION _emAct)
+        private bool LoginSharedWeb(AVT_WEB_ACTION _emAct)
         {
             bool bRetVal = false;
             switch (_emAct)
             {
-                case GARVIDEX_WEB_ACTION.FACEBOOKLOGIN:  // Login FB  
+                case AVT_WEB_ACTION.FACEBOOKLOGIN:  // Login FB  
                                                    // Show remind message
                     MessageWindow windowLogingFB = new MessageWindow(MessageWindow.MessageType.INFO);
                     // TryFindResource returns null when a key is missing, so "as string" gives a
@@ -52,7 +51,7 @@ namespace VIEW.PAGE
                         CRecMain.Singleton.vmSettingPage.strFBUserId = REGISTRY.RegistryAdapter.Read<string>(@"\UploadFileProfile\Facebook", "ScreenName");
                     }
                     break;
-                case GARVIDEX_WEB_ACTION.FACEBOOKLOGOUT: // Logout FB 
+                case AVT_WEB_ACTION.FACEBOOKLOGOUT: // Logout FB 
                                                    // 取得上傳中檔案數量
                     object iUploadingNum = 0;
                     CMgrControllayer.Singleton.GetCommand(MGR_CTRL_CMD.GET_UPLOADING_NUM, ref iUploadingNum, (int)GARVIDEX_SHARED_WEB.FACEBOOK);
@@ -112,7 +111,7 @@ namespace VIEW.PAGE
                     }
                     break;
                 // YouTube sign-in shows no notice dialog before the sign-in, unlike Facebook.
-                case GARVIDEX_WEB_ACTION.YOUTUBELOGOIN:  // Login Youtube
+                case AVT_WEB_ACTION.YOUTUBELOGOIN:  // Login Youtube
                     bRetVal = GetOauthFromWeb(GARVIDEX_SHARED_WEB.YOUTUBE);
                     if (bRetVal == true)
                     {
@@ -121,7 +120,7 @@ namespace VIEW.PAGE
                     break;
                 // Same order as Facebook: count the uploads, warn, stop the uploads on OK, then
                 // send the site sign-out and remove the stored sign-in.
-                case GARVIDEX_WEB_ACTION.YOUTUBELOGOUT:  // Logout Youtube 
+                case AVT_WEB_ACTION.YOUTUBELOGOUT:  // Logout Youtube 
                                                    // 取得上傳中檔案數量
                     object iUploadingNum2 = 0;
                     CMgrControllayer.Singleton.GetCommand(MGR_CTRL_CMD.GET_UPLOADING_NUM, ref iUploadingNum2, (int)GARVIDEX_SHARED_WEB.YOUTUBE);
@@ -168,7 +167,7 @@ namespace VIEW.PAGE
                     }
                     break;
                 // Twitter sign-in also skips the notice dialog shown before Facebook sign-in.
-                case GARVIDEX_WEB_ACTION.TWITTERLOGIN: // Login Twitter
+                case AVT_WEB_ACTION.TWITTERLOGIN: // Login Twitter
                     bRetVal = GetOauthFromWeb(GARVIDEX_SHARED_WEB.TWITTER);
                     if (bRetVal == true)
                     {
@@ -177,7 +176,7 @@ namespace VIEW.PAGE
                     break;
                 // Same order as the other sign-outs. A new site has to repeat all of it, including
                 // the registry removal.
-                case GARVIDEX_WEB_ACTION.TWITTERLOGOUT: // Logout Twitter
+                case AVT_WEB_ACTION.TWITTERLOGOUT: // Logout Twitter
                                                   // 取得上傳中檔案數量
                     object iUploadingNum3 = 0;
                     CMgrControllayer.Singleton.GetCommand(MGR_CTRL_CMD.GET_UPLOADING_NUM, ref iUploadingNum3, (int)GARVIDEX_SHARED_WEB.TWITTER);

@@ -26,7 +26,7 @@ namespace VIEW.PAGE
         /// returns true only when that site's required token check passed. Any other site value
         /// writes nothing and returns false.
         /// </summary>
-        private bool GetOauthFromWeb(MgrControllayer.SharedSDKParam.AVT_SHARED_WEB _emWeb)
+        internal static bool GetOauthFromWeb(MgrControllayer.SharedSDKParam.AVT_SHARED_WEB _emWeb)
         {
             bool blRet = false;
             switch (_emWeb)

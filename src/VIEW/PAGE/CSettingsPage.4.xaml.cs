@@ -169,7 +169,7 @@ namespace VIEW.PAGE
             // double-click handlers differ per box.
             tcSetting.SelectionChanged += new SelectionChangedEventHandler(OnSelectionChanged_tcSetting);
             ((Selector)comboLang).SelectionChanged += new SelectionChangedEventHandler(OnSelectionChangedLang);
-            ((Selector)comboSavDataBase).SelectionChanged += new SelectionChangedEventHandler(OnSelectionChanged_tcSetting);
+            ((Selector)comboSavDataBase).SelectionChanged += new SelectionChangedEventHandler(OnSelectionChanged_comboSavDataBase);
 
             // hotkey text boxes
             ((UIElement)tbRecVideo).KeyUp += new KeyEventHandler(OnKeyUpHotkeyTextbox);

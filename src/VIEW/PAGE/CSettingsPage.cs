@@ -29,12 +29,12 @@ namespace VIEW.PAGE
         /// </summary>
         private void OnButtonCommand(object sender, ExecutedRoutedEventArgs e)
         {
-            if (e.Equals(null))
+            if (null == e)
             {
                 return;
             }
 
-            if (e.Parameter.Equals(null))
+            if (null == e.Parameter)
             {
                 return;
             }
@@ -124,7 +124,7 @@ namespace VIEW.PAGE
                             // NewSavePath is set to an empty string instead of the new path.
                             if (string.Compare(strSelectedPath, strSelectedOriginalPath, StringComparison.CurrentCulture) != 0)
                             {
-                                if (string.Compare(this.m_strDefaultDir, strSelectedOriginalPath, StringComparison.CurrentCulture) != 0)
+                                if (string.Compare((string)this.m_strDefaultDir, strSelectedOriginalPath, StringComparison.CurrentCulture) != 0)
                                 {
                                     CRegistryManager.Signton.RegConfig.Write("\\Setting", "NewSavePath", strSelectedPath);
                                 }

@@ -79,6 +79,8 @@ namespace VIEW.PAGE
             // Cleared last, after unregistering events, so bindings no longer push values into the
             // shared view model.
             this.DataContext = null;
+
+            this.m_bIsInitial = true;
         }
 
         private void OnReflashDeviceList(object sender, EventArgs e)

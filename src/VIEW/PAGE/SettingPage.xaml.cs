@@ -21,7 +21,6 @@ using InfoTracker;
 
 
 using VIEW;
-using VIEW.WPFEXTENDED;
 using VIEW.USER_CONTROL;
 
 using Controllayer;
@@ -29,7 +28,6 @@ using MgrControllayer;
 using System.Windows.Forms;
 using RECentral;
 using System.Windows.Forms.Integration;
-using AVerSliderBar;
 using System.Drawing;
 #endregion
 

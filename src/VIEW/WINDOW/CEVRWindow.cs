@@ -12,12 +12,9 @@ using System.Windows.Interop;
 using System.Windows.Forms.Integration;
 using System.ComponentModel;
 
-using AVerInfraStructure;
 using Controllayer;
 using Controllayer.REGISTRY.STRUCTURE;
-using Controllayer.REGISTRY.AVT_REGVALUE;
 using VIEWMODELS.VIEWMODEL;
-using AVerSliderBar;
 using RECentral;
 
 namespace VIEW.WINDOW

@@ -545,7 +545,7 @@ namespace VIEW.WINDOW
 		#region Command User Event
 		private void OnButtonCommand(object sender, ExecutedRoutedEventArgs e)
 		{
-			if (e.Equals(null) || e.Parameter.Equals(null))
+			if (null == e || null == e.Parameter)
 				return;
 
 			// The XAML passes Int64 parameters, and a boxed int would fail this unbox. Only values

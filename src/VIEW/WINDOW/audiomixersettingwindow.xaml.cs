@@ -1,4 +1,4 @@
-using Controllayer.GraphManagerParam;
+using static Controllayer.GraphManagerParam;
 using InfoTracker;
 using MODEL;
 using RECentral;
@@ -10,6 +10,7 @@ using System.Windows.Input;
 using System.Windows.Interop;
 using VIEW.USER_CONTROL;
 using Controllayer.REGISTRY;
+using CONSTANCES = Controllayer.REGISTRY.CONSTANCES;
 using VIEWMODELS.VIEWMODEL;
 
 namespace VIEW.WINDOW

@@ -38,7 +38,6 @@ namespace VIEW.WINDOW {
     using System.Windows;
     using System.Windows.Controls;
     using System.Windows.Interop;
-    using MgrResource;
     using InfoTracker;
     using System.Windows.Media;
     using WindowsHook;
