@@ -19,7 +19,7 @@ using System.Linq;
 
 namespace VIEW.PAGE
 {
-    public partial class CManagementPage : Page, System.Windows.Markup.IStyleConnector
+    public partial class CManagementPage : Page
     {
         #region Command region
         /// <summary>
@@ -207,7 +207,7 @@ namespace VIEW.PAGE
                                     dlg.Owner = Application.Current.MainWindow;
                                     dlg.ShowDialogEx();
 
-                                    bAuthResult = this.GetOauthFromWeb(AVT_SHARED_WEB.AVT_SHARED_WEB_FACEBOOK);
+                                    bAuthResult = CSettingsPage.GetOauthFromWeb(AVT_SHARED_WEB.AVT_SHARED_WEB_FACEBOOK);
                                 }
                                 if (bAuthResult)
                                 {
@@ -274,7 +274,7 @@ namespace VIEW.PAGE
                                 bool bAuthResult = this.GetOauthFromRegAndSetToSdk(AVT_SHARED_WEB.AVT_SHARED_WEB_YOUTUBE);
                                 if (!bAuthResult)
                                 {
-                                    bAuthResult = this.GetOauthFromWeb(AVT_SHARED_WEB.AVT_SHARED_WEB_YOUTUBE);
+                                    bAuthResult = CSettingsPage.GetOauthFromWeb(AVT_SHARED_WEB.AVT_SHARED_WEB_YOUTUBE);
                                 }
                                 if (bAuthResult)
                                 {
@@ -319,7 +319,7 @@ namespace VIEW.PAGE
                                 bool bAuthResult = this.GetOauthFromRegAndSetToSdk(AVT_SHARED_WEB.AVT_SHARED_WEB_TWITTER);
                                 if (!bAuthResult)
                                 {
-                                    bAuthResult = this.GetOauthFromWeb(AVT_SHARED_WEB.AVT_SHARED_WEB_TWITTER);
+                                    bAuthResult = CSettingsPage.GetOauthFromWeb(AVT_SHARED_WEB.AVT_SHARED_WEB_TWITTER);
                                 }
                                 if (bAuthResult)
                                 {
@@ -728,7 +728,7 @@ namespace VIEW.PAGE
                                         deleteWindow.SetFileInfo(content);
                                         deleteWindow.SetThumbnail(fileInfo.imgThumbnail);
                                         deleteWindow.Owner = Application.Current.MainWindow;
-                                        if (deleteWindow.ShowDialogEx() != DeleteFileConfirmWindow.Button.OK)
+                                        if (deleteWindow.ShowDialogEx() != DeleteFileConfirmWindow.Button.DELETE)
                                         {
                                             // This break leaves the Delete case entirely, so
                                             // cancelling skips the removal below.
