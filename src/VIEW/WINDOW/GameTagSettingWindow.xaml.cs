@@ -1,0 +1,47 @@
+using System.Windows;
+using RECentral;
+using VIEWMODELS.VIEWMODEL;
+
+namespace VIEW.WINDOW
+{
+    /// <summary>
+    /// Sets the tag of one recorded file.
+    /// </summary>
+    public partial class GameTagSettingWindow : Window
+    {
+        public enum Button
+        {
+            NONE,
+            OK,
+            CANCEL
+        }
+
+        private FileInfoViewModel m_FileInfo = null;
+        private Button m_eResult = Button.CANCEL;
+
+        public GameTagSettingWindow(FileInfoViewModel _fileInfo)
+        {
+            InitializeComponent();
+
+            m_FileInfo = _fileInfo;
+            tbTag.Text = _fileInfo.strTag;
+            tbTag.SelectAll();
+            tbTag.Focus();
+        }
+
+        public Button ShowDialogEx()
+        {
+            ShowDialog();
+            return m_eResult;
+        }
+
+        private void OnOkClick(object sender, RoutedEventArgs e)
+        {
+            string strTag = tbTag.Text.Trim();
+            CRecMain.Singleton.vmManagementPage.SetGameTagbyFileName(m_FileInfo.strFileFullPath, strTag);
+            m_FileInfo.strTag = strTag;
+            m_eResult = Button.OK;
+            Close();
+        }
+    }
+}

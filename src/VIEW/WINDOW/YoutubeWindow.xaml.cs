@@ -1,0 +1,49 @@
+using System.IO;
+using System.Windows;
+using MgrControllayer;
+using VIEWMODELS.VIEWMODEL;
+using static MgrControllayer.SharedSDKParam;
+
+namespace VIEW.WINDOW
+{
+    /// <summary>
+    /// Shares one recorded file to YouTube: title and description, then the file joins the upload
+    /// queue.
+    /// </summary>
+    public partial class YoutubeWindow : Window
+    {
+        public enum Button
+        {
+            SHARE,
+            CANCEL
+        }
+
+        private string m_strFilePath = string.Empty;
+        private Button m_eResult = Button.CANCEL;
+
+        public YoutubeWindow(string _strFilePath, FileInfoViewModel _fileInfo)
+        {
+            InitializeComponent();
+
+            m_strFilePath = _strFilePath;
+            tbFileName.Text = Path.GetFileName(_strFilePath);
+            tbTitle.Text = Path.GetFileNameWithoutExtension(_strFilePath);
+        }
+
+        public Button ShowDialogEx()
+        {
+            ShowDialog();
+            return m_eResult;
+        }
+
+        /// <summary>
+        /// Queues the upload: file, site, title, description.
+        /// </summary>
+        private void OnShareClick(object sender, RoutedEventArgs e)
+        {
+            CMgrControllayer.Singleton.SetCommand(MGR_CTRL_CMD.FILE_QUEUE_START, m_strFilePath, AVT_SHARED_WEB.AVT_SHARED_WEB_YOUTUBE, tbTitle.Text, tbDescription.Text);
+            m_eResult = Button.SHARE;
+            Close();
+        }
+    }
+}
