@@ -282,6 +282,11 @@ namespace RECentral
         SET_DEVICE_LED_STATUS = (85),
         SOURCE_INFO_CHANGE = (86),
         LOCK_REC_BTN = (87),   
+        EXIT_FULLSCREEN = (88),
+        MULTIVIEW_KEEP_VOLUME_MODE = (89),
+        CHANGE_STREAM_STATE = (90),
+        LIVEEDIT_STOP_EXPORT_FILE = (91),
+        OPEN_WEB_BROWSER_WITH_CHANNEL_ID = (92),
     }
 
     /// <summary>
