@@ -72,15 +72,10 @@ namespace VIEW.PAGE
         private void CreateNewFolder()
         {
             string strSaveFolder = CRegistryConfig.Singleton.Read<string>(REG_CONFIG.SAVE_FOLDER);
-            if (string.IsNullOrEmpty(strSaveFolder))
+            string strName = TryFindResource("LAB_NEW_FOLDER") as String;
+            if (string.IsNullOrEmpty(strSaveFolder) || string.IsNullOrEmpty(strName))
             {
                 return;
-            }
-
-            string strName = TryFindResource("LAB_NEW_FOLDER") as String;
-            if (string.IsNullOrEmpty(strName))
-            {
-                strName = "New folder";
             }
 
             string strPath = Path.Combine(strSaveFolder, strName);
