@@ -1,6 +1,5 @@
 using HCUtility;
 using HCUtility.Helper;
-using RECentral.CONFIG.MANAGER;
 using RECentral.CONFIG.ENUM;
 using RECentral.CONFIG.DATA;
 using HCControlLibrary.CONFIG.ENUM;
@@ -20,7 +19,6 @@ using VIEW.PAGE.INTERFACE;
 using VIEW.WINDOW;
 using VIEW.WINDOW.INTERFACE;
 using MgrControllayer;
-using RECentral.CONFIG.MANAGER;
 using RECentral.CONFIG.MESSAGE.EVENT;
 using System.Web;
 using System.Security.Policy;
@@ -53,7 +51,7 @@ public partial class CSettingsPage : Page
         /// Read once when the page is created; a later change of the current culture does not
         /// update this field by itself.
         /// </summary>
-        private string m_strCulture = CConfigManager.Signleton.LanguageResource.CurrentCulture.Name;
+        private string m_strCulture = RECentral.REGISTRY.CRegistryManager.Signton.RegSettingPage.GetCultureInfo().strCulture;
         /// <summary>
         /// Starts empty rather than null, so it can be enumerated before any task is added.
         /// </summary>
