@@ -1,6 +1,7 @@
 using System.IO;
 using System.Windows;
 using MgrControllayer;
+using RECentral;
 using VIEWMODELS.VIEWMODEL;
 using static MgrControllayer.SharedSDKParam;
 
@@ -43,11 +44,12 @@ namespace VIEW.WINDOW
         }
 
         /// <summary>
-        /// Queues the upload: file, site, title, description.
+        /// Queues the upload of the file to the site and starts the upload polling.
         /// </summary>
         private void OnShareClick(object sender, RoutedEventArgs e)
         {
-            CMgrControllayer.Singleton.SetCommand(MGR_CTRL_CMD.FILE_QUEUE_START, m_strFilePath, AVT_SHARED_WEB.AVT_SHARED_WEB_FACEBOOK, tbTitle.Text, tbDescription.Text);
+            CMgrControllayer.Singleton.SetCommand(MGR_CTRL_CMD.FILE_ADD_ITEM, m_strFilePath, AVT_SHARED_WEB.AVT_SHARED_WEB_FACEBOOK);
+            CRecMain.Singleton.StartUploadFileThread = true;
             m_eResult = Button.SHARE;
             Close();
         }

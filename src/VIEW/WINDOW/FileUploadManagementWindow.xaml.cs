@@ -5,6 +5,7 @@ using System.Windows;
 using MgrControllayer;
 using RECentral;
 using static MgrControllayer.SharedSDKParam;
+using VIEWMODELS.VIEWMODEL;
 
 namespace VIEW.WINDOW
 {
@@ -53,13 +54,13 @@ namespace VIEW.WINDOW
 
         public void StopUploadTask(AVT_SHARED_WEB _eSharedWeb, string _strFileName)
         {
-            CMgrControllayer.Singleton.SetCommand(MGR_CTRL_CMD.FILE_UPLOAD_CHANGE_STATUS, UploadTask.enState.CANCEL, _eSharedWeb, _strFileName);
+            CMgrControllayer.Singleton.SetCommand(MGR_CTRL_CMD.FILE_REMOVE_ITEM, _strFileName, _eSharedWeb);
         }
 
         public void ReUploadTask(AVT_SHARED_WEB _eSharedWeb, string _strFileName)
         {
-            CMgrControllayer.Singleton.SetCommand(MGR_CTRL_CMD.FILE_UPLOAD_CHANGE_STATUS, UploadTask.enState.INITIAL_RESUME, _eSharedWeb, _strFileName);
-            CMgrControllayer.Singleton.SetCommand(MGR_CTRL_CMD.FILE_QUEUE_START);
+            CMgrControllayer.Singleton.SetCommand(MGR_CTRL_CMD.FILE_ADD_ITEM, _strFileName, _eSharedWeb);
+            CRecMain.Singleton.StartUploadFileThread = true;
         }
 
         /// <summary>
