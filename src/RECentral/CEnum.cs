@@ -348,4 +348,15 @@ namespace RECentral
         AVT_TIME_STYLE_BIGHM_RED,
         AVT_TIME_STYLE_SMALLHM_RED
     }
+
+    /// <summary>
+    /// Input signal as MessageManager shows it; DETECT_SIGNAL is the state before the first report.
+    /// </summary>
+    public enum SIGNAL_STATE
+    {
+        SIGNAL = 0,
+        NO_SIGNAL,
+        DETECT_SIGNAL,
+        UNSUPPORTED_TIMING
+    }
 }
