@@ -11,7 +11,7 @@ using DorteRo;
 using InfoTracker;
 using RECentral;
 using RECentral.REGISTRY;
-using RECentral.VIEW.WINDOW;
+using VIEW.WINDOW;
 using VIEWMODELS.VIEWMODEL;
 
 namespace RECentral
@@ -38,7 +38,7 @@ namespace RECentral
                         {
                             UI_MODE mode = (UI_MODE)objParam;
                             GetViewModelManager().vmTopLayer.eUiMode = mode;
-                            Singleton.MgrAPEvent.PostEvent(AP_EVENT_ID.UI_MODE_CHANGED, mode);
+                            Singleton.MgrAPEvent.PostEvent(AP_EVENT_ID.UI_MODE_CHANGED, new UiModeArgs(mode));
                         }
                         break;
                     }
@@ -641,15 +641,15 @@ namespace RECentral
                     break;
                 case AP_CMD.GO_SUSPEND:
                     {
-                        // The pause runs on the thread pool. bRet is assigned later inside the
-                        // callback, so this branch returns before the pause result exists.
+                        // The pause runs on the thread pool, so this branch returns before the
+                        // pause result exists; its result tells only that the pause was queued.
                         System.Threading.WaitCallback waitCallbackDevSuspend = new System.Threading.WaitCallback(run =>
                             {
                                 string displayName = DeviceManager.CurDevDisplayName;
-                                bRet = Controllayer.CControllayer.Singleton.SetCommand(Controllayer.CTRL_CMD.COMMAND_PAUSE, displayName);
+                                Controllayer.CControllayer.Singleton.SetCommand(Controllayer.CTRL_CMD.COMMAND_PAUSE, displayName);
                             });
                         
-                        System.Threading.ThreadPool.QueueUserWorkItem(waitCallbackDevSuspend);
+                        bRet = System.Threading.ThreadPool.QueueUserWorkItem(waitCallbackDevSuspend);
                         
                         break;
                     }
@@ -739,13 +739,10 @@ namespace RECentral
                         }
                         Controllayer.SBE_NOTIFY_EVENT_INFO eventInfo = new Controllayer.SBE_NOTIFY_EVENT_INFO() { strDisplayName = strDisplayName, bIsMP4 = false };
                         Object oEvent = eventInfo;
-                        // The loop reads nEvent from eventInfo, not from oEvent. This works only
-                        // if GetCommand fills the same boxed object it was given instead of
-                        // replacing it.
                         while (Controllayer.CControllayer.Singleton.GetCommand(Controllayer.CTRL_CMD.COMMAND_CHECK_NOTIEVENT, ref oEvent)
-                               && (int)eventInfo.nEvent != 0)
+                               && (int)((Controllayer.SBE_NOTIFY_EVENT_INFO)oEvent).nEvent != 0)
                         {
-                            switch ((int)eventInfo.nEvent)
+                            switch ((int)((Controllayer.SBE_NOTIFY_EVENT_INFO)oEvent).nEvent)
                             {
                                 case (int)Controllayer.SBE_NOTIFY_EVENT.EVENT_DISPLAY_CHANGED:
                                     {

@@ -12,12 +12,6 @@ using MgrControllayer;
 using DorteRo.Database;
 using DorteRo;
 using VIEWMODELS.VIEWMODEL;
-using DBUtility;
-using XMLCollection;
-using Config;
-using DorteRo.Utilities;
-using MahApps.Metro.Controls;
-using MahApps.Metro;
 
 
 namespace RECentral
@@ -87,9 +81,9 @@ namespace RECentral
 
                             // The listener is optional and is called only after the event has been
                             // saved.
-                            if (jl != null)
+                            if (OnUpdateFileInfo != null)
                             {
-                                jl(_filename);
+                                OnUpdateFileInfo(_filename);
        
                             }
                         }
@@ -97,7 +91,7 @@ namespace RECentral
                         {
                             System.Windows.Application.Current.Dispatcher.Invoke(new Action(() =>
                             {
-                                UploadFailedByAccss();
+                                ShowUploadErrorMessage(_platform, emError);
                             }));
                         }
                         break;

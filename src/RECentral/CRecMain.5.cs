@@ -2,7 +2,6 @@ namespace RECentral
 {
     using System.Windows.Controls;
     using System.Windows.Forms;
-    using Microsoft.WindowsAPICodePack.Dialogs;
     using MgrControllayer;
     using REGISTRY;
     using RECentral.REGISTRY;

@@ -8,13 +8,7 @@ using System.Windows;
 
 using MessageBoxx = System.Windows.MessageBox;
 using InfoTracker;
-using RECentral.VIEWMODELS;
-using RECentral.VIEWMODELS.MANAGER;
-using RECentral.VIEWMODELS.VIEWMODEL;
-using RECentral.VIEW;
-using RECentral.VIEW.LIVE_EDIT;
-using RECentral.VIEW.WINDOW;
-using Microsoft.WindowsAPICodePack.Dialogs;
+using VIEWMODELS.VIEWMODEL;
 using Controllayer;
 using DorteRo.UTIL;
 
@@ -228,7 +222,7 @@ namespace RECentral
 
         }
 
-        public void MergePIPDevice(string _strDeviceDisplayName, PIP_SLAVE_INFO _info)
+        public void SetDevicePIPInfo(string _strDeviceDisplayName, PIP_SLAVE_INFO _info)
         {
 
             // merge the device to base device
@@ -915,7 +909,7 @@ namespace RECentral
                         break;
                 }
 
-                Singleton.MgrAPEvent.PostEvent(AP_EVENT_ID.NETWORKUP, MessageManager.Singleton.bNetWorkUp);
+                Singleton.MgrAPEvent.PostEvent(AP_EVENT_ID.NETWORKUP, new NetWorkUpArgs(MessageManager.Singleton.bNetWorkUp));
 
                 RefreshUIStatus(REFRESH_UI_ACTION.REFRESH_DEVICE_STATE, true, true);
                 RefreshUIStatus(REFRESH_UI_ACTION.REFRESH_GRAPH_INFO, true, true);

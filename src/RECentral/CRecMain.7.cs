@@ -103,17 +103,12 @@ namespace RECentral
             }
             break;
         }//end switch _Mode
+        returnValue = true;
       }//end try
       catch (Exception ex)
       {
         CAVerDebug.Log("Exception = {0}", ex);
       }//end catch Exception
-      finally
-      {
-        // The finally block runs after every path, so this method always returns false, whether
-        // the switch succeeded or threw.
-        returnValue = false;
-      }//end finally
       return returnValue;
     }//end SetPIPAVerDeviceMuteMode
 
@@ -567,9 +562,8 @@ namespace RECentral
             }
             MessageWindow MsWindow5 = new MessageWindow(VIEW.WINDOW.MessageWindow.MessageType.WARNING);
             MsWindow5.SetTitle(Application.Current.TryFindResource("LAB_UPLOAD_FAILURE") as string);
-            // strPlatform is already the formatted failure text, and it is formatted into the same
-            // resource a second time.
-            string strOAuth = string.Format(Application.Current.TryFindResource("LAB_OAUTH_FAILURE") as string, strPlatform);
+            // strPlatform is already the formatted failure text.
+            string strOAuth = strPlatform;
             MsWindow5.SetMessageContent(strOAuth);
             MsWindow5.SetBtn(VIEW.WINDOW.MessageWindow.ButtonNum.TWO, Application.Current.TryFindResource("LAB_CLOSE") as string, Application.Current.TryFindResource("LAB_GOTO_OAUTH") as string, "");
             MsWindow5.Owner = Application.Current.MainWindow;

@@ -2,18 +2,10 @@ namespace RECentral
 {
     using CONFIG.LANGUAGE;
     using Controllayer;
-    using gma.System.Windows;
-    using HCCoordHelperLibrary;
     using InfoTracker;
     using MgrControllayer;
-    using MgrControllayer.Capture.Setting.VideoProp.Constants;
     using Microsoft.Win32;
-    using RECentral.CONFIG.VERSIONS;
-    using RECentral.DISPATCH;
-    using RECentral.GAEvents;
-    using RECentral.HOTKEYS;
     using RECentral.REGISTRY;
-    using RECentral.VIEW.RecMainWindowPages;
     using System;
     using System.Collections.Generic;
     using System.Globalization;
@@ -22,14 +14,7 @@ namespace RECentral
     using System.Windows;
     using System.Windows.Interop;
     using VIEW;
-    using VIEW.RECENTRAL;
-    using VIEW.SceneTemplate;
     using VIEWMODELS.VIEWMODEL;
-    using VIEWMODELS.VIEWMODEL.PopupWindow;
-    using VIEWMODELS.VIEWMODEL.SET;
-    using VIEWMODELS.VIEWMODEL.Snapshot;
-    using VIEWMODELS.VIEWMODEL.TimeShift;
-    using VIEWMODELS.VIEWMODEL.VideoRendererWindow;
 
     internal sealed partial class CRecMain
     {
@@ -45,8 +30,8 @@ namespace RECentral
         private string m_strNewVer = string.Empty;
         private string m_strUpdateUri = string.Empty;
         private object m_dNumOfTask = 0;
-        private object m_dTaskList = new List<MgrControllayer.SharedSDKParam.UploadFileInfo>();
-        private object m_dIsUploadFinish = false;
+        private dynamic m_dTaskList = new List<MgrControllayer.SharedSDKParam.UploadFileInfo>();
+        private dynamic m_dIsUploadFinish = false;
         private object m_lockUploadList = new object();
         private System.Threading.Timer UploadFileThread;
         private int m_nTaskIndex;

@@ -4,18 +4,12 @@ using System.Threading;
 using System.Windows;
 using System.Windows.Interop;
 using DorteRo.UTIL;
-using DorteRo.WEBAPI.INFO;
 using Controllayer;
-using Controllayer.EDID;
 using Controllayer.REGISTRY;
 using Controllayer.REGISTRY.CONSTANCES;
-using HC.RECENTRAL.SERVICE;
-using HC.RECENTRAL.SERVICE.Page;
-using HC.RECENTRAL.SERVICE.STRUCTURE;
 using InfoTracker;
-using RECentral.VIEW.MESSAGE;
-using RECentral.VIEW.PAGE;
-using RECentral.VIEW.WINDOW;
+using VIEW.MESSAGE;
+using VIEW.WINDOW;
 using Window = System.Windows.Window;
 
 namespace RECentral
@@ -391,7 +385,7 @@ namespace RECentral
         private void RefreshFunctionalWarningPosition()
         {
             Window l_MainWindow = System.Windows.Application.Current.MainWindow;
-            CEVRWindow l_EVRWindow = HC.RECENTRAL.SERVICE.Page.CRecMain.Singleton.vmCapturePage.EVRWindow;
+            CEVRWindow l_EVRWindow = CRecMain.Singleton.vmCapturePage.EVRWindow;
             // Nothing is positioned until the EVR window exists.
             if (l_EVRWindow == null) return;           
 
@@ -641,8 +635,12 @@ namespace RECentral
                 }
                 return;
             }
-            // Past the two device checks, every branch dereferences m_PreviewWarningMessage, so it
-            // must be assigned before any other state change is signalled.
+            // Past the two device checks, every branch uses the preview panel: nothing is shown
+            // until it is registered, and registering it signals a refresh.
+            if (m_PreviewWarningMessage == null)
+            {
+                return;
+            }
             if (bFunctionalMessageVisible && SignalState != SIGNAL_STATE.DETECT_SIGNAL &&
                 bRecording)
             {

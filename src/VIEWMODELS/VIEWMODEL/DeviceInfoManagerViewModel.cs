@@ -15,10 +15,10 @@ namespace VIEWMODELS.VIEWMODEL
     /// <summary>
     /// Holds one DeviceInfoViewModel per device, keyed by display name, and tracks a single current
     /// device. Most commands go only to the current device and return false, or a default, when it
-    /// isn't registered. ChangeLanguage, UpdateAccessToken and the no-network case of
-    /// GraphInfoState reach every device.
+    /// isn't registered. SetChangeLanguage, UpdateAccessToken, Dispose and the no-network case of
+    /// MainGraphInfoState reach every device.
     /// </summary>
-    public class DeviceInfoManagerViewModel
+    public class CDeviceManager
     {
         #region Variable Declaration
         private Dictionary<string,DeviceInfoViewModel> m_vmDicDeviceInfo;
@@ -32,14 +32,14 @@ namespace VIEWMODELS.VIEWMODEL
         /// <summary>
         /// constructor
         /// </summary>
-        public DeviceInfoManagerViewModel()
+        public CDeviceManager()
         {
         }
 
         /// <summary>
         /// distructor
         /// </summary>
-        ~DeviceInfoManagerViewModel()
+        ~CDeviceManager()
         {
         }
         #endregion
@@ -95,10 +95,10 @@ namespace VIEWMODELS.VIEWMODEL
         }
 
         /// <summary>
-        /// IsExistDeviceInfoViewModel
+        /// IsExistDevInfoViewModel
         /// </summary>
         /// <param name="_strDeviceDisplayName">_strDeviceDisplayName</param>
-        public bool IsExistDeviceInfoViewModel(string _strDeviceDisplayName)
+        public bool IsExistDevInfoViewModel(string _strDeviceDisplayName)
         {
             bool bIsExist = false;
             if (vmDicDeviceInfo.ContainsKey(_strDeviceDisplayName))
@@ -132,7 +132,7 @@ namespace VIEWMODELS.VIEWMODEL
         /// <summary>
         /// Get current active device name.
         /// </summary>
-        public string strCurDeviceDisplayName 
+        public string CurDevDisplayName 
         {
             get
             {
@@ -157,10 +157,10 @@ namespace VIEWMODELS.VIEWMODEL
             }
         }
         /// <summary>
-        /// GetDeviceInfoViewModel
+        /// GetDevInfoViewModel
         /// </summary>
         /// <param name="_strDeviceDisplayName">_strDeviceDisplayName</param>
-        public DeviceInfoViewModel GetDeviceInfoViewModel(string _strDeviceDisplayName)
+        public DeviceInfoViewModel GetDevInfoViewModel(string _strDeviceDisplayName)
         {
             CAVerDebug.Log("+");
             // A null or empty name, or a name that was never added, yields null. Callers treat
@@ -198,9 +198,22 @@ namespace VIEWMODELS.VIEWMODEL
             return vmDeviceInfo;
         }
 
-        public DeviceInfoViewModel GetCurDeviceInfoViewModel()
+        public DeviceInfoViewModel GetCurDevInfoViewModel()
         {
-            return GetDeviceInfoViewModel(strCurDeviceDisplayName);
+            return GetDevInfoViewModel(CurDevDisplayName);
+        }
+
+        /// <summary>
+        /// The main device is the current one: the one whose graph the preview shows.
+        /// </summary>
+        public DeviceInfoViewModel GetMainDevInfoViewModel()
+        {
+            return GetCurDevInfoViewModel();
+        }
+
+        public string GetMainDeviceDisplayName()
+        {
+            return CurDevDisplayName;
         }
         #endregion
 
@@ -231,6 +244,62 @@ namespace VIEWMODELS.VIEWMODEL
         }
 
         /// <summary>
+        /// Hands the action to the current device through the matching Start method; _objParam
+        /// carries what that method takes (window handle, stop-export flag, export ranges). Unless
+        /// _bWaitTaskFinish is false, a live-editing task still running is given time to finish.
+        /// </summary>
+        public bool SetMainGraphAction(DEVMGR_GRAPH_ACTION _eAction, object _objParam = null, bool _bWaitTaskFinish = true)
+        {
+            CAVerDebug.Log("+ Action = {0}", _eAction);
+            bool bFired = false;
+
+            // Read by the switching notice to name what is being switched to.
+            MessageManager.Singleton.enumGraphAction = _eAction;
+
+            if (_bWaitTaskFinish)
+            {
+                WaitLiveEdittingFinish();
+            }
+
+            switch (_eAction)
+            {
+                case DEVMGR_GRAPH_ACTION.START_PREVIEW:
+                    bFired = StartPreview();
+                    break;
+                case DEVMGR_GRAPH_ACTION.START_RECORD:
+                    bFired = StartRecord();
+                    break;
+                case DEVMGR_GRAPH_ACTION.START_TIMESHIFT:
+                    bFired = StartTimeShift();
+                    break;
+                case DEVMGR_GRAPH_ACTION.START_TIMESHIFTRECORD:
+                    bFired = StartTimeShiftRecord((IntPtr)_objParam);
+                    break;
+                case DEVMGR_GRAPH_ACTION.START_LIVEEDITING:
+                    bFired = StartLiveEditing(Convert.ToBoolean(_objParam));
+                    break;
+                case DEVMGR_GRAPH_ACTION.START_LIVEEDITINGEXPORT:
+                    bFired = StartLiveEditingExport((LIVE_EDIT_PARAM)_objParam);
+                    break;
+                case DEVMGR_GRAPH_ACTION.START_STREAMPREVIEW:
+                    bFired = StartStreamPreview();
+                    break;
+                case DEVMGR_GRAPH_ACTION.START_STREAM:
+                    bFired = StartStream();
+                    break;
+                case DEVMGR_GRAPH_ACTION.START_BLANK:
+                    bFired = StartBlank();
+                    break;
+                case DEVMGR_GRAPH_ACTION.START_SNAPSHOT:
+                    bFired = StartSnapShot();
+                    break;
+            }
+
+            CAVerDebug.Log("- bFired = {0}", bFired);
+            return bFired;
+        }
+
+        /// <summary>
         /// StartStreamPreview
         /// </summary>
         public bool StartStreamPreview()
@@ -239,7 +308,7 @@ namespace VIEWMODELS.VIEWMODEL
             // True only means the command was handed to the current device, not that it succeeded.
             // The Start methods below follow the same rule.
             bool bFired = false;
-            DeviceInfoViewModel vmCurDeviceInfo = GetDeviceInfoViewModel(strCurDeviceDisplayName);
+            DeviceInfoViewModel vmCurDeviceInfo = GetDevInfoViewModel(CurDevDisplayName);
 
             if (vmCurDeviceInfo != null)
             {
@@ -258,7 +327,7 @@ namespace VIEWMODELS.VIEWMODEL
         {
             CAVerDebug.Log("+");
             bool bFired = false;
-            DeviceInfoViewModel vmCurDeviceInfo = GetDeviceInfoViewModel(strCurDeviceDisplayName);
+            DeviceInfoViewModel vmCurDeviceInfo = GetDevInfoViewModel(CurDevDisplayName);
 
             if (vmCurDeviceInfo != null)
             {
@@ -279,7 +348,7 @@ namespace VIEWMODELS.VIEWMODEL
         {
             CAVerDebug.Log("+");
             bool bFired = false;
-            DeviceInfoViewModel vmCurDeviceInfo = GetDeviceInfoViewModel(strCurDeviceDisplayName);
+            DeviceInfoViewModel vmCurDeviceInfo = GetDevInfoViewModel(CurDevDisplayName);
 
             if (vmCurDeviceInfo != null)
             {
@@ -299,7 +368,7 @@ namespace VIEWMODELS.VIEWMODEL
         {
             CAVerDebug.Log("+");
             bool bFired = false;
-            DeviceInfoViewModel vmCurDeviceInfo = GetDeviceInfoViewModel(strCurDeviceDisplayName);
+            DeviceInfoViewModel vmCurDeviceInfo = GetDevInfoViewModel(CurDevDisplayName);
 
             if (vmCurDeviceInfo != null)
             {
@@ -319,7 +388,7 @@ namespace VIEWMODELS.VIEWMODEL
         {
             CAVerDebug.Log("+");
             bool bFired = false;
-            DeviceInfoViewModel vmCurDeviceInfo = GetDeviceInfoViewModel(strCurDeviceDisplayName);
+            DeviceInfoViewModel vmCurDeviceInfo = GetDevInfoViewModel(CurDevDisplayName);
 
             if (vmCurDeviceInfo != null)
             {
@@ -340,7 +409,7 @@ namespace VIEWMODELS.VIEWMODEL
         {
             CAVerDebug.Log("+");
             bool bFired = false;
-            DeviceInfoViewModel vmCurDeviceInfo = GetDeviceInfoViewModel(strCurDeviceDisplayName);
+            DeviceInfoViewModel vmCurDeviceInfo = GetDevInfoViewModel(CurDevDisplayName);
 
             if (vmCurDeviceInfo != null)
             {
@@ -360,7 +429,7 @@ namespace VIEWMODELS.VIEWMODEL
         {
             CAVerDebug.Log("+");
             bool bFired = false;
-            DeviceInfoViewModel vmCurDeviceInfo = GetDeviceInfoViewModel(strCurDeviceDisplayName);
+            DeviceInfoViewModel vmCurDeviceInfo = GetDevInfoViewModel(CurDevDisplayName);
 
             if (vmCurDeviceInfo != null)
             {
@@ -380,7 +449,7 @@ namespace VIEWMODELS.VIEWMODEL
         {
             CAVerDebug.Log("+");
             bool bFired = false;
-            DeviceInfoViewModel vmCurDeviceInfo = GetDeviceInfoViewModel(strCurDeviceDisplayName);
+            DeviceInfoViewModel vmCurDeviceInfo = GetDevInfoViewModel(CurDevDisplayName);
 
             if (vmCurDeviceInfo != null)
             {
@@ -401,7 +470,7 @@ namespace VIEWMODELS.VIEWMODEL
             CAVerDebug.Log("+");
             
 
-            DeviceInfoViewModel vmCurDeviceInfo = GetDeviceInfoViewModel(strCurDeviceDisplayName);
+            DeviceInfoViewModel vmCurDeviceInfo = GetDevInfoViewModel(CurDevDisplayName);
 
             if (vmCurDeviceInfo != null)
             {
@@ -421,7 +490,7 @@ namespace VIEWMODELS.VIEWMODEL
         {
             CAVerDebug.Log("+");
             bool bFired = false;
-            DeviceInfoViewModel vmCurDeviceInfo = GetDeviceInfoViewModel(strCurDeviceDisplayName);
+            DeviceInfoViewModel vmCurDeviceInfo = GetDevInfoViewModel(CurDevDisplayName);
 
             if (vmCurDeviceInfo != null)
             {
@@ -441,7 +510,7 @@ namespace VIEWMODELS.VIEWMODEL
         {
             CAVerDebug.Log("+");
             bool bFired = false;
-            DeviceInfoViewModel vmCurDeviceInfo = GetDeviceInfoViewModel(strCurDeviceDisplayName);
+            DeviceInfoViewModel vmCurDeviceInfo = GetDevInfoViewModel(CurDevDisplayName);
 
             if (vmCurDeviceInfo != null)
             {
@@ -458,12 +527,12 @@ namespace VIEWMODELS.VIEWMODEL
         /// <summary>
         /// gets the recording time
         /// </summary>
-        public bool GetRecorTime(ref TimeSpan _ts)
+        public bool GetMainRecAirTimer(ref TimeSpan _ts)
         {
             CAVerDebug.Log("+");
             bool bRet = false;
 
-            DeviceInfoViewModel vmCurDeviceInfo = GetDeviceInfoViewModel(strCurDeviceDisplayName);
+            DeviceInfoViewModel vmCurDeviceInfo = GetDevInfoViewModel(CurDevDisplayName);
 
             if (vmCurDeviceInfo != null)
             {
@@ -479,11 +548,11 @@ namespace VIEWMODELS.VIEWMODEL
         /// <summary>
         /// Start Rec stream timer
         /// </summary>
-        public bool StartRecStreamTimer(bool _bFired)
+        public bool SetRecAirTimer(bool _bFired, string _strDeviceDisplayName)
         {
             CAVerDebug.Log("+");
             bool bRet = false;
-            DeviceInfoViewModel vmCurDeviceInfo = GetDeviceInfoViewModel(strCurDeviceDisplayName);
+            DeviceInfoViewModel vmCurDeviceInfo = GetDevInfoViewModel(_strDeviceDisplayName);
 
             if (vmCurDeviceInfo != null)
             {
@@ -497,24 +566,21 @@ namespace VIEWMODELS.VIEWMODEL
         /// <summary>
         /// for gets the device state
         /// </summary>
-        public DeviceState DeviceState
+        public DeviceState GetMainDeviceState()
         {
-            get
+            CAVerDebug.Log("+");
+
+            DeviceInfoViewModel vmCurDeviceInfo = GetDevInfoViewModel(CurDevDisplayName);
+
+            if (vmCurDeviceInfo != null)
             {
-                CAVerDebug.Log("+");
-
-                DeviceInfoViewModel vmCurDeviceInfo = GetDeviceInfoViewModel(strCurDeviceDisplayName);
-
-                if (vmCurDeviceInfo != null)
-                {
-                    return vmCurDeviceInfo.DeviceState;
-                }
-                
-                CAVerDebug.Log("- DeviceState = Null STATE");
-                // With no current device, this returns the enum's zero value, not a state read
-                // from any device.
-                return default(Controllayer.DeviceState);
+                return vmCurDeviceInfo.DeviceState;
             }
+
+            CAVerDebug.Log("- DeviceState = Null STATE");
+            // With no current device, this returns the enum's zero value, not a state read
+            // from any device.
+            return default(Controllayer.DeviceState);
         }
         
         public bool bIsRecording
@@ -523,7 +589,7 @@ namespace VIEWMODELS.VIEWMODEL
             {
                 CAVerDebug.Log("+");
                 bool bRet = false;
-                DeviceInfoViewModel vmCurDeviceInfo = GetDeviceInfoViewModel(strCurDeviceDisplayName);
+                DeviceInfoViewModel vmCurDeviceInfo = GetDevInfoViewModel(CurDevDisplayName);
 
                 if (vmCurDeviceInfo != null)
                 {
@@ -535,16 +601,21 @@ namespace VIEWMODELS.VIEWMODEL
             }
         }
 
+        public GRAPH_INFO_STATE GetMainGraphInfoState()
+        {
+            return MainGraphInfoState;
+        }
+
         /// <summary>
         /// GRAPH_INFO_STATE
         /// </summary>
-        public GRAPH_INFO_STATE GraphInfoState
+        public GRAPH_INFO_STATE MainGraphInfoState
         {
             get
             {
                 CAVerDebug.Log("+");
 
-                DeviceInfoViewModel vmCurDeviceInfo = GetDeviceInfoViewModel(strCurDeviceDisplayName);
+                DeviceInfoViewModel vmCurDeviceInfo = GetDevInfoViewModel(CurDevDisplayName);
 
                 if (vmCurDeviceInfo != null)
                 {
@@ -559,7 +630,7 @@ namespace VIEWMODELS.VIEWMODEL
             {
                 CAVerDebug.Log("+");
                 bool bRet = false;
-                DeviceInfoViewModel vmCurDeviceInfo = GetDeviceInfoViewModel(strCurDeviceDisplayName);
+                DeviceInfoViewModel vmCurDeviceInfo = GetDevInfoViewModel(CurDevDisplayName);
 
                 if (vmCurDeviceInfo != null)
                 {
@@ -599,7 +670,7 @@ namespace VIEWMODELS.VIEWMODEL
             {
                 CAVerDebug.Log("+");
                 bool bRet = false;
-                DeviceInfoViewModel vmCurDeviceInfo = GetDeviceInfoViewModel(strCurDeviceDisplayName);
+                DeviceInfoViewModel vmCurDeviceInfo = GetDevInfoViewModel(CurDevDisplayName);
 
                 if (vmCurDeviceInfo != null)
                 {
@@ -621,7 +692,7 @@ namespace VIEWMODELS.VIEWMODEL
 
             bool bRet = false;
            
-            DeviceInfoViewModel vmCurrentDeviceInfo = GetDeviceInfoViewModel(strCurDeviceDisplayName);
+            DeviceInfoViewModel vmCurrentDeviceInfo = GetDevInfoViewModel(CurDevDisplayName);
             
             if (vmCurrentDeviceInfo != null)
             {
@@ -654,7 +725,7 @@ namespace VIEWMODELS.VIEWMODEL
         {
             CAVerDebug.Log("+");
             bool bRet = false;
-            DeviceInfoViewModel vmCurDeviceInfo = GetDeviceInfoViewModel(strCurDeviceDisplayName);
+            DeviceInfoViewModel vmCurDeviceInfo = GetDevInfoViewModel(CurDevDisplayName);
 
             if (vmCurDeviceInfo != null)
             {
@@ -673,7 +744,7 @@ namespace VIEWMODELS.VIEWMODEL
             CAVerDebug.Log("+");
             bool bRet = false;
 
-            DeviceInfoViewModel vmCurDeviceInfo = GetDeviceInfoViewModel(strCurDeviceDisplayName);
+            DeviceInfoViewModel vmCurDeviceInfo = GetDevInfoViewModel(CurDevDisplayName);
             if (vmCurDeviceInfo != null)
             {
                 bRet = vmCurDeviceInfo.StreamProfileAdd();
@@ -710,9 +781,9 @@ namespace VIEWMODELS.VIEWMODEL
         /// set is net work up
         /// </summary>
         /// <param name="_bNetWorkUp">bool isUp</param>
-        public void bNetWorkUp(bool _bNetWorkUp)
+        public void SetbNetWorkUp(bool _bNetWorkUp)
         {
-             DeviceInfoViewModel vmCurDeviceInfo = GetDeviceInfoViewModel(strCurDeviceDisplayName);
+             DeviceInfoViewModel vmCurDeviceInfo = GetDevInfoViewModel(CurDevDisplayName);
 
              if (vmCurDeviceInfo != null)
             {
@@ -726,9 +797,9 @@ namespace VIEWMODELS.VIEWMODEL
         /// <summary>
         /// set is keep aspect ratio, efect preview output real device.
         /// </summary>
-        public void bIsKeepAspectRatio(bool _bIsKeepAspectRatio)
+        public void SetbIsKeepAspectRatio(bool _bIsKeepAspectRatio)
         {
-            DeviceInfoViewModel vmCurDeviceInfo = GetDeviceInfoViewModel(strCurDeviceDisplayName);
+            DeviceInfoViewModel vmCurDeviceInfo = GetDevInfoViewModel(CurDevDisplayName);
 
             if (vmCurDeviceInfo != null)
             {
@@ -760,7 +831,7 @@ namespace VIEWMODELS.VIEWMODEL
         /// </summary>
         public void FireActiveDevice(bool _bActive) //Graph Changed.
         {
-            DeviceInfoViewModel vmCurDeviceInfo = GetDeviceInfoViewModel(strCurDeviceDisplayName);
+            DeviceInfoViewModel vmCurDeviceInfo = GetDevInfoViewModel(CurDevDisplayName);
 
             // Refreshes the current device without changing which one is current. Nothing happens
             // when none is registered.
@@ -773,7 +844,7 @@ namespace VIEWMODELS.VIEWMODEL
         /// <summary>
         /// ChangeLanguage
         /// </summary>
-        public void ChangeLanguage()
+        public void SetChangeLanguage()
         {
             CAVerDebug.Log("+");
 
@@ -794,7 +865,7 @@ namespace VIEWMODELS.VIEWMODEL
         {
             CAVerDebug.Log("+");
             bool bIsDesktopAudioUsed = false;
-            DeviceInfoViewModel vmCurDeviceInfo = GetDeviceInfoViewModel(strCurDeviceDisplayName);
+            DeviceInfoViewModel vmCurDeviceInfo = GetDevInfoViewModel(CurDevDisplayName);
 
             if (vmCurDeviceInfo != null)
             {
@@ -814,7 +885,7 @@ namespace VIEWMODELS.VIEWMODEL
         {
             CAVerDebug.Log("+");
 
-            DeviceInfoViewModel vmCurDeviceInfo = GetDeviceInfoViewModel(strCurDeviceDisplayName);
+            DeviceInfoViewModel vmCurDeviceInfo = GetDevInfoViewModel(CurDevDisplayName);
 
             if (vmCurDeviceInfo != null)
             {
@@ -859,7 +930,7 @@ namespace VIEWMODELS.VIEWMODEL
             // to false.
             bool bRecAir = true;
 
-            DeviceInfoViewModel vmCurDeviceInfo = GetDeviceInfoViewModel(strCurDeviceDisplayName);
+            DeviceInfoViewModel vmCurDeviceInfo = GetDevInfoViewModel(CurDevDisplayName);
 
             if (vmCurDeviceInfo != null)
             {
@@ -877,7 +948,7 @@ namespace VIEWMODELS.VIEWMODEL
         {
             CAVerDebug.Log("+");
 
-            DeviceInfoViewModel vmCurDeviceInfo = GetDeviceInfoViewModel(strCurDeviceDisplayName);
+            DeviceInfoViewModel vmCurDeviceInfo = GetDevInfoViewModel(CurDevDisplayName);
 
             if (vmCurDeviceInfo != null)
             {
@@ -896,8 +967,8 @@ namespace VIEWMODELS.VIEWMODEL
             CAVerDebug.Log("+");
             bool bStreamDump = false;
 
-            // Same lookup as the other commands: it resolves through strCurDeviceDisplayName.
-            DeviceInfoViewModel vmCurDeviceInfo = GetCurDeviceInfoViewModel();
+            // Same lookup as the other commands: it resolves through CurDevDisplayName.
+            DeviceInfoViewModel vmCurDeviceInfo = GetCurDevInfoViewModel();
 
             if (vmCurDeviceInfo != null)
             {
@@ -906,6 +977,20 @@ namespace VIEWMODELS.VIEWMODEL
 
             CAVerDebug.Log("- bStreamDump = {0}", bStreamDump);
             return bStreamDump;
+        }
+
+        /// <summary>
+        /// Releases every device: each one blanks its graph and stops its timers.
+        /// </summary>
+        public void Dispose()
+        {
+            CAVerDebug.Log("+");
+            foreach (KeyValuePair<string, DeviceInfoViewModel> pair in vmDicDeviceInfo)
+            {
+                pair.Value.Dispose();
+            }
+            vmDicDeviceInfo.Clear();
+            CAVerDebug.Log("-");
         }
     }
 }
