@@ -189,6 +189,7 @@ namespace RECentral
                         App.Current.Dispatcher.Invoke(new Action(() =>
                         {
                             Window mainWindow = Application.Current.MainWindow;
+                            MessageManager.Singleton.HideFunctionalMessage();
                         }));
                         break;
                     }
