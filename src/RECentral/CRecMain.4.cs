@@ -9,7 +9,6 @@ using System.Windows.Forms;
 using System.Windows.Media.Animation;
 
 using MgrControllayer;
-using DorteRo.Database;
 using DorteRo;
 using VIEWMODELS.VIEWMODEL;
 
