@@ -53,7 +53,7 @@ public partial class CSettingsPage : Page
         /// Read once when the page is created; a later change of the current culture does not
         /// update this field by itself.
         /// </summary>
-        private string m_strCulture = System.Globalization.CultureInfo.CurrentUICulture.Name;
+        private string m_strCulture = CConfigManager.Signleton.LanguageResource.CurrentCulture.DisplayName;
         /// <summary>
         /// Starts empty rather than null, so it can be enumerated before any task is added.
         /// </summary>
