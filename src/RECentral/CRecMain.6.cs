@@ -222,7 +222,7 @@ namespace RECentral
 
         }
 
-        public void SetDevicePIPInfo(string _strDeviceDisplayName, PIP_SLAVE_INFO _info)
+        public void MergePIPDevice(string _strDeviceDisplayName, PIP_SLAVE_INFO _info)
         {
 
             // merge the device to base device

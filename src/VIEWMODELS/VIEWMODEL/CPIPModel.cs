@@ -539,7 +539,7 @@ namespace VIEWMODELS.VIEWMODEL
                 case PIP_TYPE.AVER_DEVICE:
                 case PIP_TYPE.AVER_PC:
                 case PIP_TYPE.OTHER_DEVICE:
-                    CRecMain.Singleton.SetDevicePIPInfo(strDisplayName, GetPIPVideoInfo());
+                    CRecMain.Singleton.MergePIPDevice(strDisplayName, GetPIPVideoInfo());
                     break;
                 default:
                     break;
