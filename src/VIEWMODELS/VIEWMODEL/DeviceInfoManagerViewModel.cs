@@ -74,6 +74,12 @@ namespace VIEWMODELS.VIEWMODEL
             // Keyed by DeviceDisplayName. Adding a second view model with the same name throws
             // ArgumentException instead of replacing the first.
             vmDicDeviceInfo.Add(_vmDeviceInfo.DeviceDisplayName, _vmDeviceInfo);
+
+            // The first device becomes the current one; activating it starts its preview.
+            if (string.IsNullOrEmpty(m_strCurDeviceDisplayName))
+            {
+                ChangeActiveDevice(_vmDeviceInfo.DeviceDisplayName, true);
+            }
         }
 
         /// <summary>
