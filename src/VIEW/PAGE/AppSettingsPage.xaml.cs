@@ -1,8 +1,3 @@
-using HCUtility;
-using HCUtility.Helper;
-using RECentral.CONFIG.ENUM;
-using RECentral.CONFIG.DATA;
-using HCUtility;
 using Microsoft.Win32;
 using RECentral;
 using System.Collections.Generic;
@@ -11,19 +6,14 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
 using VIEWMODELS.VIEWMODEL;
-using VIEW.COMPONENT;
-using VIEW.PAGE.INTERFACE;
 using VIEW.WINDOW;
-using VIEW.WINDOW.INTERFACE;
 using MgrControllayer;
-using RECentral.CONFIG.MESSAGE.EVENT;
 using System.Web;
 using System.Security.Policy;
 
 #region Using Alias
 using AppTimer = System.Timers.Timer;
 using CollectionA = System.Collections.Generic.List<VIEWMODELS.VIEWMODEL.DeviceInfoViewModel>;
-using CollectionB = System.Collections.Generic.List<RECentral.CONFIG.DATA.DeviceInfoData>;
 #endregion
 
 namespace VIEW.PAGE

@@ -7,11 +7,10 @@ using System.Windows.Controls;
 using System.Windows.Interop;
 using System.Windows.Threading;
 using Microsoft.Win32;
-using VIEW.CONTROL.COMBOBOX;
 using VIEW.PAGE;
-using VIEW.COMMON;
 using VIEW.WINDOW;
 using VIEWMODELS.VIEWMODEL;
+using REGISTRY = RECentral.REGISTRY;
 
 namespace VIEW.PAGE
 {

@@ -261,12 +261,12 @@ namespace VIEW.PAGE
                 // matched by a call with false, or the handlers stay attached to the singleton
                 // managers.
                 CRecMain.Singleton.MgrAPEvent.RegEvent(AP_EVENT_ID.REFLASH_DEVICE, OnReflashDeviceList);
-                CRecMain.Singleton.MgrGraphEvent.RegEvent(CTRL_EVENT_ID.CTRL_EVENT_MIC_LIST_UPDATE, OnReflashMicList);
+                CRecMain.Singleton.MgrGraphEvent.RegEvent(CTRL_EVENT_ID.MIC_UPDATE, OnReflashMicList);
             }
             else
             {
                 CRecMain.Singleton.MgrAPEvent.UnRegEvent(AP_EVENT_ID.REFLASH_DEVICE, OnReflashDeviceList);
-                CRecMain.Singleton.MgrGraphEvent.UnRegEvent(CTRL_EVENT_ID.CTRL_EVENT_MIC_LIST_UPDATE, OnReflashMicList);
+                CRecMain.Singleton.MgrGraphEvent.UnRegEvent(CTRL_EVENT_ID.MIC_UPDATE, OnReflashMicList);
             }
         }
 

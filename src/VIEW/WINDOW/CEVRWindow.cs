@@ -12,10 +12,8 @@ using System.Windows.Interop;
 using System.Windows.Forms.Integration;
 using System.ComponentModel;
 
-using AVerInfraStructure;
 using Controllayer;
 using Controllayer.REGISTRY.STRUCTURE;
-using Controllayer.REGISTRY.AVT_REGVALUE;
 using VIEWMODELS.VIEWMODEL;
 using DorviTecSliderBar;
 using RECentral;
@@ -609,8 +607,8 @@ namespace VIEW.WINDOW
                     // FindResource throws when the key is missing, and the catch below sees that
                     // only if it happens synchronously. Because the work runs through BeginInvoke,
                     // failures inside the lambda escape this try.
-                    Storyboard storyboard = this.FindResource("FlashSB") as Storyboard;
-                    storyboard.Begin();
+                    Storyboard storyboard = this.FindResource("FlashStoryboard") as Storyboard;
+                    storyboard.Begin(this.FlashCanvas);
                 }));
             }
             catch(Exception exp) 
