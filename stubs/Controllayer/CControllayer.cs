@@ -358,10 +358,12 @@ namespace Controllayer
 
                 case CTRL_CMD.SET_KEYING_EFFECT:
                     // Per device: keying type, colour, offset and the two SmartCam settings.
+                    // SmartCam keying is a separately licensed component that this stand-in does
+                    // not have: it is refused, so the program falls back to no keying.
                     foreach (KeyValuePair<string, uint[]> keying in (Dictionary<string, uint[]>)_objParam)
                     {
                         dev = GetDevice(keying.Key);
-                        if (dev == null)
+                        if (dev == null || keying.Value[0] == 2)
                             return false;
                         dev.arrKeying = keying.Value;
                     }
