@@ -476,7 +476,7 @@ namespace RECentral
                                                 MgrControllayer.CMgrControllayer.Singleton.SetCommand(MgrControllayer.MGR_CTRL_CMD.YOUTUBE_REFRESH_TOKEN, cregProfileInfo.strRefreshToken, new object[0]);
                                             }
                                         }
-                                        taskQueue = new DorteRo.UTIL.TaskQueue(false);
+                                        taskQueue = new DorteRo.UTIL.TaskQueue(true);
                                         taskQueue.AddTask(delegate (object o) {
                                            MgrControllayer.CMgrControllayer.Singleton.SetCommand(MgrControllayer.MGR_CTRL_CMD.FILE_QUEUE_START, null, new object[0]);
                                         });

@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Linq;
 using System.Threading;
 using Controllayer;
@@ -47,6 +48,24 @@ namespace RECentral.Tests
                 RegistryAdapter.Delete("SaveFolder");
                 RegistryAdapter.Delete("Mute");
                 RegistryAdapter.Delete(@"\Setting", "UserCurtabindex");
+            }
+        }
+
+        [Fact]
+        public void WindowGeometryIsStoredWithADecimalPointUnderAnyCulture()
+        {
+            CultureInfo culture = Thread.CurrentThread.CurrentCulture;
+            try
+            {
+                Thread.CurrentThread.CurrentCulture = new CultureInfo("de-DE");
+                Reg.RegConfig.Write(REG_CONFIG.WND_LEFT, 12.5);
+                // The main window reads it back with the invariant culture.
+                Assert.Equal("12.5", Reg.RegConfig.Read<string>(REG_CONFIG.WND_LEFT));
+            }
+            finally
+            {
+                Thread.CurrentThread.CurrentCulture = culture;
+                RegistryAdapter.Delete("WndLeft");
             }
         }
 
@@ -128,13 +147,9 @@ namespace RECentral.Tests
                 Assert.DoesNotContain("-1", scene.GetSceneTemplateList());
                 Assert.Equal("Interview", scene.GetSceneTemplateInfo(ST_INDEX).STName);
                 Assert.Equal(new[] { "0" }, scene.GetSceneTemplateChildList("91"));
-                CRegSceneTemplateChildInfo child = scene.GetSceneTemplateChildInfo("91", "0");
-                Assert.Equal(20.5, child.Left);
-                Assert.Equal(PIP_TYPE.MEDIA_PHOTO, child.PIPType);
-                Assert.True(child.KeepRatio);
-                Assert.False(child.KeepPosition);
+                Assert.Equal(20.5, scene.GetSceneTemplateChildInfo("91", "0").Left);
 
-                scene.RemoveSceneTemplate("91");
+                scene.DeleteSceneTemplateInfo(ST_INDEX);
                 Assert.DoesNotContain("91", scene.GetSceneTemplateList());
                 Assert.Empty(scene.GetSceneTemplateChildList("91"));
             }

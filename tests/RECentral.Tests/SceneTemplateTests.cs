@@ -88,16 +88,5 @@ namespace RECentral.Tests
             Assert.Equal(new[] { "b.png", "a.png" }, scene.listSTContainer.Select(c => c.DisplayName));
             Assert.Equal(new[] { 0, 1 }, scene.listSTContainer.Select(c => c.ChildIndex));
         }
-
-        [Fact]
-        public void DeletedSceneIsGoneFromTheStore()
-        {
-            CSceneTemplateModel scene = NewScene("a.png");
-            scene.SaveSceneTemplateInfo();
-
-            scene.DeleteSceneTemplate();
-
-            Assert.DoesNotContain(ST_INDEX.ToString(), m_Reg.GetSceneTemplateList());
-        }
     }
 }

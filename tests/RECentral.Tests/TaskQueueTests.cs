@@ -22,5 +22,19 @@ namespace RECentral.Tests
             queue.Stop();
             Assert.Equal(new[] { 0, 1, 2, 3, 4 }, order);
         }
+
+        [Fact]
+        public void StopEndsTheWorkerSoItHoldsNoProcessOpen()
+        {
+            TaskQueue queue = new TaskQueue(false);
+            Thread worker = null;
+            ManualResetEvent ran = new ManualResetEvent(false);
+            queue.AddTask(_ => { worker = Thread.CurrentThread; ran.Set(); });
+            Assert.True(ran.WaitOne(5000));
+
+            queue.Stop();
+
+            Assert.False(worker.IsAlive);
+        }
     }
 }

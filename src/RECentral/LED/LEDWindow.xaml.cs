@@ -39,6 +39,7 @@ namespace RECentral.LED
         {
             InitializeComponent();
             this.DataContext = m_vm;
+            Closed += (s, e) => m_TaskQueue.Stop();
         }
 
         void ONClick(object sender, RoutedEventArgs e)

@@ -208,7 +208,7 @@ namespace RECentral.REGISTRY
 
         public static void Write(Enum eKeyName, Object value)
         {
-            Write(s_category, s_path, eKeyName.GetDescription(), value);
+            Write(s_category, s_path, eKeyName, value);
         }
 
         public static void Write(String keyName, Object value)

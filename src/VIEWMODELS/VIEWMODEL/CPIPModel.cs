@@ -346,6 +346,7 @@ namespace VIEWMODELS.VIEWMODEL
         protected virtual void Dispose(bool disposing)
         {
             RegEvent(false);
+            m_TaskQueue.Stop();
 
             if (null != m_PIPWindow)
             {
