@@ -237,6 +237,13 @@ namespace VIEW.WINDOW
 
             CRecMain.Singleton.SetMessageManagerPanel(WarningMessagePanel);
 
+            // The bar shows CRecMain's live-edit view model, on which the time-line commands act;
+            // the first window to need it creates it.
+            if (null == CRecMain.Singleton.vmLiveEditing)
+            {
+                CRecMain.Singleton.vmLiveEditing = new LiveEditingSliderBarViewModel();
+            }
+            this.LiveEditingBar.ViewModel = CRecMain.Singleton.vmLiveEditing;
             this.LiveEditingBar.OnValueChanged += OnTimeShiftBarValueChanged;
             this.LiveEditingBar.OnThumbnailPositionChanged += OnThumbnailPositionChanged;
             this.LiveEditingBar.IsVisibleChanged += OnLiveEditingBarIsVisibleChanged;

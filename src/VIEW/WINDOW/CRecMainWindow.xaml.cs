@@ -1018,32 +1018,11 @@ namespace VIEW.WINDOW
 			_resizeBottom.DragDelta += OnResizeBottomDragDelta;
 
 			// Each corner thumb applies its vertical and horizontal handlers in turn, so one
-			// diagonal drag moves two edges with the same DragDelta. These lambdas are new
-			// instances, and the matching -= calls in UnRegEvent create different delegates, so
-			// those corner handlers stay attached.
-			_resizeTopLeft.DragDelta += (sender, e) =>
-			{
-				OnResizeTopDragDelta(null, e);
-				OnResizeLeftDragDelta(null, e);
-			};
-
-			_resizeTopRight.DragDelta += (sender, e) =>
-			{
-				OnResizeTopDragDelta(null, e);
-				OnResizeRightDragDelta(null, e);
-			};
-
-			_resizeBottomRight.DragDelta += (sender, e) =>
-			{
-				OnResizeBottomDragDelta(null, e);
-				OnResizeRightDragDelta(null, e);
-			};
-
-			_resizeBottomLeft.DragDelta += (sender, e) =>
-			{
-				OnResizeBottomDragDelta(null, e);
-				OnResizeLeftDragDelta(null, e);
-			};
+			// diagonal drag moves two edges with the same DragDelta.
+			_resizeTopLeft.DragDelta += OnResizeTopLeftDragDelta;
+			_resizeTopRight.DragDelta += OnResizeTopRightDragDelta;
+			_resizeBottomRight.DragDelta += OnResizeBottomRightDragDelta;
+			_resizeBottomLeft.DragDelta += OnResizeBottomLeftDragDelta;
 		}
 
 		private void UnRegEvent()
@@ -1053,31 +1032,34 @@ namespace VIEW.WINDOW
 			_resizeTop.DragDelta -= OnResizeTopDragDelta;
 			_resizeBottom.DragDelta -= OnResizeBottomDragDelta;
 
-			// This lambda is a new delegate instance that was never added, so the -= leaves the
-			// handler attached in RegEvent attached.
-			_resizeTopLeft.DragDelta -= (sender, e) =>
-			{
-				OnResizeTopDragDelta(null, e);
-				OnResizeLeftDragDelta(null, e);
-			};
+			_resizeTopLeft.DragDelta -= OnResizeTopLeftDragDelta;
+			_resizeTopRight.DragDelta -= OnResizeTopRightDragDelta;
+			_resizeBottomRight.DragDelta -= OnResizeBottomRightDragDelta;
+			_resizeBottomLeft.DragDelta -= OnResizeBottomLeftDragDelta;
+		}
 
-			_resizeTopRight.DragDelta -= (sender, e) =>
-			{
-				OnResizeTopDragDelta(null, e);
-				OnResizeRightDragDelta(null, e);
-			};
+		private void OnResizeTopLeftDragDelta(object sender, DragDeltaEventArgs e)
+		{
+			OnResizeTopDragDelta(null, e);
+			OnResizeLeftDragDelta(null, e);
+		}
 
-			_resizeBottomRight.DragDelta -= (sender, e) =>
-			{
-				OnResizeBottomDragDelta(null, e);
-				OnResizeRightDragDelta(null, e);
-			};
+		private void OnResizeTopRightDragDelta(object sender, DragDeltaEventArgs e)
+		{
+			OnResizeTopDragDelta(null, e);
+			OnResizeRightDragDelta(null, e);
+		}
 
-			_resizeBottomLeft.DragDelta -= (sender, e) =>
-			{
-				OnResizeBottomDragDelta(null, e);
-				OnResizeLeftDragDelta(null, e);
-			};
+		private void OnResizeBottomRightDragDelta(object sender, DragDeltaEventArgs e)
+		{
+			OnResizeBottomDragDelta(null, e);
+			OnResizeRightDragDelta(null, e);
+		}
+
+		private void OnResizeBottomLeftDragDelta(object sender, DragDeltaEventArgs e)
+		{
+			OnResizeBottomDragDelta(null, e);
+			OnResizeLeftDragDelta(null, e);
 		}
 
 		public void OnResizeLeftDragDelta(object sender, DragDeltaEventArgs e)

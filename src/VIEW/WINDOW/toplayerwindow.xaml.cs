@@ -161,7 +161,18 @@ namespace VIEW.WINDOW {
 
             //- Set ThumbnailWindow
             LiveEditingBar.ThumbnailWindow = new LiveEditingThumbnailWindow();
-            ((VIEWMODELS.VIEWMODEL.TimeShiftSliderBarViewModel)LiveEditingBar.ViewModel).MaximumTime = new TimeSpan(30, 0, 0);
+
+            // The bars show CRecMain's slider view models, on which the time-line commands act;
+            // the first window to need one creates it.
+            if (null == CRecMain.Singleton.vmLiveEditing) {
+                CRecMain.Singleton.vmLiveEditing = new LiveEditingSliderBarViewModel();
+            }
+            LiveEditingBar.ViewModel = CRecMain.Singleton.vmLiveEditing;
+            if (null == CRecMain.Singleton.vmTimeshiftSliderBarViewModel) {
+                CRecMain.Singleton.vmTimeshiftSliderBarViewModel = new TimeShiftSliderBarViewModel();
+            }
+            TimeShiftBar.ViewModel = CRecMain.Singleton.vmTimeshiftSliderBarViewModel;
+            ((VIEWMODELS.VIEWMODEL.TimeShiftSliderBarViewModel)TimeShiftBar.ViewModel).MaximumTime = new TimeSpan(30, 0, 0);
         }
 
         private void OnUnloadedEvent(object sender, RoutedEventArgs e) {
@@ -357,19 +368,21 @@ namespace VIEW.WINDOW {
                         uProfile = devInfoViemModel.vmStreamProfile.GetCurProfile(false);
 
                         // Both the overlay and the capture page get the same service name and link
-                        // flag so they stay in step.
-                        string s = InfoTracker.EnumHelper.GetEnumDescription(uProfile.eStreamService);
-                        CRecMain.Singleton.GetViewModelManager().vmTopLayer.strStreamService = s;
-                        CRecMain.Singleton.vmCapturePage.strStreamService = s;
-                        // A plain RTMP target has no channel page, so the link button is hidden;
-                        // any other service shows it.
-                        if (string.Compare(s, "RTMP", StringComparison.CurrentCulture) == 0) {
-                            CRecMain.Singleton.GetViewModelManager().vmTopLayer.bHttpLink = false;
-                            CRecMain.Singleton.vmCapturePage.bHttpLink = false;
-                        }
-                        else {
-                            CRecMain.Singleton.GetViewModelManager().vmTopLayer.bHttpLink = true;
-                            CRecMain.Singleton.vmCapturePage.bHttpLink = true;
+                        // flag so they stay in step. Without a profile they keep their values.
+                        if (uProfile != null) {
+                            string s = InfoTracker.EnumHelper.GetEnumDescription(uProfile.eStreamService);
+                            CRecMain.Singleton.GetViewModelManager().vmTopLayer.strStreamService = s;
+                            CRecMain.Singleton.vmCapturePage.strStreamService = s;
+                            // A plain RTMP target has no channel page, so the link button is hidden;
+                            // any other service shows it.
+                            if (string.Compare(s, "RTMP", StringComparison.CurrentCulture) == 0) {
+                                CRecMain.Singleton.GetViewModelManager().vmTopLayer.bHttpLink = false;
+                                CRecMain.Singleton.vmCapturePage.bHttpLink = false;
+                            }
+                            else {
+                                CRecMain.Singleton.GetViewModelManager().vmTopLayer.bHttpLink = true;
+                                CRecMain.Singleton.vmCapturePage.bHttpLink = true;
+                            }
                         }
 
                         if (CRecMain.Singleton.DeviceManager.IsStreamLogin()) {
