@@ -392,9 +392,9 @@ namespace VIEW.MDI
                     PLUG_STATE device_state = (PLUG_STATE)dicDeviceState[strDisplayName];
                     switch (device_state)
                     {
-                        case PLUG_STATE.PLUG_OUT:
-                            // If the device selection dialog is open, that dialog picks the
-                            // replacement instead of resetting the device here.
+                        case PLUG_STATE.PLUG_IN:
+                            // The layer's device is back. If the device selection dialog is open,
+                            // that dialog picks the device instead of resetting it here.
                             if (null != webcamListWnd)
                             {
                                 webcamListWnd.DetectAndSelectAutomatically();
@@ -405,7 +405,7 @@ namespace VIEW.MDI
                                 ShowNoneIcon(false);
                             }
                             break;
-                        case PLUG_STATE.PLUG_IN:
+                        case PLUG_STATE.PLUG_OUT:
                             {
                                 ShowNoneIcon(true);
                                 ViewModel.StartPreview();

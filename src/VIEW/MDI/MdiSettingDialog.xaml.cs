@@ -64,20 +64,24 @@ namespace VIEW.MDI
                     {
                         m_ViewModel.ImgWarning = TryFindResource("LAB_PICTURE_NOT_FOUND") as string;
                     }
+                    gdDeviceName.Visibility = gdWebcamName.Visibility = spKeyingPanel.Visibility = spSettingPanel.Visibility = Visibility.Collapsed;
                     break;
 
                 case PIP_TYPE.MEDIA_VIDEO:
                     m_ViewModel.Title = TryFindResource("LAB_EDIT_CAPTURE_CARD") as string;
+                    gdImagePath.Visibility = gdWebcamName.Visibility = spKeyingPanel.Visibility = spSettingPanel.Visibility = Visibility.Collapsed;
                     break;
 
                 case PIP_TYPE.WEBCAM:
                     m_ViewModel.Title = TryFindResource("LAB_EDIT_WEBCAM") as string;
                     m_ViewModel.InitWebcamList();
                     InitKeyingPanel();
+                    gdDeviceName.Visibility = gdImagePath.Visibility = Visibility.Collapsed;
                     break;
 
                 default:
                     m_ViewModel.Title = TryFindResource("LAB_EDIT_CAPTURE_CARD") as string;
+                    gdImagePath.Visibility = gdWebcamName.Visibility = spKeyingPanel.Visibility = spSettingPanel.Visibility = Visibility.Collapsed;
                     break;
             }
         }
@@ -482,7 +486,7 @@ namespace VIEW.MDI
                 // The bitmap covers the whole virtual screen, and the virtual-screen point (Left,
                 // Top) lands at bitmap pixel (0,0).
                 Win32Api.BitBlt(pDesrHDC, 0, 0, width, height, oDestHDC, Left, Top, 0x40CC0020); // SRCCOPY | CAPTUREBLT
-                Win32Api.ReleaseDC(IntPtr.Zero, oDestHDC);
+                Win32Api.ReleaseDC(Win32Api.GetDesktopWindow(), oDestHDC);
 
                 oGraphics.ReleaseHdc();
             }
