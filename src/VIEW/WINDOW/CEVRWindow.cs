@@ -285,6 +285,8 @@ namespace VIEW.WINDOW
             this.LiveEditingBar.OnValueChanged -= OnTimeShiftBarValueChanged;
             this.LiveEditingBar.OnThumbnailPositionChanged -= OnThumbnailPositionChanged;
             this.LiveEditingBar.IsVisibleChanged -= OnLiveEditingBarIsVisibleChanged;
+            // CRecMain's view model outlives this window; the bar lets go of it.
+            this.LiveEditingBar.ViewModel = null;
             if (null != LiveEditingBar.ThumbnailWindow)
             {
                 LiveEditingBar.ThumbnailWindow.IsVisibleChanged -= OnThumbnailWindowIsVisibleChanged;

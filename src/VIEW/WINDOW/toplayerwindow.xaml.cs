@@ -180,6 +180,9 @@ namespace VIEW.WINDOW {
             m_curRecordTimer.Dispose();
 
             RegControllayerEvent(false);
+            // CRecMain's view models outlive this window; the bars let go of them.
+            LiveEditingBar.ViewModel = null;
+            TimeShiftBar.ViewModel = null;
             // Removes the ButtonClickCommand binding added in InitUIBinding; after this the
             // buttons no longer run their actions.
             this.CommandBindings.Clear();
