@@ -712,6 +712,7 @@ namespace VIEWMODELS.VIEWMODEL
                 //Update UI
                 CRecMain.Singleton.SetApCommand(AP_CMD.EVR_WINDOW_OPERATION, EVR_WINDOW_OPERATION.OP_ALL);
                 CRecMain.Singleton.RefreshDashBoardWindow();
+                bRet = true;
             }
 
             CAVerDebug.Log("- bRet = {0}", bRet);

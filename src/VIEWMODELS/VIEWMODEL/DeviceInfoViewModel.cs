@@ -588,8 +588,10 @@ namespace VIEWMODELS.VIEWMODEL
 
 				ComboBoxItemData oldSelectedItem = Model.cbbxQuality;
 				bool bRestore = false;
-
-				ShowWarnMessage("LAB_CONFIRM_CHANGE", "LAB_CLEAR_ALL_CLIPS", "LAB_OK", "LAB_CANCEL", ref bRestore);
+				if (m_bInitCompleted == true)
+				{
+					ShowWarnMessage("LAB_CONFIRM_CHANGE", "LAB_CLEAR_ALL_CLIPS", "LAB_OK", "LAB_CANCEL", ref bRestore);
+				}
 
 				Model.cbbxQuality = value;
 
@@ -838,8 +840,6 @@ namespace VIEWMODELS.VIEWMODEL
 				bool oldSelectedItem = Model.bEnableMic;
 				Model.bEnableMic = value;
 
-				String strBaseDeviceName = CRecMain.Singleton.DeviceManager.GetMainDeviceDisplayName();
-
 				// Without any microphone, only the flag is saved; no timer is started and the
 				// graph is not touched.
 				if (Model.obcComboBoxExternalVol != null && Model.obcComboBoxExternalVol.Count > 0)
@@ -886,7 +886,7 @@ namespace VIEWMODELS.VIEWMODEL
 
 						if (cbbxExternalVol != null)
 						{
-							CRegistryManager.Signton.RegDeviceInfo.SaveRegDeviceInfo(strBaseDeviceName, REG_DEVICEINFO_ATTRIBUTE.MIC_NAME, cbbxExternalVol.Content.ToString());
+							SaveRegValue(REG_DEVICEINFO_ATTRIBUTE.MIC_NAME, cbbxExternalVol.Content.ToString());
 						}
 					}
 					else
@@ -1309,12 +1309,14 @@ namespace VIEWMODELS.VIEWMODEL
 					}
 				}
 				
+				if (objUserProfile != null)
 				{
 					ComboBoxItemData info = new ComboBoxItemData();
 					info.Content = objUserProfile.nFPS.ToString();
 					m_Model.RecQualityFrameRate = info;
 				}
 
+				if (objUserProfile != null)
 				{
 					ComboBoxItemData info = new ComboBoxItemData();
 					// Integer division truncates to whole Mbps. For example, 6000 kbps shows as 6
@@ -1323,12 +1325,14 @@ namespace VIEWMODELS.VIEWMODEL
 					m_Model.RecQualityVideoBitRate = info;
 				}
 
+				if (objUserProfile != null)
 				{
 					ComboBoxItemData info = new ComboBoxItemData();
 					info.Content = String.Format("{0} kbps", objUserProfile.nAudioBitrate.ToString());
 					m_Model.RecQualityAudioBitRate = info;
 				}
 
+				if (objUserProfile != null)
 				{
 					ComboBoxItemData info = new ComboBoxItemData();
 					info.Content = String.Format("{0}", EnumHelper.GetDescription(objUserProfile.eEncoder));
@@ -1487,7 +1491,7 @@ namespace VIEWMODELS.VIEWMODEL
 					objUserProfile = stuQuality.objLowQuality;
 				}
 
-				if (this.vmRecordProfile != null && this.vmRecordProfile.cbbxEncoder != null)
+				if (objUserProfile != null && this.vmRecordProfile != null && this.vmRecordProfile.cbbxEncoder != null)
 				{
 					// The recording profile's encoder is replaced by the encoder selected in the
 					// record-profile view model. The Tag may hold a 64-bit value; only its low 32
@@ -1792,7 +1796,8 @@ namespace VIEWMODELS.VIEWMODEL
 			Param.strDisplayName = DeviceDisplayName;
 			Param.objUserProfile = objUserProfile;
 			Param.strPath = GetSavedPath();
-			Param.strFileName = DefaultVideoTagName;
+			Param.strFileName = CreateFileName();
+			Param.strTagName = DefaultVideoTagName;
 
 			Param.bIsTimeShiftMode = true;
 			// The timeshift buffer length comes from the device's stored picture time.
@@ -2530,11 +2535,16 @@ namespace VIEWMODELS.VIEWMODEL
 				m_bNetDialogInit = true;
 			}
 
-			if(m_msgNetDialog != null && m_msgNetDialog.IsVisible)
+			// The dialog belongs to the UI thread; this tick runs on a pool thread.
+			uint unCountDown = m_unCountDown;
+			Application.Current.Dispatcher.BeginInvoke((Action)(() =>
 			{
-				string strContent = string.Format(Application.Current.TryFindResource("LAB_STOP_STREAM_COUNTDOWN") as string, m_unCountDown);
-				m_msgNetDialog.SetMessageContent(strContent);
-			}
+				if(m_msgNetDialog != null && m_msgNetDialog.IsVisible)
+				{
+					string strContent = string.Format(Application.Current.TryFindResource("LAB_STOP_STREAM_COUNTDOWN") as string, unCountDown);
+					m_msgNetDialog.SetMessageContent(strContent);
+				}
+			}));
 			m_unCountDown--;
 		}
 
@@ -3407,7 +3417,8 @@ namespace VIEWMODELS.VIEWMODEL
 				RecTabItem = false;
 				AirTabItem = true;
 
-				if (DeviceState.DEVICESTATE_NOGRAPH != DeviceState)
+				// Like PictBackAction, nothing starts before initialization completes.
+				if (m_bInitCompleted && DeviceState.DEVICESTATE_NOGRAPH != DeviceState)
 				{
 					CRecMain.Singleton.SetApCommand(AP_CMD.START_STREAM_PREVIEW, null);
 				}

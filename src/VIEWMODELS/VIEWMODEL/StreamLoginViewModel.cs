@@ -1145,7 +1145,7 @@ namespace VIEWMODELS.VIEWMODEL
                                 {
                                     ComboBoxItemData item = new ComboBoxItemData();
                                     item.Content = stream.strChannelName;
-                                    item.Tag = uiIndex;
+                                    item.Tag = uiIndex++;
                                     if (null != item.Content)
                                     {
                                         obcChannelName.Add(item);
