@@ -248,12 +248,9 @@ namespace VIEW.PAGE
                         strSelectedPath = this.OpenFileDialog();
                         if (!string.IsNullOrEmpty(strSelectedPath))
                         {
-                            // Unlike Browse and Add, Move and Copy always append "\\RECentral". A
-                            // selected drive root such as "D:\\" therefore becomes
-                            // "D:\\\\RECentral".
                             if (!this.RECentralFolderExist(strSelectedPath))
                             {
-                                strSelectedPath += "\\RECentral";
+                                strSelectedPath = Path.Combine(strSelectedPath, "RECentral");
                             }
                             bool iSDirectoryExist = Directory.Exists(strSelectedPath);
                             if (!iSDirectoryExist)
@@ -284,7 +281,7 @@ namespace VIEW.PAGE
                         {
                             if (!this.RECentralFolderExist(strSelectedPath))
                             {
-                                strSelectedPath += "\\RECentral";
+                                strSelectedPath = Path.Combine(strSelectedPath, "RECentral");
                             }
                             bool iSDirectoryExist = Directory.Exists(strSelectedPath);
                             if (!iSDirectoryExist)

@@ -736,6 +736,24 @@ namespace VIEW.PAGE
                     CRegistryConfig.Singleton.Write(REG_CONFIG.SAVE_FOLDER, newPath);
                 }
             }
+
+            // The media library's databases; the one that is the save folder is the one in use.
+            CRecMain.Singleton.vmSettingPage.obcDatabase.Clear();
+            object objDB = null;
+            if (CMgrControllayer.Singleton.GetCommand(MGR_CTRL_CMD.MGR_CTRL_CMD_SETTING_PAGE_DATABASE_GET_LIST, ref objDB))
+            {
+                foreach (string strPath in (List<string>)objDB)
+                {
+                    DataBaseItem item = new DataBaseItem();
+                    item.strPath = strPath;
+                    item.Img = @"\RESOURCE\IMAGE\SETTING_PAGE\setting_icon_database.png";
+                    CRecMain.Singleton.vmSettingPage.obcDatabase.Add(item);
+                    if (string.Compare(strPath, CRecMain.Singleton.vmSettingPage.strSavePath, true) == 0)
+                    {
+                        CRecMain.Singleton.vmSettingPage.cbbxSelectedDatabase = item;
+                    }
+                }
+            }
         }
     }
 }

@@ -288,13 +288,14 @@ namespace VIEW.PAGE
 
                     foreach (AVER_DEVICE_INFO devInfo in vpDevices)
                     {
-                        // Matches on the exact, case-sensitive display name. Every capture-list
-                        // entry with that name is added, with its raw device name as the text.
-                        if (strDevDisplayName == devInfo.strDisplayName)
+                        // Matches on the exact, case-sensitive display name, with the same filter
+                        // and shown name as GetDeviceInfo.
+                        if (strDevDisplayName == devInfo.strDisplayName && devInfo.bIsAVerCapDevice && !devInfo.bIsScreenCapture &&
+                            string.Compare(devInfo.strDeviceName, ControllayerConstance.PIP_BASE_CAPTURE) != 0)
                         {
                              //Combo Box
                             ComboBoxItemData cbbxDev = new ComboBoxItemData();
-                            cbbxDev.Content = devInfo.strDeviceName;
+                            cbbxDev.Content = CRecMain.Singleton.CheckDeviceName(devInfo.strDeviceName);
                             cbbxDev.Tag = devInfo.strDisplayName ;
                             CRecMain.Singleton.vmSettingPage.obcComboboxDevice.Add(cbbxDev);
                             //Info UC

@@ -557,8 +557,8 @@ namespace VIEW.PAGE
             {
                 if (!System.IO.Directory.Exists(strName))
                 {
-                    // Folder not exist
-                    ShowFolderStateMsgWin(FolderState.NOTEXIST);
+                    // Folder not exist: the dialog's own pick (already checked) or "" is the result.
+                    return ShowFolderStateMsgWin(FolderState.NOTEXIST);
                 }
 
                 StreamReader sr = null;
@@ -583,8 +583,8 @@ namespace VIEW.PAGE
                 catch (Exception e)
                 {
                     // After a failed write, the protection dialog can reopen the picker. The path
-                    // it returns, possibly "", replaces strName.
-                    strName = ShowFolderStateMsgWin(FolderState.PROTECT);
+                    // it returns, already checked, or "" is the result.
+                    return ShowFolderStateMsgWin(FolderState.PROTECT);
                 }
                 finally
                 {
