@@ -1725,7 +1725,7 @@ namespace VIEWMODELS.VIEWMODEL
                 objStreamQuality.eReqLv = _eQualityLevel;
                 objStreamQuality.bIsScreenCapture = bIsScreenCapture;
                 object objParam = objStreamQuality;
-                bFlag = Controllayer.CControllayer.Singleton.GetCommand(CTRL_CMD.GET_STREAM_SUPPORT_PARAM, ref objParam);
+                bFlag = Controllayer.CControllayer.Singleton.GetCommand(CTRL_CMD.GET_STREAM_SERVICE_QUALITY_INTERFACE, ref objParam);
                 if(bFlag)
                 {
                     ComboBoxItemData objVideoBitrate = new ComboBoxItemData();

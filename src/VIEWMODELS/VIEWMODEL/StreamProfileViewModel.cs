@@ -647,7 +647,7 @@ namespace VIEWMODELS.VIEWMODEL
 			streamSupportParam.eReqLv = regProfileInfo.eStreamQuality;
 
 			object objTemp = streamSupportParam;
-			bool bGetCmdOK = CControllayer.Singleton.GetCommand(CTRL_CMD.GET_STREAM_SERVICE_QUALITY_INTERFACE, ref objTemp);
+			bool bGetCmdOK = CControllayer.Singleton.GetCommand(CTRL_CMD.GET_STREAM_SUPPORT_PARAM, ref objTemp);
 			if (!bGetCmdOK)
 			{
 				CAVerDebug.Log("SyncProfileViewModel Failed");
