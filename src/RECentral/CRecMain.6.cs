@@ -365,6 +365,7 @@ namespace RECentral
                             {
                                 RECORD_PARAM objRecordParam = (RECORD_PARAM)_objParam;
                                 SetGameTagbyFileName(objRecordParam.strFileName, objRecordParam.strTagName);
+                                SetRecAirTimer(true, objRecordParam.strDisplayName);
                             }
                             else
                             {
@@ -378,6 +379,7 @@ namespace RECentral
                             if (bRetVal)
                             {
                                 STREAM_PARAM objStreamParam = (STREAM_PARAM)_objParam;
+                                SetRecAirTimer(true, objStreamParam.strDisplayName);
 
                                 // Only a stream that is also saved to a file (bIsDump) has a file
                                 // name to tag.

@@ -2827,7 +2827,20 @@ namespace VIEWMODELS.VIEWMODEL
 			return bRet;
 		}
 
-		public bool bMute { get; set; }
+		private bool m_bMute;
+		/// <summary>
+		/// Set by the device manager when the active device changes; the device layer mutes or
+		/// unmutes this device's audio.
+		/// </summary>
+		public bool bMute
+		{
+			get { return m_bMute; }
+			set
+			{
+				m_bMute = value;
+				CControllayer.Singleton.SetCommand(CTRL_CMD.COMMAND_DEVICE_MUTE, new Dictionary<String, Boolean> { { DeviceDisplayName, value } });
+			}
+		}
 
 		public ColorAdjustmentViewModel ColorSetting 
 		{
