@@ -1064,8 +1064,9 @@ namespace VIEWMODELS.VIEWMODEL
 
 		/// <summary>
 		/// Reports whether the stored credentials are enough for the selected service.
-		/// Password-based services need both user name and password. Facebook and YouTube need an
-		/// access token. USTREAM_OAUTH needs both a token and a user name. Any other service, or no
+		/// Password-based services (also Niconico and RTMP) need both user name and password.
+		/// Facebook, Twitch and YouTube need an access token. USTREAM_OAUTH and Hitbox need both a
+		/// token and a user name, as the login dialog's own check does. Any other service, or no
 		/// selected profile, counts as not signed in.
 		/// </summary>
 		public bool IsStreamLogin()
@@ -1077,6 +1078,8 @@ namespace VIEWMODELS.VIEWMODEL
 				switch(eStreamService)
 				{
 					case STREAM_SERVICE.STREAM_SERVICE_POWER_BROADCAST:
+					case STREAM_SERVICE.NICONICO:
+					case STREAM_SERVICE.RTMP:
 						{
 							if (!string.IsNullOrEmpty(strUserAccount) &&
 								!string.IsNullOrEmpty(strPassWord))
@@ -1087,6 +1090,7 @@ namespace VIEWMODELS.VIEWMODEL
 						break;
 					case STREAM_SERVICE.STREAM_SERVICE_FB_BROADCAST_FAN_PAGE:
 					case STREAM_SERVICE.STREAM_SERVICE_FB_BROADCAST_ME:
+					case STREAM_SERVICE.TWITCH:
 						{
 							if (!string.IsNullOrEmpty(strAccessToken))
 							{
@@ -1117,6 +1121,7 @@ namespace VIEWMODELS.VIEWMODEL
 						}
 						break;
 					case STREAM_SERVICE.STREAM_SERVICE_USTREAM_OAUTH:
+					case STREAM_SERVICE.HITBOX:
 						{
 							if (!string.IsNullOrEmpty(strAccessToken) &&
 								!string.IsNullOrEmpty(strUserAccount))
@@ -1267,6 +1272,8 @@ namespace VIEWMODELS.VIEWMODEL
 						}
 						break;
 					case STREAM_SERVICE.STREAM_SERVICE_POWER_BROADCAST:
+					case STREAM_SERVICE.NICONICO:
+					case STREAM_SERVICE.RTMP:
 						{
 							_objStreamOauthParam.strUserName = _strID;
 							_objStreamOauthParam.strUserPassword = _strPW;
@@ -1274,6 +1281,7 @@ namespace VIEWMODELS.VIEWMODEL
 						break;
 					case STREAM_SERVICE.STREAM_SERVICE_FB_BROADCAST_FAN_PAGE:
 					case STREAM_SERVICE.STREAM_SERVICE_FB_BROADCAST_ME:
+					case STREAM_SERVICE.TWITCH:
 						{
 							_objStreamOauthParam.strAccessToken = _strAccessToken;
 						}
@@ -1285,6 +1293,7 @@ namespace VIEWMODELS.VIEWMODEL
 						}
 						break;
 					case STREAM_SERVICE.STREAM_SERVICE_USTREAM_OAUTH:
+					case STREAM_SERVICE.HITBOX:
 						{
 							_objStreamOauthParam.strAccessToken = _strAccessToken;
 							_objStreamOauthParam.strUserName = _strID;
