@@ -232,8 +232,9 @@ namespace VIEW.PAGE
                     CRecMain.Singleton.vmSettingPage.bRecProfileBtnIsEnable = false;
                 }
                 // A profile named "Default Profile" (ignoring case) cannot be edited. This
-                // overrides the enable set just above and runs even when the list is empty.
-                if (string.Compare(m_vmSelectedDeviceInfo.vmRecordProfile.cbbxProfile.Content.ToString(), "Default Profile", true) == 0)
+                // overrides the enable set just above.
+                if (null != m_vmSelectedDeviceInfo.vmRecordProfile.cbbxProfile &&
+                    string.Compare(m_vmSelectedDeviceInfo.vmRecordProfile.cbbxProfile.Content.ToString(), "Default Profile", true) == 0)
                 {
                     CRecMain.Singleton.vmSettingPage.bRecProfileBtnIsEnable = false;
                 }
