@@ -739,6 +739,7 @@ namespace VIEW.PAGE
 
             // The media library's databases; the one that is the save folder is the one in use.
             CRecMain.Singleton.vmSettingPage.obcDatabase.Clear();
+            CRecMain.Singleton.vmSettingPage.cbbxSelectedDatabase = null;
             object objDB = null;
             if (CMgrControllayer.Singleton.GetCommand(MGR_CTRL_CMD.MGR_CTRL_CMD_SETTING_PAGE_DATABASE_GET_LIST, ref objDB))
             {
