@@ -179,9 +179,22 @@ namespace RECentral
                         // unboxing.
                         op |= (EVR_WINDOW_OPERATION)objParam;
 
+                        // The preview size is measured from the video window's placement, so it is
+                        // recomputed on the UI thread.
                         App.Current.Dispatcher.BeginInvoke(new Action(() =>
                         {
+                            if (EVR_WINDOW_OPERATION.OP_REFRESH == (op & EVR_WINDOW_OPERATION.OP_REFRESH))
+                            {
+                                RefreshDashBoardWindow(true);
+                            }
                         }));
+                        break;
+                    }
+                case AP_CMD.LOCK_REC_BTN:
+                    {
+                        // True locks the function buttons while a graph switches; the end of the
+                        // queued graph action unlocks them.
+                        vmEVRWindow.EnableFuncButtons = !(bool)objParam;
                         break;
                     }
                 case AP_CMD.SET_HIDEFUNCTIONALMESSAGE:

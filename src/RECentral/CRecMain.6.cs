@@ -412,6 +412,16 @@ namespace RECentral
                     // command was sent or whether it failed.
                     HideWaitingMessage();
 
+                    // The graph reports its state when the command ends: whether the main device
+                    // records, success once the capture layer took the command, and the function
+                    // buttons locked for the switch are free again.
+                    MessageManager.Singleton.bRecording = DeviceManager.bIsRecording;
+                    if (bRetVal)
+                    {
+                        MessageManagerState(GRAPH_INFO_STATE.GRAPH_INFO_SUCCESS);
+                    }
+                    SetApCommand(AP_CMD.LOCK_REC_BTN, false);
+
                     CAVerDebug.Log(" Leave objLockGraphAction");
                 }
                 
@@ -718,9 +728,10 @@ namespace RECentral
 
                     bRetVal = true;
                 }
-
-                
-
+                else
+                {
+                    MessageManagerState(GRAPH_INFO_STATE.GRAPH_INFO_DEVICE_DISAPPEAR);
+                }
             }
 
            CAVerDebug.Log("-");

@@ -44,7 +44,7 @@ namespace RECentral
         private VIEWMODELS.VIEWMODEL.LiveEditProgressBarViewModel m_vmLiveEditExportProgressBar = new VIEWMODELS.VIEWMODEL.LiveEditProgressBarViewModel();
         private CCapturePageViewModel m_vmCapturePage = new CCapturePageViewModel();
         private VIEWMODELS.VIEWMODEL.SettingPageViewModel m_vmSettingPage = new VIEWMODELS.VIEWMODEL.SettingPageViewModel();
-        private TimeShiftSliderBarViewModel m_vmTimeshiftViewModel;
+        private TimeShiftSliderBarViewModel m_vmTimeshiftViewModel = new TimeShiftSliderBarViewModel();
         private LiveEditingSliderBarViewModel m_vmLiveEditing;
         private CEVRWindowViewModel m_vmEVRWindow = new CEVRWindowViewModel();
         private DorteRo.UTIL.CThread m_tWaitingThread;

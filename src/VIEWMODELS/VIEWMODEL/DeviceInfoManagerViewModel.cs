@@ -71,12 +71,16 @@ namespace VIEWMODELS.VIEWMODEL
             {
                 return;
             }
+            // The first device, or the first one after the current device went away, becomes
+            // the current one; activating it starts its preview.
+            bool bActivate = (null == GetCurDevInfoViewModel());
+
             // Keyed by DeviceDisplayName. Adding a second view model with the same name throws
             // ArgumentException instead of replacing the first.
             vmDicDeviceInfo.Add(_vmDeviceInfo.DeviceDisplayName, _vmDeviceInfo);
+            CRecMain.Singleton.MessageManagerState(GRAPH_INFO_STATE.GRAPH_INFO_DEVICE_EXIST);
 
-            // The first device becomes the current one; activating it starts its preview.
-            if (string.IsNullOrEmpty(m_strCurDeviceDisplayName))
+            if (bActivate)
             {
                 ChangeActiveDevice(_vmDeviceInfo.DeviceDisplayName, true);
             }
@@ -98,6 +102,11 @@ namespace VIEWMODELS.VIEWMODEL
                 return;
             }
             vmDicDeviceInfo.Remove(_strDeviceDisplayName);
+            // The preview tells that its device went away.
+            if (null == GetCurDevInfoViewModel())
+            {
+                CRecMain.Singleton.MessageManagerState(GRAPH_INFO_STATE.GRAPH_INFO_DEVICE_DISAPPEAR);
+            }
         }
 
         /// <summary>
