@@ -392,7 +392,8 @@ namespace RECentral
                             }
                             break;    
                         // Thumbnail saving was stopped in PrepareGraphAction. It starts again only
-                        // after a reconnect succeeds.
+                        // after a live-edit start or a reconnect succeeds.
+                        case CTRL_CMD.COMMAND_LIVEEDIT:
                         case CTRL_CMD.TIMESHIFT_RECONNECT:
                             if (bRetVal)
                             {
