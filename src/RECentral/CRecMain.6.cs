@@ -394,7 +394,8 @@ namespace RECentral
                             }
                             break;    
                         // Thumbnail saving was stopped in PrepareGraphAction. It starts again only
-                        // after a reconnect succeeds.
+                        // after a live-edit start or a reconnect succeeds.
+                        case CTRL_CMD.COMMAND_LIVEEDIT:
                         case CTRL_CMD.TIMESHIFT_RECONNECT:
                             if (bRetVal)
                             {
@@ -413,6 +414,16 @@ namespace RECentral
                     // This is the normal end of the busy indicator. It runs no matter which
                     // command was sent or whether it failed.
                     HideWaitingMessage();
+
+                    // The graph reports its state when the command ends: whether the main device
+                    // records, success once the capture layer took the command, and the function
+                    // buttons locked for the switch are free again.
+                    MessageManager.Singleton.bRecording = DeviceManager.bIsRecording;
+                    if (bRetVal)
+                    {
+                        MessageManagerState(GRAPH_INFO_STATE.GRAPH_INFO_SUCCESS);
+                    }
+                    SetApCommand(AP_CMD.LOCK_REC_BTN, false);
 
                     CAVerDebug.Log(" Leave objLockGraphAction");
                 }
@@ -720,9 +731,10 @@ namespace RECentral
 
                     bRetVal = true;
                 }
-
-                
-
+                else
+                {
+                    MessageManagerState(GRAPH_INFO_STATE.GRAPH_INFO_DEVICE_DISAPPEAR);
+                }
             }
 
            CAVerDebug.Log("-");
