@@ -1063,8 +1063,8 @@ namespace VIEW.WINDOW
         
         private void OnBtnRecordClick(object sender, RoutedEventArgs e)
         {
-            // EnableFuncButtons works as a one-shot guard against double clicks. It is set false
-            // before the command is sent, and this file never sets it back to true.
+            // EnableFuncButtons guards against double clicks. It is set false before the command
+            // is sent; CRecMain sets it back (LOCK_REC_BTN) when the graph action ends.
             if (false == ViewModel.EnableFuncButtons)
             {
                 return;
