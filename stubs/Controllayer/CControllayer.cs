@@ -3,7 +3,7 @@
 // from the commands it receives and answers every query from that state and from the inputs.
 // The devices come from the environment variable RECENTRAL_DEVICES (device names separated by
 // ';', one device "Capture Device" when unset), the microphones from RECENTRAL_MICS (one
-// "Microphone" when unset). Record, export, stream dump and snapshot write a placeholder file at
+// "Microphone" when unset); a change of the user's variable plugs devices in or out. Record, export, stream dump and snapshot write a placeholder file at
 // the path their parameters name.
 using System;
 using System.Collections.Generic;
@@ -28,15 +28,10 @@ namespace Controllayer
             public DeviceState eState = DeviceState.DEVICESTATE_NOGRAPH;
             public bool bMute;
             public uint unBalance = 50;
-            public uint unVideoInput;
-            public uint unAudioInput;
-            public uint[] arrKeying;
             public string strMicName;
             public bool bDesktopAudio;
             public long lCurPos;
-            public EVR_SWITCH_MODE eEVRMode = EVR_SWITCH_MODE.MAIN_RENDERER;
             public EVR_PARAM objEVR;
-            public GraphManagerParam.AVLED_STATUS eLED;
             public DateTime dtRecordStart;
             public string strRecordFile;
             public Queue<SBE_NOTIFY_EVENT> queEvent = new Queue<SBE_NOTIFY_EVENT>();
@@ -48,7 +43,6 @@ namespace Controllayer
         private List<string> m_listMic = new List<string>();
         private readonly Dictionary<string, int> m_dicMicVol = new Dictionary<string, int>();
         private readonly List<PIP_SLAVE_INFO> m_listPIPMerge = new List<PIP_SLAVE_INFO>();
-        private GraphManagerParam.AVLED_STATUS m_eLED;
         private Timer m_timerRecordInfo;
         private readonly CStreamManager m_StreamManager = new CStreamManager();
 
@@ -66,7 +60,8 @@ namespace Controllayer
         #region Settings
         private static List<string> ReadList(string _strVariable, string _strDefault)
         {
-            string strValue = Environment.GetEnvironmentVariable(_strVariable);
+            // The user's setting comes first: unlike the process environment, it can change while the program runs.
+            string strValue = Environment.GetEnvironmentVariable(_strVariable, EnvironmentVariableTarget.User) ?? Environment.GetEnvironmentVariable(_strVariable);
             if (string.IsNullOrWhiteSpace(strValue))
                 strValue = _strDefault;
             return strValue.Split(';').Select(s => s.Trim()).Where(s => s.Length > 0).Distinct().ToList();
@@ -107,14 +102,13 @@ namespace Controllayer
         }
 
         /// Reads the microphone setting again; a changed list raises MIC_UPDATE.
-        private List<string> RefreshMics()
+        private void RefreshMics()
         {
             List<string> listMic = ReadList("RECENTRAL_MICS", "Microphone");
             bool bChanged = !listMic.SequenceEqual(m_listMic);
             m_listMic = listMic;
             if (bChanged && m_timerRecordInfo != null)
                 CGraphEventManager.Singleton.PostEvent(CTRL_EVENT_ID.MIC_UPDATE, new List<string>(listMic));
-            return listMic;
         }
         #endregion
 
@@ -161,9 +155,12 @@ namespace Controllayer
                 || _eState == DeviceState.DEVICE_STATE_TIMESHIFT_RECORDING || _eState == DeviceState.DEVICE_STATE_LIVEEDIT_RECORDING;
         }
 
-        /// Every second while a device records: its elapsed seconds and how full the target disk is.
+        /// Every second: the device and microphone settings are read again; while a device records,
+        /// its elapsed seconds and how full the target disk is.
         private void OnRecordInfoTimer(object _o)
         {
+            RefreshDevices();
+            RefreshMics();
             List<CDevice> listRecording;
             lock (m_objLock)
             {
@@ -344,30 +341,13 @@ namespace Controllayer
 
                 case CTRL_CMD.SET_VIDEOINPUT:
                 case CTRL_CMD.SET_AUDIOINPUT:
-                    foreach (KeyValuePair<string, int> input in (Dictionary<string, int>)_objParam)
-                    {
-                        dev = GetDevice(input.Key);
-                        if (dev == null)
-                            return false;
-                        if (_eCmd == CTRL_CMD.SET_VIDEOINPUT)
-                            dev.unVideoInput = (uint)input.Value;
-                        else
-                            dev.unAudioInput = (uint)input.Value;
-                    }
-                    return true;
+                    return ((Dictionary<string, int>)_objParam).Keys.All(k => GetDevice(k) != null);
 
                 case CTRL_CMD.SET_KEYING_EFFECT:
                     // Per device: keying type, colour, offset and the two SmartCam settings.
                     // SmartCam keying is a separately licensed component that this stand-in does
                     // not have: it is refused, so the program falls back to no keying.
-                    foreach (KeyValuePair<string, uint[]> keying in (Dictionary<string, uint[]>)_objParam)
-                    {
-                        dev = GetDevice(keying.Key);
-                        if (dev == null || keying.Value[0] == 2)
-                            return false;
-                        dev.arrKeying = keying.Value;
-                    }
-                    return true;
+                    return ((Dictionary<string, uint[]>)_objParam).All(k => GetDevice(k.Key) != null && k.Value[0] != 2);
 
                 case CTRL_CMD.MICVOL:
                     lock (m_objLock)
@@ -382,21 +362,10 @@ namespace Controllayer
                     return true;
 
                 case CTRL_CMD.STOP_MICVOL:
-                    return true;
-
                 case CTRL_CMD.COMMAND_LED:
-                    m_eLED = (GraphManagerParam.AVLED_STATUS)_objParam;
-                    return true;
-
                 case CTRL_CMD.COMMAND_DEVICE_LEDSTATUS:
-                    {
-                        LED_STATUS_PARAM param = (LED_STATUS_PARAM)_objParam;
-                        dev = GetDevice(param.strDisplayName);
-                        if (dev == null)
-                            return false;
-                        dev.eLED = param.eStatus;
-                        return true;
-                    }
+                    // Nothing to keep: no query reads the meters or the LEDs back.
+                    return true;
 
                 case CTRL_CMD.UPDATE_VIDEOWINDOW:
                     {
@@ -470,7 +439,6 @@ namespace Controllayer
                 case CTRL_CMD.CMD_GET_DEV_INFO_FROM_CAPTURE_LIST:
                 case CTRL_CMD.DETECT_DEVICE:
                     {
-                        RefreshDevices();
                         List<AVER_DEVICE_INFO> list = (List<AVER_DEVICE_INFO>)_objParam;
                         list.Clear();
                         lock (m_objLock)
@@ -485,7 +453,7 @@ namespace Controllayer
                     {
                         List<string> list = (List<string>)_objParam;
                         list.Clear();
-                        list.AddRange(RefreshMics());
+                        list.AddRange(m_listMic);
                         return true;
                     }
 
@@ -723,7 +691,6 @@ namespace Controllayer
             CDevice dev = GetDevice(_strDisplayName);
             if (dev == null)
                 return false;
-            dev.eEVRMode = _eMode;
             if (_eMode == EVR_SWITCH_MODE.SWITCH_TO_LIVEEDITING && dev.eState == DeviceState.DEVICE_STATE_TIMESHIFT_PAUSE)
                 SetState(dev, DeviceState.DEVICE_STATE_TIMESHIFT);
             return true;
@@ -731,7 +698,6 @@ namespace Controllayer
 
         public AVER_DEVICE_INFO GetActiveDeviceInfo(string _strDisplayName)
         {
-            RefreshDevices();
             CDevice dev = GetDevice(_strDisplayName);
             return dev == null ? null : dev.objInfo;
         }

@@ -74,6 +74,9 @@ namespace Controllayer.StreamPlug.LibStreamAuth
 
     public class CStreamManager
     {
+        /// The streaming server the stream keys are for: this machine, or the host named by RECENTRAL_STREAM_SERVER.
+        private static readonly string s_strServer = "rtmp://" + (Environment.GetEnvironmentVariable("RECENTRAL_STREAM_SERVER") ?? "localhost") + "/";
+
         /// A token made from the input, so the same input always gives the same token.
         internal static string Derive(params string[] _parts)
         {
@@ -220,7 +223,7 @@ namespace Controllayer.StreamPlug.LibStreamAuth
                 youtube.strChannelID = Derive("channel", strToken).Substring(0, 16);
                 youtube.objBroadcastInfo.strBroadcastId = Derive("broadcast", strToken, youtube.objBroadcastInfo.strTitle ?? "");
                 youtube.objStreamInfo.strStream = Derive("key", strToken, youtube.objBroadcastInfo.strTitle ?? "");
-                youtube.objStreamInfo.strUrl = "rtmp://localhost/youtube";
+                youtube.objStreamInfo.strUrl = s_strServer + "youtube";
                 youtube.listCategoryInfo = new List<YoutubeCategoryInfo>()
                 {
                     new YoutubeCategoryInfo("20", "Gaming"),
@@ -250,7 +253,7 @@ namespace Controllayer.StreamPlug.LibStreamAuth
                 {
                     strChannelName = strService + " " + strServer,
                     strChannelID = Derive("channel", strToken).Substring(0, 16),
-                    strUrl = "rtmp://localhost/" + strService + "/" + strServer,
+                    strUrl = s_strServer + strService + "/" + strServer,
                     strStreamKey = Derive("key", strService, strToken),
                 });
             }

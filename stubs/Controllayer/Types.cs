@@ -156,20 +156,13 @@ namespace Controllayer
         VIDEO_SCALER_SHUTDOWN,
     }
 
+    /// <summary>Named by the program's IColorSetting, which nothing implements.</summary>
     public enum VideoColorCtrl
     {
-        BRIGHTNESS,
-        CONTRAST,
-        HUE,
-        SATURATION,
     }
 
     public class COLOR_CTRL
     {
-        public int nMin;
-        public int nMax;
-        public int nDefault;
-        public int nValue;
     }
 
     public static class GraphManagerParam
@@ -313,10 +306,9 @@ namespace Controllayer
         public bool bKeepAspectRatio;
     }
 
+    /// <summary>The program only tests for this type; nothing builds one.</summary>
     public class LED_STATUS_PARAM
     {
-        public string strDisplayName;
-        public GraphManagerParam.AVLED_STATUS eStatus;
     }
 
     public class SBE_NOTIFY_EVENT_INFO

@@ -186,7 +186,6 @@ namespace MgrControllayer
                 file.FilePath = info.FullName;
                 file.FileName = info.Name;
                 file.FileSize = info.Exists ? info.Length : (long?)elem.Attribute("Size") ?? 0;
-                file.CreateTime = info.Exists ? info.CreationTime : (DateTime?)elem.Attribute("Date") ?? DateTime.MinValue;
                 if (elem != null)
                 {
                     file.GameTagIndex = (int?)elem.Attribute("GameTag") ?? 0;
@@ -229,7 +228,6 @@ namespace MgrControllayer
                 }
                 elem.SetAttributeValue("Name", file.FileName);
                 elem.SetAttributeValue("Size", file.FileSize);
-                elem.SetAttributeValue("Date", file.CreateTime);
                 elem.SetAttributeValue("GameTag", file.GameTagIndex);
                 elem.SetAttributeValue("SharedPlatform", file.SharedPlatform);
                 elem.SetAttributeValue("MediaProfile", file.MediaProfileName);

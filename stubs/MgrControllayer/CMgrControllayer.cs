@@ -42,7 +42,6 @@ namespace MgrControllayer
         MGR_CTRL_CMD_GET_YOUTUBE_SCREEN_NAME,
         MGR_CTRL_CMD_GET_TWITTER_OAUTH_INFO,
         YOUTUBE_REFRESH_TOKEN,
-        SET_OAUTH_TOKEN,
         FB_LOGOUT,
         YOUTUBE_LOGOUT,
         TWITTER_LOGOUT,
@@ -162,8 +161,6 @@ namespace MgrControllayer
                         return m_SharedWeb.UpdateProgress(Convert.ToInt32(objParam));
                     case MGR_CTRL_CMD.YOUTUBE_REFRESH_TOKEN:
                         return m_SharedWeb.RefreshToken((string)objParam);
-                    case MGR_CTRL_CMD.SET_OAUTH_TOKEN:
-                        return m_SharedWeb.SetAccessToken(Web(args[0]), (string)objParam);
                     case MGR_CTRL_CMD.FB_LOGOUT:
                         return m_SharedWeb.Logout(AVT_SHARED_WEB.AVT_SHARED_WEB_FACEBOOK);
                     case MGR_CTRL_CMD.YOUTUBE_LOGOUT:

@@ -101,16 +101,6 @@ namespace MgrControllayer
             return true;
         }
 
-        /// <summary>A token the program stored from an earlier sign-in.</summary>
-        public bool SetAccessToken(AVT_SHARED_WEB web, string strToken)
-        {
-            if (String.IsNullOrEmpty(strToken))
-                return false;
-            lock (m_lock)
-                m_dicAccessToken[web] = strToken;
-            return true;
-        }
-
         public bool Logout(AVT_SHARED_WEB web)
         {
             lock (m_lock)

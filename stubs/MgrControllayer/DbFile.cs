@@ -1,8 +1,7 @@
 // Stand-in for the vendor's media-library SDK (MgrControllayer): a record of the media database,
-// one recorded or imported file. The file itself gives path, name, size and date; what the
+// one recorded or imported file. The file itself gives path, name and size; what the
 // library adds (game tag, shared platforms, media profile) is kept in MediaLibrary.xml beside
 // the file (see CMediaLibrary).
-using System;
 using System.IO;
 
 namespace MgrControllayer
@@ -14,7 +13,6 @@ namespace MgrControllayer
         public string FileName { get; set; }
         public string Extension { get { return Path.GetExtension(FilePath); } }
         public long FileSize { get; internal set; }
-        public DateTime CreateTime { get; internal set; }
         public int GameTagIndex { get; set; }
         /// <summary>Bit set of the sites the file was shared to.</summary>
         public int SharedPlatform { get; set; }
