@@ -707,7 +707,7 @@ namespace Controllayer
             return GetDevice(_strDisplayName) != null;
         }
 
-        private void Merge(PIP_SLAVE_INFO _info, bool _bUpdate)
+        public void MergePIPDevice(PIP_SLAVE_INFO _info, bool _bUpdate)
         {
             lock (m_objLock)
             {
@@ -719,14 +719,9 @@ namespace Controllayer
             }
         }
 
-        public void MergePIPDevice(PIP_SLAVE_INFO _info, bool _bUpdate)
-        {
-            Merge(_info, _bUpdate);
-        }
-
         public void MergePIPImage(PIP_SLAVE_INFO _info, bool _bUpdate)
         {
-            Merge(_info, _bUpdate);
+            MergePIPDevice(_info, _bUpdate);
         }
 
         public void UpdatePIPMergeList(List<PIP_SLAVE_INFO> _listInfo)
