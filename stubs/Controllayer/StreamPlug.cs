@@ -2,7 +2,8 @@
 // client LibStreamAuth): sign-in, tokens, channel and server lists, stream keys and server
 // ping. Nothing reaches the internet: a sign-in with a non-empty account and password, or a
 // completed sign-in page, succeeds with a token derived from that input; stream keys are derived
-// from the profile's token; the sign-in pages are local files written under the temp folder.
+// from the profile's token, for the server that RECENTRAL_STREAM_SERVER names (this machine when
+// unset); the sign-in pages are local files written under the temp folder.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -74,7 +75,6 @@ namespace Controllayer.StreamPlug.LibStreamAuth
 
     public class CStreamManager
     {
-        /// The streaming server the stream keys are for: this machine, or the host named by RECENTRAL_STREAM_SERVER.
         private static readonly string s_strServer = "rtmp://" + (Environment.GetEnvironmentVariable("RECENTRAL_STREAM_SERVER") ?? "localhost") + "/";
 
         /// A token made from the input, so the same input always gives the same token.
