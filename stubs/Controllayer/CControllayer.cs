@@ -3,8 +3,8 @@
 // from the commands it receives and answers every query from that state and from the inputs.
 // The devices come from the environment variable RECENTRAL_DEVICES (device names separated by
 // ';', one device "Capture Device" when unset), the microphones from RECENTRAL_MICS (one
-// "Microphone" when unset); a change of the user's variable plugs devices in or out. Record, export, stream dump and snapshot write a placeholder file at
-// the path their parameters name.
+// "Microphone" when unset); a change of the user's variable plugs devices in or out. Record,
+// export, stream dump and snapshot write a placeholder file at the path their parameters name.
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
