@@ -2,7 +2,8 @@
 // client LibStreamAuth): sign-in, tokens, channel and server lists, stream keys and server
 // ping. Nothing reaches the internet: a sign-in with a non-empty account and password, or a
 // completed sign-in page, succeeds with a token derived from that input; stream keys are derived
-// from the profile's token; the sign-in pages are local files written under the temp folder.
+// from the profile's token, for the server that RECENTRAL_STREAM_SERVER names (this machine when
+// unset); the sign-in pages are local files written under the temp folder.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -74,6 +75,8 @@ namespace Controllayer.StreamPlug.LibStreamAuth
 
     public class CStreamManager
     {
+        private static readonly string s_strServer = "rtmp://" + (Environment.GetEnvironmentVariable("RECENTRAL_STREAM_SERVER") ?? "localhost") + "/";
+
         /// A token made from the input, so the same input always gives the same token.
         internal static string Derive(params string[] _parts)
         {
@@ -220,7 +223,7 @@ namespace Controllayer.StreamPlug.LibStreamAuth
                 youtube.strChannelID = Derive("channel", strToken).Substring(0, 16);
                 youtube.objBroadcastInfo.strBroadcastId = Derive("broadcast", strToken, youtube.objBroadcastInfo.strTitle ?? "");
                 youtube.objStreamInfo.strStream = Derive("key", strToken, youtube.objBroadcastInfo.strTitle ?? "");
-                youtube.objStreamInfo.strUrl = "rtmp://localhost/youtube";
+                youtube.objStreamInfo.strUrl = s_strServer + "youtube";
                 youtube.listCategoryInfo = new List<YoutubeCategoryInfo>()
                 {
                     new YoutubeCategoryInfo("20", "Gaming"),
@@ -250,7 +253,7 @@ namespace Controllayer.StreamPlug.LibStreamAuth
                 {
                     strChannelName = strService + " " + strServer,
                     strChannelID = Derive("channel", strToken).Substring(0, 16),
-                    strUrl = "rtmp://localhost/" + strService + "/" + strServer,
+                    strUrl = s_strServer + strService + "/" + strServer,
                     strStreamKey = Derive("key", strService, strToken),
                 });
             }
