@@ -166,7 +166,7 @@ namespace VIEW.WINDOW
         public string DisplayName
         {
             get { return m_strDisplayName; }
-            set { m_strDisplayName = value; }
+            set { m_strDisplayName = value; OnPropertyChanged("DisplayName"); }
         }
 
         public AV_AUDIO_SOURCE InputSource 

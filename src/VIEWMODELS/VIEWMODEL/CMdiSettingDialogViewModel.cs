@@ -224,6 +224,9 @@ namespace VIEWMODELS.VIEWMODEL
             OnPropertyChanged("WinHeight");
             OnPropertyChanged("WinLeft");
             OnPropertyChanged("WinTop");
+            OnPropertyChanged("WinOpacity");
+            OnPropertyChanged("KeepRatio");
+            OnPropertyChanged("KeepPosition");
         }
         #endregion
 
