@@ -35,6 +35,8 @@ namespace VIEW.PAGE
                 CRecMain.Singleton.vmCapturePage.MDIWindow = new CMDIWindow(this.bdPreview);
             }
 
+            // The page always shows the scene list, so the scene layers are shown with it.
+            CRecMain.Singleton.vmCapturePage.nFuncPanelMode = (int)FUNC_PANEL_MODE.SCENE;
             CRecMain.Singleton.ManagerPIP.Initialize(this.lvSceneTemplate, CRecMain.Singleton.vmCapturePage.MDIWindow.MDIContainer, this.bdPreview);
 
             CRecMain.Singleton.vmCapturePage.FireDeviceActive(true);

@@ -4,8 +4,9 @@ using RECentral.REGISTRY;
 namespace VIEW.WINDOW
 {
     /// <summary>
-    /// The program's message box: a title, a message and up to three buttons (labelled from the
-    /// left); ShowDialogEx tells which one was pressed, NONE when the window was closed without one.
+    /// The program's message box: a title, a message and up to three buttons; ShowDialogEx tells
+    /// which one was pressed, NONE when the window was closed without one. With three buttons the
+    /// callers give the labels right to left (their handlers read LEFT as the third label).
     /// </summary>
     public partial class MessageWindow : Window
     {
@@ -53,9 +54,9 @@ namespace VIEW.WINDOW
 
         public void SetBtn(ButtonNum _eNum, string _strLeft, string _strCenter = "", string _strRight = "")
         {
-            btnLeft.Content = _strLeft;
+            btnLeft.Content = (_eNum == ButtonNum.THREE) ? _strRight : _strLeft;
             btnCenter.Content = _strCenter;
-            btnRight.Content = _strRight;
+            btnRight.Content = (_eNum == ButtonNum.THREE) ? _strLeft : _strRight;
             btnLeft.Visibility = (_eNum >= ButtonNum.ONE) ? Visibility.Visible : Visibility.Collapsed;
             btnCenter.Visibility = (_eNum >= ButtonNum.TWO) ? Visibility.Visible : Visibility.Collapsed;
             btnRight.Visibility = (_eNum >= ButtonNum.THREE) ? Visibility.Visible : Visibility.Collapsed;
