@@ -290,8 +290,7 @@ namespace RECentral
                 
             if (_eGraphAction == CTRL_CMD.COMMAND_STREAM)
             {
-                // The STREAM_PARAM comes back through ref so the caller's copy gets the key and
-                // URL. If STREAM_PARAM is a struct, the filled copy stays local to this method.
+                // STREAM_PARAM is a class, so the caller's object gets the key and URL.
                 STREAM_PARAM objStreamParam = (STREAM_PARAM)_objParam;
 
                 bool bRetVal = GetStreamKey(ref objStreamParam);                
