@@ -21,34 +21,8 @@ namespace VIEWMODELS.VIEWMODEL
         public double nPrevWinWidth { get; set; }
         public double nPrevWinHeight { get; set; }
 
-        private UI_MODE m_eUiMode;
-        public UI_MODE eUiMode
-        {
-            get { return m_eUiMode; }
-            set
-            {
-                if (m_eUiMode == value)
-                {
-                    return;
-                }
-                m_eUiMode = value;
-                OnPropertyChanged("eUiMode");
-            }
-        }
+        public UI_MODE eUiMode { get; set; }
 
-        private WindowState m_eWinState = WindowState.Normal;
-        public WindowState eWinState
-        {
-            get { return m_eWinState; }
-            set
-            {
-                if (m_eWinState == value)
-                {
-                    return;
-                }
-                m_eWinState = value;
-                OnPropertyChanged("eWinState");
-            }
-        }
+        public WindowState eWinState { get; set; }
     }
 }

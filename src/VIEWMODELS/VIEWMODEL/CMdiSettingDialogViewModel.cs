@@ -39,7 +39,6 @@ namespace VIEWMODELS.VIEWMODEL
         private uint m_unCKOffset;
         private uint m_unSCJustMeMode;
         private uint m_unSCQuality = 1;
-        private bool m_bShowEyedropperMsg;
         private WEBCAM_KEYING_TYPE m_eKeyingType = WEBCAM_KEYING_TYPE.NONE;
         private int m_nSCErrorCode = (int)_SC_ERROR_CODE.SUCCESS;
         private ObservableCollection<ComboBoxItemData> m_obcWebcam = new ObservableCollection<ComboBoxItemData>();
@@ -106,29 +105,13 @@ namespace VIEWMODELS.VIEWMODEL
         public int WinWidth
         {
             get { return Convert.ToInt32(m_MdiChild.Width); }
-            set
-            {
-                if (m_MdiChild.KeepRatio)
-                {
-                    m_MdiChild.Height = m_MdiChild.Height * value / m_MdiChild.Width;
-                }
-                m_MdiChild.Width = value;
-                ApplyToLayer();
-            }
+            set { ResizeTo(value, m_MdiChild.KeepRatio ? m_MdiChild.Height * value / m_MdiChild.Width : m_MdiChild.Height); }
         }
 
         public int WinHeight
         {
             get { return Convert.ToInt32(m_MdiChild.Height); }
-            set
-            {
-                if (m_MdiChild.KeepRatio)
-                {
-                    m_MdiChild.Width = m_MdiChild.Width * value / m_MdiChild.Height;
-                }
-                m_MdiChild.Height = value;
-                ApplyToLayer();
-            }
+            set { ResizeTo(m_MdiChild.KeepRatio ? m_MdiChild.Width * value / m_MdiChild.Height : m_MdiChild.Width, value); }
         }
 
         public int WinLeft
@@ -201,6 +184,13 @@ namespace VIEWMODELS.VIEWMODEL
                 }
             }
             OnPropertyChanged("cbbxWebcam");
+        }
+
+        private void ResizeTo(double _dbWidth, double _dbHeight)
+        {
+            m_MdiChild.Width = _dbWidth;
+            m_MdiChild.Height = _dbHeight;
+            ApplyToLayer();
         }
 
         /// <summary>
@@ -287,11 +277,7 @@ namespace VIEWMODELS.VIEWMODEL
             get { return m_unSCQuality; }
         }
 
-        public bool ShowEyedropperMsg
-        {
-            get { return m_bShowEyedropperMsg; }
-            set { m_bShowEyedropperMsg = value; OnPropertyChanged("ShowEyedropperMsg"); }
-        }
+        public bool ShowEyedropperMsg { get; set; }
 
         public ObservableCollection<ComboBoxItemData> obcChromaKey
         {

@@ -24,8 +24,7 @@ namespace VIEWMODELS.VIEWMODEL
         private Thickness m_WinBorderThickness = new Thickness(5);
         public Thickness WinBorderThickness { get { return m_WinBorderThickness; } set { m_WinBorderThickness = value; OnPropertyChanged("WinBorderThickness"); } }
 
-        private bool m_bIsSimplyMode;
-        public bool bIsSimplyMode { get { return m_bIsSimplyMode; } set { m_bIsSimplyMode = value; OnPropertyChanged("bIsSimplyMode"); } }
+        public bool bIsSimplyMode { get; set; }
 
         private WindowState m_eCurWinState = WindowState.Normal;
         private WindowState m_ePreWinState = WindowState.Normal;
@@ -53,8 +52,7 @@ namespace VIEWMODELS.VIEWMODEL
             get { return m_ePreWinState; }
         }
 
-        private int m_nPageMode;
-        public int PageMode { get { return m_nPageMode; } set { m_nPageMode = value; OnPropertyChanged("PageMode"); } }
+        public int PageMode { get; set; }
 
         private bool m_bIsEnabledCircle = true;
         public bool IsEnabledCircle { get { return m_bIsEnabledCircle; } set { m_bIsEnabledCircle = value; OnPropertyChanged("IsEnabledCircle"); } }

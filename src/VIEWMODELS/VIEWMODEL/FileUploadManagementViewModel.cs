@@ -6,7 +6,7 @@ using MgrControllayer;
 namespace VIEWMODELS.VIEWMODEL
 {
     /// <summary>
-    /// One file of the upload list: where it goes, its name and size, and how far it got.
+    /// One file of the upload list: where it goes, its name and how far it got.
     /// </summary>
     public class UploadTask : ViewModel
     {
@@ -22,13 +22,9 @@ namespace VIEWMODELS.VIEWMODEL
 
         public SharedSDKParam.AVT_SHARED_WEB SharedWeb { get; set; }
         public string FileName { get; set; }
-        public long FileSize { get; set; }
 
         private enState m_eUploadState;
         public enState UploadState { get { return m_eUploadState; } set { m_eUploadState = value; OnPropertyChanged("UploadState"); } }
-
-        private SharedSDKParam.AVT_FILE_UPLOAD_ERROR m_eError;
-        public SharedSDKParam.AVT_FILE_UPLOAD_ERROR Error { get { return m_eError; } set { m_eError = value; OnPropertyChanged("Error"); } }
     }
 
     /// <summary>
@@ -49,29 +45,22 @@ namespace VIEWMODELS.VIEWMODEL
             get { return m_obcUploadTask.Count - 1; }
         }
 
-        private int m_nSelectedMenuItemIndex;
-        public int SelectedMenuItemIndex { get { return m_nSelectedMenuItemIndex; } set { m_nSelectedMenuItemIndex = value; OnPropertyChanged("SelectedMenuItemIndex"); } }
+        public int SelectedMenuItemIndex { get; set; }
 
-        private bool m_bFacebookAuthError;
-        public bool FacebookAuthError { get { return m_bFacebookAuthError; } set { m_bFacebookAuthError = value; OnPropertyChanged("FacebookAuthError"); } }
+        public bool FacebookAuthError { get; set; }
 
-        private bool m_bYoutubeAuthError;
-        public bool YoutubeAuthError { get { return m_bYoutubeAuthError; } set { m_bYoutubeAuthError = value; OnPropertyChanged("YoutubeAuthError"); } }
+        public bool YoutubeAuthError { get; set; }
 
-        private bool m_bTwitterAuthError;
-        public bool TwitterAuthError { get { return m_bTwitterAuthError; } set { m_bTwitterAuthError = value; OnPropertyChanged("TwitterAuthError"); } }
+        public bool TwitterAuthError { get; set; }
 
-        private bool m_bNetworkError;
-        public bool NetworkError { get { return m_bNetworkError; } set { m_bNetworkError = value; OnPropertyChanged("NetworkError"); } }
+        public bool NetworkError { get; set; }
 
         public void AddUploadTask(SharedSDKParam.AVT_SHARED_WEB _eWeb, string _strFileName, long _lFileSize, SharedSDKParam.FILE_UPLOAD_STATE _eState, SharedSDKParam.AVT_FILE_UPLOAD_ERROR _eError)
         {
             UploadTask task = new UploadTask();
             task.SharedWeb = _eWeb;
             task.FileName = _strFileName;
-            task.FileSize = _lFileSize;
             task.UploadState = ToTaskState(_eState, _eError);
-            task.Error = _eError;
             // The list is bound to the upload window, so it changes on the UI thread.
             Application.Current.Dispatcher.Invoke(new Action(() => m_obcUploadTask.Add(task)));
         }
@@ -86,7 +75,6 @@ namespace VIEWMODELS.VIEWMODEL
                     if (task.SharedWeb == _eWeb && string.Equals(task.FileName, _strFileName, StringComparison.OrdinalIgnoreCase))
                     {
                         task.UploadState = ToTaskState(_eState, _eError);
-                        task.Error = _eError;
                     }
                 }
             }));

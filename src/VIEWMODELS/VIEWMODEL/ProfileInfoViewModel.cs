@@ -54,7 +54,7 @@ namespace VIEWMODELS.VIEWMODEL
 				m_cbbxProfile = value;
 				if (m_cbbxProfile != null)
 				{
-					SyncProfile();
+					UpdateSelfProfile();
 					CRegistryManager.Signton.RegDeviceInfo.SaveRegDeviceInfo(m_strDeviceDisplayName, REG_DEVICEINFO_ATTRIBUTE.RECORD_PROFILE, m_cbbxProfile.Content.ToString());
 				}
 				OnPropertyChanged("cbbxProfile");
@@ -156,22 +156,6 @@ namespace VIEWMODELS.VIEWMODEL
 			}
 		}
 
-		/// <summary>Reloads the selections from the selected profile as stored.</summary>
-		public void UpdateSelfProfile()
-		{
-			SyncProfile();
-		}
-
-		/// <summary>Stores the current selections under the selected profile's name.</summary>
-		public void SaveProfileEx()
-		{
-			CREG_USER_PROFILE regProfileInfo = GetCurProfile();
-			if (regProfileInfo != null)
-			{
-				CRegistryManager.Signton.RegProfileInfo.SaveProfileInfo(m_strDeviceDisplayName, regProfileInfo, Category);
-			}
-		}
-
 		/// <summary>
 		/// Removes the given profile from the list and the registry; after a removal the first
 		/// remaining profile is selected.
@@ -233,10 +217,10 @@ namespace VIEWMODELS.VIEWMODEL
 		}
 
 		/// <summary>
-		/// Fills every option list and selects the stored value of the selected profile; a value
-		/// not in a list falls back to the list's first entry.
+		/// Reloads the selections from the selected profile as stored: fills every option list and
+		/// selects the stored value; a value not in a list falls back to the list's first entry.
 		/// </summary>
-		private void SyncProfile()
+		public void UpdateSelfProfile()
 		{
 			if (cbbxProfile == null)
 			{

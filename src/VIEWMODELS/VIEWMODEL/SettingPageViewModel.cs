@@ -17,8 +17,7 @@ namespace VIEWMODELS.VIEWMODEL
         private bool m_bIsEnableTestMic;
         public bool IsEnableTestMic { get { return m_bIsEnableTestMic; } set { m_bIsEnableTestMic = value; OnPropertyChanged("IsEnableTestMic"); } }
 
-        private bool m_bApply;
-        public bool bApply { get { return m_bApply; } set { m_bApply = value; OnPropertyChanged("bApply"); } }
+        public bool bApply { get; set; }
 
         private bool m_bDefault;
         public bool bDefault { get { return m_bDefault; } set { m_bDefault = value; OnPropertyChanged("bDefault"); } }
@@ -68,8 +67,7 @@ namespace VIEWMODELS.VIEWMODEL
         private bool m_bSaveAsMP3;
         public bool bSaveAsMP3 { get { return m_bSaveAsMP3; } set { m_bSaveAsMP3 = value; OnPropertyChanged("bSaveAsMP3"); } }
 
-        private bool m_bStartTestMic;
-        public bool bStartTestMic { get { return m_bStartTestMic; } set { m_bStartTestMic = value; OnPropertyChanged("bStartTestMic"); } }
+        public bool bStartTestMic { get; set; }
 
         private ComboBoxItemData m_cbbxDevice;
         public ComboBoxItemData cbbxDevice { get { return m_cbbxDevice; } set { m_cbbxDevice = value; OnPropertyChanged("cbbxDevice"); } }

@@ -10,11 +10,9 @@ namespace VIEWMODELS.VIEWMODEL
     {
         public RoutedCommand ButtonClickCommand { get; set; }
 
-        private UI_MODE m_eUiMode;
-        public UI_MODE eUiMode { get { return m_eUiMode; } set { m_eUiMode = value; OnPropertyChanged("eUiMode"); } }
+        public UI_MODE eUiMode { get; set; }
 
-        private bool m_bIsUnMute;
-        public bool bIsUnMute { get { return m_bIsUnMute; } set { m_bIsUnMute = value; OnPropertyChanged("bIsUnMute"); } }
+        public bool bIsUnMute { get; set; }
 
         private bool m_bHttpLink = true;
         public bool bHttpLink { get { return m_bHttpLink; } set { m_bHttpLink = value; OnPropertyChanged("bHttpLink"); } }
