@@ -43,7 +43,7 @@ namespace VIEWMODELS.VIEWMODEL
         /// <summary>Whether videos may be shared to Facebook.</summary>
         public bool bEnableBtnFB { get; set; } = true;
 
-        /// <summary>Set when the program closes, so running uploads stop.</summary>
+        /// <summary>Set when the program closes; nothing reads it yet.</summary>
         public bool bTermintateUpload { get; set; }
 
         private bool m_bIsManagementPage;
