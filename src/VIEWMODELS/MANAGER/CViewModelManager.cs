@@ -8,7 +8,6 @@ namespace VIEWMODELS.MANAGER
     public sealed class CViewModelManager
     {
         private    VIEWMODELS.VIEWMODEL.PickUpWindowViewModel m_vmPickUpWindow = new VIEWMODELS.VIEWMODEL.PickUpWindowViewModel();
-        private VIEWMODELS.VIEWMODEL.SettingPageViewModel m_vmSettingPage = null;
         private VIEWMODELS.VIEWMODEL.TopLayerViewModel m_vmTopLayer = null;
          private VIEWMODELS.VIEWMODEL.ProgressBarWindowViewModel m_vmProgressBarWindow = null;
 	 private VIEWMODELS.VIEWMODEL.ProgressBarWindowViewModel m_vmLiveEditExportWindow = null;
@@ -29,18 +28,13 @@ namespace VIEWMODELS.MANAGER
         }
 
         /// <summary>
-        /// Created lazily on first read without a lock, so two threads reading at once could each
-        /// build an instance; read it from the UI thread.
+        /// The settings page reads CRecMain's instance, so this hands on that one.
         /// </summary>
         internal VIEWMODELS.VIEWMODEL.SettingPageViewModel vmSettingPage
         {
             get
             {
-                if (m_vmSettingPage == null)
-                {
-                    m_vmSettingPage = new VIEWMODELS.VIEWMODEL.SettingPageViewModel();
-                }
-                return m_vmSettingPage;
+                return RECentral.CRecMain.Singleton.vmSettingPage;
             }
         }
 
