@@ -586,7 +586,7 @@ namespace RECentral
         /// right; 2 gives (0, 45.33), the bottom left; 3 gives (80, 45.33), the bottom right; 4
         /// gives (40, 22.67), the centre. Any other value gives (0, 0).
         /// </summary>
-        private Point GetInitPos(int _nPos)
+        internal static Point GetInitPos(int _nPos)
         {
             double nDefaultW = 120.0;
             double nDefaultH = 68.0;

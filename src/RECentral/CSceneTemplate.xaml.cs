@@ -59,7 +59,7 @@ namespace RECentral
         /// </summary>
         public int AddSceneTemplateChild(PIP_TYPE _eType, string _strName)
         {
-            int nIndex = m_Model.AddSceneTemplateChild(_eType, _strName, new Point(40, 68.0 / 3.0), new Point(0.34, 0.34), false, true, 100);
+            int nIndex = m_Model.AddSceneTemplateChild(_eType, _strName, CListViewSceneTemplateManager.GetInitPos(4), new Point(0.34, 0.34), false, true, 100);
             m_Model.SaveSceneTemplateChild(nIndex);
             return nIndex;
         }

@@ -10,11 +10,8 @@ namespace RECentral
     /// </summary>
     public class WinForm : Form
     {
-        private string m_strDisplayName = string.Empty;
-
         public WinForm(string _strDisplayName)
         {
-            m_strDisplayName = _strDisplayName;
             this.Text = _strDisplayName;
             this.FormBorderStyle = FormBorderStyle.None;
             this.ShowInTaskbar = false;
