@@ -2,16 +2,15 @@ using System.IO;
 using System.Windows;
 using MgrControllayer;
 using RECentral;
-using VIEWMODELS.VIEWMODEL;
 using static MgrControllayer.SharedSDKParam;
 
 namespace VIEW.WINDOW
 {
     /// <summary>
-    /// Shares one recorded file to YouTube: title and description, then the file joins the upload
-    /// queue.
+    /// Shares one recorded file to a site: title and description, then the file joins the site's
+    /// upload queue. TwitterWindow, YoutubeWindow and FacebookWindow are this window for their site.
     /// </summary>
-    public partial class YoutubeWindow : Window
+    public partial class ShareWindow : Window
     {
         public enum Button
         {
@@ -20,13 +19,16 @@ namespace VIEW.WINDOW
         }
 
         private string m_strFilePath = string.Empty;
+        private AVT_SHARED_WEB m_eSharedWeb;
         private Button m_eResult = Button.CANCEL;
 
-        public YoutubeWindow(string _strFilePath, FileInfoViewModel _fileInfo)
+        protected ShareWindow(string _strFilePath, AVT_SHARED_WEB _eSharedWeb, string _strTitleKey)
         {
             InitializeComponent();
 
+            SetResourceReference(TitleProperty, _strTitleKey);
             m_strFilePath = _strFilePath;
+            m_eSharedWeb = _eSharedWeb;
             tbFileName.Text = Path.GetFileName(_strFilePath);
             tbTitle.Text = Path.GetFileNameWithoutExtension(_strFilePath);
         }
@@ -42,7 +44,7 @@ namespace VIEW.WINDOW
         /// </summary>
         private void OnShareClick(object sender, RoutedEventArgs e)
         {
-            CMgrControllayer.Singleton.SetCommand(MGR_CTRL_CMD.FILE_ADD_ITEM, m_strFilePath, AVT_SHARED_WEB.AVT_SHARED_WEB_YOUTUBE);
+            CMgrControllayer.Singleton.SetCommand(MGR_CTRL_CMD.FILE_ADD_ITEM, m_strFilePath, m_eSharedWeb);
             CRecMain.Singleton.StartUploadFileThread = true;
             m_eResult = Button.SHARE;
             Close();
