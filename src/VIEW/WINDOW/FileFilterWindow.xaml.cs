@@ -12,24 +12,24 @@ namespace VIEW.WINDOW
     public partial class FileFilterWindow : Window
     {
         // The choice lasts for the session.
-        private static bool s_bVideo = true, s_bPhoto = true, s_bAudio = true, s_bOther = true;
+        private static bool m_bVideo = true, m_bPhoto = true, m_bAudio = true, m_bOther = true;
 
         public FileFilterWindow()
         {
             InitializeComponent();
 
-            cbVideo.IsChecked = s_bVideo;
-            cbPhoto.IsChecked = s_bPhoto;
-            cbAudio.IsChecked = s_bAudio;
-            cbOther.IsChecked = s_bOther;
+            cbVideo.IsChecked = m_bVideo;
+            cbPhoto.IsChecked = m_bPhoto;
+            cbAudio.IsChecked = m_bAudio;
+            cbOther.IsChecked = m_bOther;
         }
 
         private void OnOkClick(object sender, RoutedEventArgs e)
         {
-            s_bVideo = cbVideo.IsChecked == true;
-            s_bPhoto = cbPhoto.IsChecked == true;
-            s_bAudio = cbAudio.IsChecked == true;
-            s_bOther = cbOther.IsChecked == true;
+            m_bVideo = cbVideo.IsChecked == true;
+            m_bPhoto = cbPhoto.IsChecked == true;
+            m_bAudio = cbAudio.IsChecked == true;
+            m_bOther = cbOther.IsChecked == true;
 
             ICollectionView view = CollectionViewSource.GetDefaultView(CRecMain.Singleton.vmManagementPage.obcFileInfo);
             if (null != view)
@@ -40,9 +40,9 @@ namespace VIEW.WINDOW
             DialogResult = true;
         }
 
-        private static bool IsShown(object _item)
+        private static bool IsShown(object _objItem)
         {
-            FileInfoViewModel file = _item as FileInfoViewModel;
+            FileInfoViewModel file = _objItem as FileInfoViewModel;
             if (null == file)
             {
                 return true;
@@ -50,10 +50,10 @@ namespace VIEW.WINDOW
 
             switch (file.Group.TypeofFile)
             {
-                case GROUP.GroupDescription.FileType.Video: return s_bVideo;
-                case GROUP.GroupDescription.FileType.Photo: return s_bPhoto;
-                case GROUP.GroupDescription.FileType.Audio: return s_bAudio;
-                default: return s_bOther;
+                case GROUP.GroupDescription.FileType.Video: return m_bVideo;
+                case GROUP.GroupDescription.FileType.Photo: return m_bPhoto;
+                case GROUP.GroupDescription.FileType.Audio: return m_bAudio;
+                default: return m_bOther;
             }
         }
     }
