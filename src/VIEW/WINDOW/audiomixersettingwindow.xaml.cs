@@ -52,7 +52,7 @@ namespace VIEW.WINDOW
                     m_ViewModel.ExternalSource = DORVITEC_AUDIOMIX_EXTERNAL_SOURCE.DORVITEC_MIXING_EXT_AUD_SRC_2;
                     objVolume = CRegistryManager.Signton.RegDeviceInfo.GetRegDeviceInfo(m_ViewModel.DisplayName, REG_DEVICEINFO_ATTRIBUTE.MIXER_MIC_VOLUME);
                     break;
-                case CONSTANCES.AVT_PROFILE_AUDIO_CAPTURE_INPUT.AUDIOCAPTURE_WINDOW:
+                case CONSTANCES.AVT_PROFILE_AUDIO_CAPTURE_INPUT.AUDIOCAPTURE_LINEIN:
                     m_ViewModel.InputSource = AV_AUDIO_SOURCE.AV_SOURCE_CONTENT;
                     m_ViewModel.ExternalSource = DORVITEC_AUDIOMIX_EXTERNAL_SOURCE.DORVITEC_MIXING_EXT_AUD_SRC_1;
                     objVolume = CRegistryManager.Signton.RegDeviceInfo.GetRegDeviceInfo(m_ViewModel.DisplayName, REG_DEVICEINFO_ATTRIBUTE.MIXER_AUX_VOLUME);
