@@ -67,7 +67,9 @@ namespace Controllayer
             return strValue.Split(';').Select(s => s.Trim()).Where(s => s.Length > 0).Distinct().ToList();
         }
 
+        /// <summary>
         /// Reads the device setting again; a device that appeared or went away raises REFLASH_DEVICE_EVENT.
+        /// </summary>
         private void RefreshDevices()
         {
             List<string> listName = ReadList("RECENTRAL_DEVICES", "Capture Device");
@@ -101,7 +103,9 @@ namespace Controllayer
                 CGraphEventManager.Singleton.PostEvent(CTRL_EVENT_ID.REFLASH_DEVICE_EVENT, new Dictionary<string, uint>() { { plug.Key, plug.Value } });
         }
 
+        /// <summary>
         /// Reads the microphone setting again; a changed list raises MIC_UPDATE.
+        /// </summary>
         private void RefreshMics()
         {
             List<string> listMic = ReadList("RECENTRAL_MICS", "Microphone");
@@ -155,8 +159,10 @@ namespace Controllayer
                 || _eState == DeviceState.DEVICE_STATE_TIMESHIFT_RECORDING || _eState == DeviceState.DEVICE_STATE_LIVEEDIT_RECORDING;
         }
 
+        /// <summary>
         /// Every second: the device and microphone settings are read again; while a device records,
         /// its elapsed seconds and how full the target disk is.
+        /// </summary>
         private void OnRecordInfoTimer(object _o)
         {
             RefreshDevices();
@@ -564,8 +570,10 @@ namespace Controllayer
         }
 
         #region Profiles
+        /// <summary>
         /// A profile for the quality level: the highest resolution the enum offers for HIGH, the
         /// next ones for MIDDLE and LOW, with bit rates that follow the picture size.
+        /// </summary>
         private static CREG_USER_PROFILE MakeProfile(STREAM_QUALITY_REQ_LEVEL _eLevel, bool _bIsScreenCapture)
         {
             List<KeyValuePair<AVT_PROFILE_RESOULTION, int>> listRes = Resolutions();
@@ -581,7 +589,9 @@ namespace Controllayer
             return profile;
         }
 
+        /// <summary>
         /// The resolutions of AVT_PROFILE_RESOULTION ("WxH" descriptions), largest first.
+        /// </summary>
         private static List<KeyValuePair<AVT_PROFILE_RESOULTION, int>> Resolutions()
         {
             List<KeyValuePair<AVT_PROFILE_RESOULTION, int>> list = new List<KeyValuePair<AVT_PROFILE_RESOULTION, int>>();
@@ -664,7 +674,9 @@ namespace Controllayer
             }
         }
 
+        /// <summary>
         /// A 2x2 BMP whose grey level follows the playback position of the live-editing device.
+        /// </summary>
         private byte[] LiveEditingImage()
         {
             CDevice dev = LiveEditingDevice();
@@ -760,7 +772,9 @@ namespace Controllayer
             return true;
         }
 
+        /// <summary>
         /// True while a merged PIP source has a running graph.
+        /// </summary>
         public bool GetPIPLiveState()
         {
             lock (m_objLock)
@@ -770,7 +784,9 @@ namespace Controllayer
             }
         }
 
+        /// <summary>
         /// True while a merged PIP source plays from the time-shift buffer.
+        /// </summary>
         public bool IsPIPDeviceInRingBuffer()
         {
             lock (m_objLock)
@@ -782,7 +798,9 @@ namespace Controllayer
             }
         }
 
+        /// <summary>
         /// The stand-in device has no driver property page: it opens when the device exists and a window owns it.
+        /// </summary>
         public bool OpenPropertyPage(string _strDisplayName, int _nType, IntPtr _ipHandle)
         {
             return GetDevice(_strDisplayName) != null && _ipHandle != IntPtr.Zero;

@@ -77,7 +77,9 @@ namespace Controllayer.StreamPlug.LibStreamAuth
     {
         private static readonly string s_strServer = "rtmp://" + (Environment.GetEnvironmentVariable("RECENTRAL_STREAM_SERVER") ?? "localhost") + "/";
 
+        /// <summary>
         /// A token made from the input, so the same input always gives the same token.
+        /// </summary>
         internal static string Derive(params string[] _parts)
         {
             using (SHA1 sha = SHA1.Create())
@@ -101,7 +103,9 @@ namespace Controllayer.StreamPlug.LibStreamAuth
 
         private static string m_strPageDir;
 
+        /// <summary>
         /// The address of the local sign-in page for a service ("twitch", "hitbox", "usercode").
+        /// </summary>
         public static string SignInPage(string _strName)
         {
             if (m_strPageDir == null)
@@ -191,7 +195,9 @@ namespace Controllayer.StreamPlug.LibStreamAuth
             return true;
         }
 
+        /// <summary>
         /// No server is contacted: the answer time is derived from the address (20 to 219 ms).
+        /// </summary>
         public AVT_LIB_STREAM_ERROR GetServerResponseMs(string _strUrl, ref uint _unMs)
         {
             if (string.IsNullOrEmpty(_strUrl))
@@ -200,8 +206,10 @@ namespace Controllayer.StreamPlug.LibStreamAuth
             return AVT_LIB_STREAM_ERROR.ERROR_NONE;
         }
 
+        /// <summary>
         /// Answers CTRL_CMD.GET_STREAM_OAUTH_PARAM: checks the account, then fills the channel and
         /// server list (with a stream key derived from the account's token) or the YouTube stream.
+        /// </summary>
         internal bool FillOauthParam(STREAM_OAUTH_PARAM _param)
         {
             string strToken = _param.strAccessToken;
