@@ -22,7 +22,7 @@ namespace DorviTecSliderBar
 
         public event PropertyChangedEventHandler PropertyChanged;
 
-        protected void OnPropertyChanged(string strName)
+        private void OnPropertyChanged(string strName)
         {
             PropertyChangedEventHandler handler = PropertyChanged;
             if (handler != null)

@@ -32,10 +32,10 @@ namespace InfoTracker
             return attr == null ? name : attr.Description;
         }
 
-        /// <summary>The value's type and description, for log lines.</summary>
+        /// <summary>The same text as GetDescription; callers show it and compare it (e.g. "RTMP").</summary>
         public static string GetEnumDescription(Enum value)
         {
-            return value == null ? String.Empty : String.Format("{0}.{1}", value.GetType().Name, GetDescription(value));
+            return GetDescription(value);
         }
     }
 

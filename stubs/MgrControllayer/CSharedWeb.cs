@@ -2,7 +2,8 @@
 // Twitter and the upload queue. Nothing reaches the internet. Sign-in asks for an account and
 // password (CSignInWindow) and succeeds with tokens derived from them; logout drops the tokens.
 // An upload copies the file into %TEMP%\MgrControllayer\<site>, and each state of the item is
-// reported through the registered task-list callback.
+// reported through the registered task-list callback. An upload needs the site's token: from a
+// sign-in in this run, or the one the program saved under UploadFileProfile.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -10,6 +11,7 @@ using System.Linq;
 using System.Security.Cryptography;
 using System.Text;
 using InfoTracker;
+using Microsoft.Win32;
 using static MgrControllayer.SharedSDKParam;
 
 namespace MgrControllayer
@@ -112,6 +114,14 @@ namespace MgrControllayer
                     m_TwitterInfo = null;
             }
             return true;
+        }
+
+        /// <summary>The access token the program saved after an earlier sign-in (its UploadFileProfile
+        /// key, which it clears on logout), so uploads work after a restart.</summary>
+        private static string SavedToken(AVT_SHARED_WEB web)
+        {
+            using (RegistryKey key = Registry.CurrentUser.OpenSubKey(@"SOFTWARE\DorteRo\RECentralV2\UploadFileProfile\" + SiteName(web)))
+                return key == null ? null : key.GetValue("AccessToken") as string;
         }
 
         private static string SiteName(AVT_SHARED_WEB web)
@@ -217,7 +227,8 @@ namespace MgrControllayer
                     return false;
                 m_bUploading = true;
                 info.FileState = FILE_UPLOAD_STATE.UPLOAD_FILE_START;
-                m_dicAccessToken.TryGetValue(info.Web, out strToken);
+                if (!m_dicAccessToken.TryGetValue(info.Web, out strToken))
+                    strToken = SavedToken(info.Web);
             }
             Report(TASK_LIST_EVENT.TASK_LIST_EVENT_UPDATE_TASK_STATE, info);
             AVT_FILE_UPLOAD_ERROR emError = AVT_FILE_UPLOAD_ERROR.AVT_FILE_UPLOAD_ERROR_NONE;

@@ -16,6 +16,6 @@ namespace MgrControllayer
         public int GameTagIndex { get; set; }
         /// <summary>Bit set of the sites the file was shared to.</summary>
         public int SharedPlatform { get; set; }
-        public string MediaProfileName { get; set; }
+        public string MediaProfileName { get; internal set; }
     }
 }
