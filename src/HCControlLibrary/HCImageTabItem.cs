@@ -3,7 +3,8 @@ using System.Windows.Controls;
 namespace HCControlLibrary
 {
     /// <summary>
-    /// The device tab: a tab item whose Header carries the page index and Tag the device name.
+    /// The library's tab item: a device tab carries the device name in Header and Tag, a
+    /// record/air tab its page index in Header.
     /// </summary>
     public class HCImageTabItem : TabItem
     {
