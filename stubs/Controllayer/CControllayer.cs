@@ -9,6 +9,7 @@ using System;
 using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
+using System.Text;
 using System.Linq;
 using System.Runtime.InteropServices;
 using System.Threading;
@@ -131,13 +132,25 @@ namespace Controllayer
             return dev;
         }
 
-        private static string CreatePlaceholderFile(string _strPath, string _strFileName, string _strContent)
+        /// <summary>
+        /// The program names its files without an extension; the layer adds the one of the format
+        /// it writes.
+        /// </summary>
+        private static string CreatePlaceholderFile(string _strPath, string _strFileName, string _strExtension, byte[] _byContent)
         {
             string strFile = string.IsNullOrEmpty(_strPath) ? _strFileName : Path.Combine(_strPath, _strFileName);
+            if (!Path.HasExtension(strFile))
+                strFile += _strExtension;
             string strDir = Path.GetDirectoryName(Path.GetFullPath(strFile));
             Directory.CreateDirectory(strDir);
-            File.WriteAllText(strFile, _strContent);
+            File.WriteAllBytes(strFile, _byContent);
             return strFile;
+        }
+
+        private static string RecordExtension(GRAPH_PARAM _param)
+        {
+            bool bTS = _param.objUserProfile != null && _param.objUserProfile.eFormat == AVT_PROFILE_RECORD_FORMAT.RECORD_FORMAT_TS;
+            return bTS ? ".ts" : ".mp4";
         }
 
         private void SetState(CDevice _dev, DeviceState _eState)
@@ -184,7 +197,7 @@ namespace Controllayer
 
         private void StartRecord(CDevice _dev, GRAPH_PARAM _param, DeviceState _eState)
         {
-            _dev.strRecordFile = CreatePlaceholderFile(_param.strPath, _param.strFileName, _dev.objInfo.strDisplayName);
+            _dev.strRecordFile = CreatePlaceholderFile(_param.strPath, _param.strFileName, RecordExtension(_param), Encoding.UTF8.GetBytes(_dev.objInfo.strDisplayName));
             _dev.dtRecordStart = DateTime.Now;
             _dev.strMicName = _param.strMicName;
             _dev.bDesktopAudio = _param.bDesktopAudio;
@@ -291,8 +304,8 @@ namespace Controllayer
                         SetState(dev, DeviceState.DEVICESTATE_EXPORT);
                         LIVE_EDIT_PARAM le = param.objLiveEditParam;
                         string strFile = string.IsNullOrEmpty(param.strFileName) ? le.strFileName : param.strFileName;
-                        CreatePlaceholderFile(string.IsNullOrEmpty(param.strPath) ? le.strPath : param.strPath, strFile,
-                            string.Format("{0} {1}-{2}", dev.objInfo.strDisplayName, TimeSpan.FromTicks(le.lStartTime), TimeSpan.FromTicks(le.lStopTime)));
+                        CreatePlaceholderFile(string.IsNullOrEmpty(param.strPath) ? le.strPath : param.strPath, strFile, le.bIsMP4 ? ".mp4" : ".ts",
+                            Encoding.UTF8.GetBytes(string.Format("{0} {1}-{2}", dev.objInfo.strDisplayName, TimeSpan.FromTicks(le.lStartTime), TimeSpan.FromTicks(le.lStopTime))));
                         SetState(dev, eBefore);
                         NotifyEvent(dev, SBE_NOTIFY_EVENT.EVENT_MP4_EXPORT_COMPLETE, le.pCallBackWnd, ControllayerConstance.WM_TIMESHIFT_MP4RECORD);
                         return true;
@@ -317,7 +330,7 @@ namespace Controllayer
                         dev = GetDevice(param.strDisplayName);
                         if (dev == null || dev.eState == DeviceState.DEVICESTATE_NOGRAPH)
                             return false;
-                        CreatePlaceholderFile(param.strPath, param.strFileName, dev.objInfo.strDisplayName);
+                        CreatePlaceholderFile(param.strPath, param.strFileName, ".bmp", GreyImage((byte)((dev.lCurPos / TimeSpan.TicksPerSecond) % 256)));
                         return true;
                     }
 
@@ -680,7 +693,14 @@ namespace Controllayer
         private byte[] LiveEditingImage()
         {
             CDevice dev = LiveEditingDevice();
-            byte nGrey = (byte)(dev == null ? 0 : (dev.lCurPos / TimeSpan.TicksPerSecond) % 256);
+            return GreyImage((byte)(dev == null ? 0 : (dev.lCurPos / TimeSpan.TicksPerSecond) % 256));
+        }
+
+        /// <summary>
+        /// A 2x2 24-bit BMP of one grey level.
+        /// </summary>
+        private static byte[] GreyImage(byte nGrey)
+        {
             byte[] bmp = new byte[54 + 16];
             bmp[0] = (byte)'B'; bmp[1] = (byte)'M';
             BitConverter.GetBytes(bmp.Length).CopyTo(bmp, 2);

@@ -119,14 +119,15 @@ namespace VIEWMODELS.VIEWMODEL
 
         /// <summary>
         /// Gives the listed recording its game tag and saves it in the media library. False while
-        /// the file is not listed yet.
+        /// the file is not listed yet. The name may lack the extension the capture layer adds.
         /// </summary>
         public bool SetGameTagbyFileName(string _strFileName, string _strTagName)
         {
             foreach (FileInfoViewModel item in m_obcFileInfo)
             {
                 if (string.Equals(item.strFileFullPath, _strFileName, StringComparison.OrdinalIgnoreCase)
-                    || string.Equals(Path.GetFileName(item.strFileFullPath), _strFileName, StringComparison.OrdinalIgnoreCase))
+                    || string.Equals(Path.GetFileName(item.strFileFullPath), _strFileName, StringComparison.OrdinalIgnoreCase)
+                    || string.Equals(Path.GetFileNameWithoutExtension(item.strFileFullPath), _strFileName, StringComparison.OrdinalIgnoreCase))
                 {
                     item.strTag = _strTagName;
                     return CMgrControllayer.Singleton.SetCommand(MGR_CTRL_CMD.UPDATE_UI_RENAME, item.dbFile);
