@@ -45,7 +45,7 @@ namespace RECentral
         private CCapturePageViewModel m_vmCapturePage = new CCapturePageViewModel();
         private VIEWMODELS.VIEWMODEL.SettingPageViewModel m_vmSettingPage = new VIEWMODELS.VIEWMODEL.SettingPageViewModel();
         private TimeShiftSliderBarViewModel m_vmTimeshiftViewModel = new TimeShiftSliderBarViewModel();
-        private LiveEditingSliderBarViewModel m_vmLiveEditing;
+        private LiveEditingSliderBarViewModel m_vmLiveEditing = new LiveEditingSliderBarViewModel();
         private CEVRWindowViewModel m_vmEVRWindow = new CEVRWindowViewModel();
         private DorteRo.UTIL.CThread m_tWaitingThread;
         private object m_lockWaitingThread = new object();

@@ -237,12 +237,7 @@ namespace VIEW.WINDOW
 
             CRecMain.Singleton.SetMessageManagerPanel(WarningMessagePanel);
 
-            // The bar shows CRecMain's live-edit view model, on which the time-line commands act;
-            // the first window to need it creates it.
-            if (null == CRecMain.Singleton.vmLiveEditing)
-            {
-                CRecMain.Singleton.vmLiveEditing = new LiveEditingSliderBarViewModel();
-            }
+            // The bar shows CRecMain's live-edit view model, on which the time-line commands act.
             this.LiveEditingBar.ViewModel = CRecMain.Singleton.vmLiveEditing;
             this.LiveEditingBar.OnValueChanged += OnTimeShiftBarValueChanged;
             this.LiveEditingBar.OnThumbnailPositionChanged += OnThumbnailPositionChanged;

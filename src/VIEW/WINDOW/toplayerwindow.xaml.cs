@@ -162,15 +162,8 @@ namespace VIEW.WINDOW {
             //- Set ThumbnailWindow
             LiveEditingBar.ThumbnailWindow = new LiveEditingThumbnailWindow();
 
-            // The bars show CRecMain's slider view models, on which the time-line commands act;
-            // the first window to need one creates it.
-            if (null == CRecMain.Singleton.vmLiveEditing) {
-                CRecMain.Singleton.vmLiveEditing = new LiveEditingSliderBarViewModel();
-            }
+            // The bars show CRecMain's slider view models, on which the time-line commands act.
             LiveEditingBar.ViewModel = CRecMain.Singleton.vmLiveEditing;
-            if (null == CRecMain.Singleton.vmTimeshiftSliderBarViewModel) {
-                CRecMain.Singleton.vmTimeshiftSliderBarViewModel = new TimeShiftSliderBarViewModel();
-            }
             TimeShiftBar.ViewModel = CRecMain.Singleton.vmTimeshiftSliderBarViewModel;
             ((VIEWMODELS.VIEWMODEL.TimeShiftSliderBarViewModel)TimeShiftBar.ViewModel).MaximumTime = new TimeSpan(30, 0, 0);
         }
