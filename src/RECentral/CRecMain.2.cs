@@ -83,7 +83,7 @@ namespace RECentral
                             // leaves a buffer of 2:30.
                             TimeShiftSliderBarViewModel timeShiftViewModel = vmTimeshiftSliderBarViewModel;
                             timeShiftViewModel.RecordStartTime = timeShiftViewModel.CurrentTimePosition;
-                            DeviceInfoViewModel deviceInfoViewModel = DeviceManager.GetCurDevInfoViewModel();
+                            DeviceInfoViewModel deviceInfoViewModel = DeviceManager.GetMainDevInfoViewModel();
                             deviceInfoViewModel.tsTimeShiftBuffer = timeShiftViewModel.Duration - (TimeSpan)timeShiftViewModel.RecordStartTime;
 
                             // The record button is locked before the graph action starts. The main
@@ -298,7 +298,7 @@ namespace RECentral
                     }
                 case AP_CMD.GO_LIVE:
                     {
-                        string strDisplayName = DeviceManager.GetMainDeviceDisplayName();
+                        string strDisplayName = DeviceManager.CurDevDisplayName;
                         if (string.IsNullOrEmpty(strDisplayName))
                         {
                             CAVerDebug.Log("DisplayName is NULL.");
@@ -326,7 +326,7 @@ namespace RECentral
                     }
                 case AP_CMD.BACK_TIME:
                     {
-                        String strDisplayName = DeviceManager.GetMainDeviceDisplayName();
+                        String strDisplayName = DeviceManager.CurDevDisplayName;
                         if (string.IsNullOrEmpty(strDisplayName))
                         {
                             CAVerDebug.Log("DisplayName is NULL.");
@@ -432,7 +432,7 @@ namespace RECentral
                     }
                 case AP_CMD.EXPORT_MP4_COMPLETE:
                     {
-                        string strDisplayName = DeviceManager.GetMainDeviceDisplayName();
+                        string strDisplayName = DeviceManager.CurDevDisplayName;
                         if (string.IsNullOrEmpty(strDisplayName))
                         {
                             return bRet;
@@ -737,7 +737,7 @@ namespace RECentral
                     }
                 case AP_CMD.RE_SET_CURRENT_POS:
                     {
-                        String strDisplayName = DeviceManager.GetMainDeviceDisplayName();
+                        String strDisplayName = DeviceManager.CurDevDisplayName;
 
                         if (string.IsNullOrEmpty(strDisplayName))
                         {

@@ -801,7 +801,7 @@ namespace RECentral
             {
                 // A state equal to the current one is ignored. This also skips the network event
                 // and the UI refresh.
-                if (DeviceManager.GetMainGraphInfoState() == _eInfoState)
+                if (DeviceManager.MainGraphInfoState == _eInfoState)
                 {
                     return;
                 }

@@ -82,7 +82,7 @@ namespace RECentral
           // active.
           case FUNC_PANEL_MODE.MUTE:
             {
-              string strMainDisplayName = Singleton.DeviceManager.GetMainDeviceDisplayName();
+              string strMainDisplayName = Singleton.DeviceManager.CurDevDisplayName;
               Singleton.SetPIPAVerDeviceMute(strMainDisplayName, true);
 
               string strCurDevDisplayName = Singleton.DeviceManager.CurDevDisplayName;

@@ -94,9 +94,9 @@ namespace VIEW.PAGE
             else
             {
                 Controllayer.REGISTRY.STRUCTURE.CREG_DEVICE_INFO s_RegDevInfo = null;
-                if (!string.IsNullOrEmpty(CRecMain.Singleton.DeviceManager.GetMainDeviceDisplayName()))
+                if (!string.IsNullOrEmpty(CRecMain.Singleton.DeviceManager.CurDevDisplayName))
                 {
-                    s_RegDevInfo = RECentral.REGISTRY.CRegistryManager.Signton.RegDeviceInfo.GetRegDeviceInfo(CRecMain.Singleton.DeviceManager.GetMainDeviceDisplayName());
+                    s_RegDevInfo = RECentral.REGISTRY.CRegistryManager.Signton.RegDeviceInfo.GetRegDeviceInfo(CRecMain.Singleton.DeviceManager.CurDevDisplayName);
                     // There is no break, so if several entries match the stored mic name, the last
                     // one is selected. If none matches, the earlier selection is kept.
                     foreach (ComboBoxItemData csFilter in CRecMain.Singleton.vmSettingPage.obcComboBoxMicDevice)

@@ -38,7 +38,7 @@ namespace VIEW.WINDOW
         public CEVRWindow(FrameworkElement _placementTarget)
         {
             InitializeComponent();
-            string szDisplayName = CRecMain.Singleton.DeviceManager.GetMainDeviceDisplayName();
+            string szDisplayName = CRecMain.Singleton.DeviceManager.CurDevDisplayName;
             DisplayWinForm = new WinForm(szDisplayName);
             this.DisplayWFH.Child = this.DisplayWinForm;
             m_PlacementTarget = _placementTarget;
@@ -443,7 +443,7 @@ namespace VIEW.WINDOW
         /// </summary>
         private void OpenWebBrowser()
         {
-            string szDisplayName = CRecMain.Singleton.DeviceManager.GetMainDeviceDisplayName();
+            string szDisplayName = CRecMain.Singleton.DeviceManager.CurDevDisplayName;
             if (szDisplayName == string.Empty)
             {
                 return;
@@ -1000,7 +1000,7 @@ namespace VIEW.WINDOW
 
         private static void SetCurrentPos(object value)
         {
-            string szDisplayName = CRecMain.Singleton.DeviceManager.GetMainDeviceDisplayName();
+            string szDisplayName = CRecMain.Singleton.DeviceManager.CurDevDisplayName;
             if (string.IsNullOrEmpty(szDisplayName))
             {
                 return;

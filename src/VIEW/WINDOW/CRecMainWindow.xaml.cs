@@ -167,7 +167,7 @@ namespace VIEW.WINDOW
 				// Branches that must touch the UI marshal back through Dispatcher.BeginInvoke.
 				WaitCallback workItem = (o) =>
 				{
-					GRAPH_INFO_STATE graphInfoState = CRecMain.Singleton.DeviceManager.GetMainGraphInfoState();
+					GRAPH_INFO_STATE graphInfoState = CRecMain.Singleton.DeviceManager.MainGraphInfoState;
 					DeviceState devState = CRecMain.Singleton.DeviceManager.GetMainDeviceState();
 
 					// Hotkeys do nothing while the main graph is unknown, occupied, has no signal,
@@ -408,7 +408,7 @@ namespace VIEW.WINDOW
 				key = item;
 			}
 
-			if (CRecMain.Singleton.DeviceManager.GetMainDeviceDisplayName() != key)
+			if (CRecMain.Singleton.DeviceManager.CurDevDisplayName != key)
 				return;
 
 			KeyValuePair<int, double> TsInfo = curTsInfo[key];

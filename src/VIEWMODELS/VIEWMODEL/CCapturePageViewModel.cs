@@ -137,7 +137,7 @@ namespace VIEWMODELS.VIEWMODEL
         {
             get
             {
-                return  CRecMain.Singleton.DeviceManager.GetMainGraphInfoState();
+                return  CRecMain.Singleton.DeviceManager.MainGraphInfoState;
             }
             set
             {
@@ -743,7 +743,7 @@ namespace VIEWMODELS.VIEWMODEL
             get
             {
                 string strSourceVideoInfo = string.Empty;
-                DeviceInfoViewModel mDevInfo = CRecMain.Singleton.DeviceManager.GetCurDevInfoViewModel();
+                DeviceInfoViewModel mDevInfo = CRecMain.Singleton.DeviceManager.GetMainDevInfoViewModel();
                 if (mDevInfo != null)
                 {
                     strSourceVideoInfo = mDevInfo.SourceVideoInfo;

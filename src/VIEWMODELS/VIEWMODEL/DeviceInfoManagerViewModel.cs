@@ -73,7 +73,7 @@ namespace VIEWMODELS.VIEWMODEL
             }
             // The first device, or the first one after the current device went away, becomes
             // the current one; activating it starts its preview.
-            bool bActivate = (null == GetCurDevInfoViewModel());
+            bool bActivate = (null == GetMainDevInfoViewModel());
 
             // Keyed by DeviceDisplayName. Adding a second view model with the same name throws
             // ArgumentException instead of replacing the first.
@@ -103,7 +103,7 @@ namespace VIEWMODELS.VIEWMODEL
             }
             vmDicDeviceInfo.Remove(_strDeviceDisplayName);
             // The preview tells that its device went away.
-            if (null == GetCurDevInfoViewModel())
+            if (null == GetMainDevInfoViewModel())
             {
                 CRecMain.Singleton.MessageManagerState(GRAPH_INFO_STATE.GRAPH_INFO_DEVICE_DISAPPEAR);
             }
@@ -213,22 +213,12 @@ namespace VIEWMODELS.VIEWMODEL
             return vmDeviceInfo;
         }
 
-        public DeviceInfoViewModel GetCurDevInfoViewModel()
-        {
-            return GetDevInfoViewModel(CurDevDisplayName);
-        }
-
         /// <summary>
         /// The main device is the current one: the one whose graph the preview shows.
         /// </summary>
         public DeviceInfoViewModel GetMainDevInfoViewModel()
         {
-            return GetCurDevInfoViewModel();
-        }
-
-        public string GetMainDeviceDisplayName()
-        {
-            return CurDevDisplayName;
+            return GetDevInfoViewModel(CurDevDisplayName);
         }
         #endregion
 
@@ -616,11 +606,6 @@ namespace VIEWMODELS.VIEWMODEL
             }
         }
 
-        public GRAPH_INFO_STATE GetMainGraphInfoState()
-        {
-            return MainGraphInfoState;
-        }
-
         /// <summary>
         /// GRAPH_INFO_STATE
         /// </summary>
@@ -984,7 +969,7 @@ namespace VIEWMODELS.VIEWMODEL
             bool bStreamDump = false;
 
             // Same lookup as the other commands: it resolves through CurDevDisplayName.
-            DeviceInfoViewModel vmCurDeviceInfo = GetCurDevInfoViewModel();
+            DeviceInfoViewModel vmCurDeviceInfo = GetMainDevInfoViewModel();
 
             if (vmCurDeviceInfo != null)
             {

@@ -1767,7 +1767,7 @@ namespace VIEWMODELS.VIEWMODEL
 
 		string GetMicName()
 		{
-			DeviceInfoViewModel objCurrentViewModel = CRecMain.Singleton.DeviceManager.GetCurDevInfoViewModel();
+			DeviceInfoViewModel objCurrentViewModel = CRecMain.Singleton.DeviceManager.GetMainDevInfoViewModel();
 			if (objCurrentViewModel.bEnableMic == true || objCurrentViewModel.StreamDump == true)
 			{
 				if (CRegistryManager.Signton.RegSettingPage.GetSaveMp3Info())
