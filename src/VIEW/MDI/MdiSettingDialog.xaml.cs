@@ -115,6 +115,12 @@ namespace VIEW.MDI
                     break;
             }
 
+            // The stored keying type checks its radio button, whose handler applies it with the
+            // colour set above.
+            rbKeyingNone.IsChecked = (WEBCAM_KEYING_TYPE.NONE == m_ViewModel.KeyingType);
+            rbChromaKey.IsChecked = (WEBCAM_KEYING_TYPE.CHROMA_KEY == m_ViewModel.KeyingType);
+            rbSmartCam.IsChecked = (WEBCAM_KEYING_TYPE.SMART_CAM == m_ViewModel.KeyingType);
+
             // Regex.Split puts captured groups into the result. For "prefix{x}postfix" this gives
             // ["", "prefix", "{x}", "postfix", ""]. Index 1 is shown as plain text, index 2 is
             // replaced by the hyperlink, and index 3 follows it.

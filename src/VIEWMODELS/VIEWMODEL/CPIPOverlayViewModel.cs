@@ -200,13 +200,17 @@ namespace VIEWMODELS.VIEWMODEL
 
         /// <summary>
         /// Device, webcam and video layers open their source and merge it into the preview; a
-        /// photo has nothing to start.
+        /// webcam that is there gets the keying stored for it. A photo has nothing to start.
         /// </summary>
         public void StartPreview()
         {
             if (PIP_TYPE.MEDIA_PHOTO != m_Model.PIPType && false == string.IsNullOrEmpty(m_Model.DeviceDisplayName))
             {
                 CRecMain.Singleton.PreparePIPVideo(m_Model.DeviceDisplayName, GetMdiChildInfo());
+                if (PIP_TYPE.WEBCAM == m_Model.PIPType && !m_Model.IsNoSource)
+                {
+                    CRecMain.Singleton.EnableKeyingEffect(m_Model.DeviceDisplayName);
+                }
             }
         }
 
