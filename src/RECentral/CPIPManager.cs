@@ -512,6 +512,7 @@ namespace RECentral
                 if (_ChildItem != null)
                 {
                     _ChildItem.DisplayName = _strNewName;
+                    _cSceneTemplate.SaveSceneTemplateChild(_nSTChildIndex);
                 }
             }
         }
