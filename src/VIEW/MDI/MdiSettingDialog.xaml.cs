@@ -219,9 +219,18 @@ namespace VIEW.MDI
 
         private void ResetSceneTemplate(string strNewName)
         {
-            // The scene template child is found by the overlay's OrderIdx, and its name is kept in
-            // step with the new file or device, in the scene and in the registry.
-            CRecMain.Singleton.ManagerPIP.RenameSceneTemplateChild(m_MdiChild.OrderIdx, strNewName);
+            CSceneTemplate scene = CRecMain.Singleton.ManagerPIP.GetActiveSceneTemplate();
+            if (null != scene)
+            {
+                // The scene template child is found by the overlay's OrderIdx, and its name is
+                // kept in step with the new file or device.
+                MODEL.CSceneTemplateChild child = scene.GetSceneTemplateChild(m_MdiChild.OrderIdx);
+                if (null != child)
+                {
+                    child.DisplayName = strNewName;
+                    scene.SaveSceneTemplateChild(m_MdiChild.OrderIdx);
+                }
+            }
         }
 
         private void OnWebcamSettingBtnClick(object sender, RoutedEventArgs e)
