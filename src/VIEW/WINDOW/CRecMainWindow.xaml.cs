@@ -101,6 +101,10 @@ namespace VIEW.WINDOW
 			{
 				CREG_USER_HOTKEY hotkeysetting = REGISTRY.CRegistryManager.Signton.RegSettingPage.GetHotKeyInfo();
 				CRecMain.Singleton.SetHotkey(hotkeysetting);
+				// UserPressHotKey tests these switches; the settings page sets them too when it loads.
+				CRecMain.Singleton.vmSettingPage.bRecVideoIsEnable = hotkeysetting.bRecordVideoHotkeyIsEnable;
+				CRecMain.Singleton.vmSettingPage.bSnapshotIsEnable = hotkeysetting.bSnapshotHotkeyIsEnable;
+				CRecMain.Singleton.vmSettingPage.bRealtimeEditIsEnable = hotkeysetting.bRealtimeEditHotkeyIsEnable;
 				CHotKeyManager.Singleton.OnKeyPressed += UserPressHotKey;
 			}
 			else
