@@ -170,7 +170,7 @@ namespace RECentral
         private Key DecodeKey(string strKey)
         {
             Key key = Key.None;
-            switch (strKey)
+            switch (strKey.Trim(new char[] { ' ' }))
             {
                 case "0":
                     key = Key.D0;
