@@ -1,5 +1,7 @@
+using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Windows.Input;
+using Controllayer;
 using SETTINGPAGE.SELFDEFINE.ITEMS;
 using VIEWMODELS.VMPARAMETER;
 
@@ -67,7 +69,34 @@ namespace VIEWMODELS.VIEWMODEL
         private bool m_bSaveAsMP3;
         public bool bSaveAsMP3 { get { return m_bSaveAsMP3; } set { m_bSaveAsMP3 = value; OnPropertyChanged("bSaveAsMP3"); } }
 
-        public bool bStartTestMic { get; set; }
+        private bool m_bStartTestMic;
+        /// <summary>
+        /// Setting it starts the level test of the chosen microphone at that microphone's volume;
+        /// clearing it stops the test.
+        /// </summary>
+        public bool bStartTestMic
+        {
+            get { return m_bStartTestMic; }
+            set
+            {
+                if (m_bStartTestMic == value)
+                {
+                    return;
+                }
+
+                m_bStartTestMic = value;
+                if (!m_bStartTestMic)
+                {
+                    CControllayer.Singleton.SetCommand(CTRL_CMD.STOP_MICVOL, null);
+                }
+                else if (m_cbbxMicDevice != null)
+                {
+                    object objParam = new Dictionary<string, int> { { m_cbbxMicDevice.Content.ToString(), 0 } };
+                    CControllayer.Singleton.GetCommand(CTRL_CMD.MICVOL, ref objParam);
+                    CControllayer.Singleton.SetCommand(CTRL_CMD.MICVOL, objParam);
+                }
+            }
+        }
 
         private ComboBoxItemData m_cbbxDevice;
         public ComboBoxItemData cbbxDevice { get { return m_cbbxDevice; } set { m_cbbxDevice = value; OnPropertyChanged("cbbxDevice"); } }
