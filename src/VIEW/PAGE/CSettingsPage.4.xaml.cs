@@ -170,6 +170,7 @@ namespace VIEW.PAGE
             tcSetting.SelectionChanged += new SelectionChangedEventHandler(OnSelectionChanged_tcSetting);
             ((Selector)comboLang).SelectionChanged += new SelectionChangedEventHandler(OnSelectionChangedLang);
             ((Selector)comboSavDataBase).SelectionChanged += new SelectionChangedEventHandler(OnSelectionChanged_comboSavDataBase);
+            ((Selector)comboMicDev).SelectionChanged += new SelectionChangedEventHandler(OnSelectionChanged_comboMicDev);
 
             // hotkey text boxes
             ((UIElement)tbRecVideo).KeyUp += new KeyEventHandler(OnKeyUpHotkeyTextbox);

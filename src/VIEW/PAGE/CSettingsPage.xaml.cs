@@ -449,6 +449,27 @@ namespace VIEW.PAGE
         {
         }
 
+        private void OnSelectionChanged_comboMicDev(object sender, SelectionChangedEventArgs e)
+        {
+            // The chosen microphone becomes the main device's microphone, which saves it. The
+            // device lists its own items, so the entry is matched by name.
+            if (false == this.m_bIsInitial && null != CRecMain.Singleton.vmSettingPage.cbbxMicDevice)
+            {
+                m_vmSelectedDeviceInfo = CRecMain.Singleton.DeviceManager.GetMainDevInfoViewModel();
+                if (null != m_vmSelectedDeviceInfo)
+                {
+                    foreach (ComboBoxItemData item in m_vmSelectedDeviceInfo.obcComboBoxExternalVol)
+                    {
+                        if (String.Compare(item.Content.ToString(), CRecMain.Singleton.vmSettingPage.cbbxMicDevice.Content.ToString(), true) == 0)
+                        {
+                            m_vmSelectedDeviceInfo.cbbxExternalVol = item;
+                            break;
+                        }
+                    }
+                }
+            }
+        }
+
         private void OnSelectionChanged_comboSavDataBase(object sender, SelectionChangedEventArgs e)
         {
             // A null selection, such as after the list is refilled, falls back to the first entry;
