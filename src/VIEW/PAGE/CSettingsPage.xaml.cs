@@ -536,6 +536,9 @@ namespace VIEW.PAGE
                     return;
                 }
 
+                // The volume slider shows this device's microphone volume, the value it sets.
+                this.sdMicVol.DataContext = this.m_vmSelectedDeviceInfo;
+
                 // In these states the device is busy, so the mic and profile controls are locked.
                 // The saved tab index 1 is redirected to tab 0 so a locked tab is never shown.
                 if (DeviceState.DeviceStated == this.m_vmSelectedDeviceInfo.DeviceState ||
