@@ -17,6 +17,9 @@ namespace MgrControllayer
     {
         private const string m_strRegPath = @"SOFTWARE\DorteRo\RECentralV2\MediaLibrary";
         private const string m_strRegDatabases = "Databases";
+        // The program's own key and the value in which it keeps its database folder.
+        private const string m_strRegProgramPath = @"SOFTWARE\DorteRo\RECentralV2";
+        private const string m_strRegDatabaseDir = "MgmtDataBaseDir";
         private const string m_strRecordFile = "MediaLibrary.xml";
         private readonly object m_lock = new object();
 
@@ -31,14 +34,26 @@ namespace MgrControllayer
         }
 
         #region Databases
+        /// <summary>
+        /// The default database is the program's database folder when the program has set it,
+        /// else the default capture folder; the program's folder is listed first when missing.
+        /// </summary>
         public List<string> GetDatabases()
         {
             lock (m_lock)
             {
+                string strProgramDb = null;
+                using (RegistryKey key = Registry.CurrentUser.OpenSubKey(m_strRegProgramPath))
+                {
+                    strProgramDb = key == null ? null : key.GetValue(m_strRegDatabaseDir) as string;
+                }
                 using (RegistryKey key = Registry.CurrentUser.OpenSubKey(m_strRegPath))
                 {
                     string[] arrDb = key == null ? null : key.GetValue(m_strRegDatabases) as string[];
-                    return arrDb != null ? arrDb.ToList() : new List<string> { GetDefaultDir() };
+                    List<string> listDb = arrDb != null ? arrDb.ToList() : new List<string> { String.IsNullOrEmpty(strProgramDb) ? GetDefaultDir() : strProgramDb };
+                    if (!String.IsNullOrEmpty(strProgramDb) && IndexOf(listDb, strProgramDb) < 0)
+                        listDb.Insert(0, strProgramDb);
+                    return listDb;
                 }
             }
         }
