@@ -419,7 +419,12 @@ namespace VIEW.WINDOW
 			recinfoArgs.TS = TimeSpan.FromSeconds(TsInfo.Key);
 			recinfoArgs.RecPercent = TsInfo.Value;
 
-			CRecMain.Singleton.MgrAPEvent.PostEvent(AP_EVENT_ID.RECORD_INFO, recinfoArgs);
+			// The device layer raises this on its own thread; the video window's handler sets
+			// controls, so the event is posted on the UI thread.
+			this.Dispatcher.BeginInvoke(new Action(() =>
+			{
+				CRecMain.Singleton.MgrAPEvent.PostEvent(AP_EVENT_ID.RECORD_INFO, recinfoArgs);
+			}));
 		}
 
 		void SystemEvents_DisplaySettingsChanged(object sender, EventArgs e)
