@@ -23,6 +23,16 @@ namespace VIEWMODELS.VIEWMODEL
 
         public UI_MODE eUiMode { get; set; }
 
-        public WindowState eWinState { get; set; }
+        private WindowState m_eWinState;
+        /// <summary>The video window's WindowState is bound to this; full screen maximises it.</summary>
+        public WindowState eWinState
+        {
+            get { return m_eWinState; }
+            set
+            {
+                m_eWinState = value;
+                OnPropertyChanged("eWinState");
+            }
+        }
     }
 }
