@@ -573,10 +573,15 @@ namespace VIEW.WINDOW
                             // before the profile dialog is opened for a user who is not logged in.
                             BtnStream.IsChecked = false;
                             CRecMain.Singleton.DeviceManager.StreamProfileAdd();
+                            // No graph action ends to free the buttons the click locked.
+                            ViewModel.EnableFuncButtons = true;
                         }
                         
                         break;
                     }
+                default:
+                    ViewModel.EnableFuncButtons = true;
+                    break;
             }
         }
         /// <summary>
