@@ -456,6 +456,8 @@ namespace RECentral
                 case STREAM_SERVICE.USTREAM:
                 case STREAM_SERVICE.RTMP:
                 case STREAM_SERVICE.CUSTOM_HTTP:
+                case STREAM_SERVICE.NICONICO:
+                case STREAM_SERVICE.HITBOX:
                     bRetVal = objDevInfo.vmStreamProfile.GetStreamKey(ref strStreamKey, ref strStreamURL);
                     break;
                 case STREAM_SERVICE.TWITCH:
