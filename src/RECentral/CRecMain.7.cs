@@ -371,6 +371,18 @@ namespace RECentral
         LEStartTime = LEStartTime.AddSeconds(1);
         vmManagementPage.DeleteLiveEditingThumbnails(LEStartTime);
       }
+      // The live-edit bar spans what is buffered since LEStartTime (its MaximumTime caps it); a
+      // position at the live end moves along with it.
+      TimeSpan tsBuffered = DateTime.Now - LEStartTime;
+      App.Current.Dispatcher.BeginInvoke(new Action(() =>
+      {
+        bool bAtLiveEnd = vmLiveEditing.CurrentTimePosition >= vmLiveEditing.Duration;
+        vmLiveEditing.Duration = tsBuffered;
+        if (bAtLiveEnd)
+        {
+          vmLiveEditing.CurrentTimePosition = vmLiveEditing.Duration;
+        }
+      }));
       ++m_nSaveLECounter;
       CAVerDebug.Log("-");
     }
