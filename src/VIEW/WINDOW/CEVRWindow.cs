@@ -1085,7 +1085,7 @@ namespace VIEW.WINDOW
 
         private void OnCheckBtnVolumeClick(object sender, RoutedEventArgs e)
         {
-            bool nonePrevent = Convert.ToBoolean(CheckBtnVolume.IsChecked);
+            bool nonePrevent = Convert.ToBoolean(((CheckBox)sender).IsChecked);
 
             if (nonePrevent)
             {

@@ -297,7 +297,7 @@ namespace VIEWMODELS.VIEWMODEL
             }
         }
 
-        private bool m_bIsUnMute = false;
+        private bool m_bIsUnMute = true;
         /// <summary>
         /// Mute  :: Attribute
         /// </summary>
