@@ -78,15 +78,11 @@ namespace RECentral
 
             }
             break;
-          // Mutes both the main device and the current device, since they can differ when PIP is
-          // active.
+          // Mutes the main device, which is the current one.
           case FUNC_PANEL_MODE.MUTE:
             {
               string strMainDisplayName = Singleton.DeviceManager.CurDevDisplayName;
               Singleton.SetPIPAVerDeviceMute(strMainDisplayName, true);
-
-              string strCurDevDisplayName = Singleton.DeviceManager.CurDevDisplayName;
-              Singleton.SetPIPAVerDeviceMute(strCurDevDisplayName, true);
 
               vmCapturePage.bIsUnMute = false;
               vmEVRWindow.bIsUnMute = false;
