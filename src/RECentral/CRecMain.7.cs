@@ -78,15 +78,11 @@ namespace RECentral
 
             }
             break;
-          // Mutes both the main device and the current device, since they can differ when PIP is
-          // active.
+          // Mutes the main device, which is the current one.
           case FUNC_PANEL_MODE.MUTE:
             {
               string strMainDisplayName = Singleton.DeviceManager.CurDevDisplayName;
               Singleton.SetPIPAVerDeviceMute(strMainDisplayName, true);
-
-              string strCurDevDisplayName = Singleton.DeviceManager.CurDevDisplayName;
-              Singleton.SetPIPAVerDeviceMute(strCurDevDisplayName, true);
 
               vmCapturePage.bIsUnMute = false;
               vmEVRWindow.bIsUnMute = false;
@@ -371,6 +367,18 @@ namespace RECentral
         LEStartTime = LEStartTime.AddSeconds(1);
         vmManagementPage.DeleteLiveEditingThumbnails(LEStartTime);
       }
+      // The live-edit bar spans what is buffered since LEStartTime (its MaximumTime caps it); a
+      // position at the live end moves along with it.
+      TimeSpan tsBuffered = DateTime.Now - LEStartTime;
+      App.Current.Dispatcher.BeginInvoke(new Action(() =>
+      {
+        bool bAtLiveEnd = vmLiveEditing.CurrentTimePosition >= vmLiveEditing.Duration;
+        vmLiveEditing.Duration = tsBuffered;
+        if (bAtLiveEnd)
+        {
+          vmLiveEditing.CurrentTimePosition = vmLiveEditing.Duration;
+        }
+      }));
       ++m_nSaveLECounter;
       CAVerDebug.Log("-");
     }
