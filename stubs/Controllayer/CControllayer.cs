@@ -2,7 +2,8 @@
 // video renderer, encoders, time-shift buffer, PIP merge and LEDs. It keeps each device's state
 // from the commands it receives and answers every query from that state and from the inputs.
 // The devices come from the environment variable RECENTRAL_DEVICES (device names separated by
-// ';', one device "Capture Device" when unset), the microphones from RECENTRAL_MICS (one
+// ';', one device "Capture Device" when unset), the webcams, which are no capture cards, from
+// RECENTRAL_WEBCAMS (none when unset), the microphones from RECENTRAL_MICS (one
 // "Microphone" when unset); a change of the user's variable plugs devices in or out. Record,
 // export, stream dump and snapshot write a placeholder file at the path their parameters name.
 using System;
@@ -69,11 +70,12 @@ namespace Controllayer
         }
 
         /// <summary>
-        /// Reads the device setting again; a device that appeared or went away raises REFLASH_DEVICE_EVENT.
+        /// Reads the device and webcam settings again; a device that appeared or went away raises REFLASH_DEVICE_EVENT.
         /// </summary>
         private void RefreshDevices()
         {
-            List<string> listName = ReadList("RECENTRAL_DEVICES", "Capture Device");
+            List<string> listCapture = ReadList("RECENTRAL_DEVICES", "Capture Device");
+            List<string> listName = listCapture.Union(ReadList("RECENTRAL_WEBCAMS", "")).ToList();
             List<KeyValuePair<string, uint>> listPlug = new List<KeyValuePair<string, uint>>();
             lock (m_objLock)
             {
@@ -91,7 +93,7 @@ namespace Controllayer
                             strDisplayName = strName,
                             strDeviceName = strName,
                             strDriverName = strName,
-                            bIsAVerCapDevice = true,
+                            bIsAVerCapDevice = listCapture.Contains(strName),
                             bIsScreenCapture = false,
                         }
                     };
