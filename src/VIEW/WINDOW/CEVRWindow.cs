@@ -527,7 +527,8 @@ namespace VIEW.WINDOW
         {
             switch (CRecMain.Singleton.DeviceManager.GetMainDeviceState())
             {
-                case Controllayer.DeviceState.STATE_STREAM_LISTEN:
+                case Controllayer.DeviceState.DEVICESTATE_STREAM:
+                case Controllayer.DeviceState.DEVICE_RECORDING_STREAM:
                     CRecMain.Singleton.SetApCommand(AP_CMD.START_STREAM_PREVIEW);
                     break;
 

@@ -346,13 +346,14 @@ namespace VIEW.WINDOW {
         }
 
         /// <summary>
-        /// Ready starts the stream preview. Preview starts the stream itself, or asks for a profile
-        /// if not logged in. Other states are ignored.
+        /// A running stream goes back to the stream preview. Preview starts the stream itself, or
+        /// asks for a profile if not logged in. Other states are ignored.
         /// </summary>
         private void ChangeStreamState() {
             Controllayer.DeviceState state = CRecMain.Singleton.DeviceManager.GetMainDeviceState();
             switch (state) {
-                case Controllayer.DeviceState.STATE_STREAM_LISTEN: {
+                case Controllayer.DeviceState.DEVICESTATE_STREAM:
+                case Controllayer.DeviceState.DEVICE_RECORDING_STREAM: {
                         CRecMain.Singleton.SetApCommand(AP_CMD.START_STREAM_PREVIEW);
                         break;
                     }
