@@ -598,7 +598,7 @@ namespace Controllayer
             if (listRes.Count > 0)
                 profile.eResolution = listRes[nIndex].Key;
             profile.nFPS = (_bIsScreenCapture || _eLevel == STREAM_QUALITY_REQ_LEVEL.LOW) ? 30 : 60;
-            profile.nVideoBitrate = Math.Max(500, nPixels * profile.nFPS / 10000);
+            profile.nVideoBitrate = VideoBitrate(nPixels, profile.nFPS);
             profile.nAudioBitrate = _eLevel == STREAM_QUALITY_REQ_LEVEL.LOW ? 96 : 128;
             profile.eEncoder = AVER_ENCODE_TYPE.ENCODE_SOFTWARE;
             return profile;
@@ -620,15 +620,54 @@ namespace Controllayer
             return list.OrderByDescending(p => p.Value).ToList();
         }
 
+        /// <summary>
+        /// The video bit rate (kbit/s) that follows the picture size and frame rate.
+        /// </summary>
+        private static int VideoBitrate(int _nPixels, int _nFPS)
+        {
+            return Math.Max(500, _nPixels * _nFPS / 10000);
+        }
+
+        /// <summary>
+        /// The highest video bit rate (kbit/s) the service's ingest takes: Twitch's and Facebook's
+        /// published limits, YouTube's the top of the program's own YouTube table; servers of
+        /// one's own and the other services take any.
+        /// </summary>
+        private static int ServiceMaxBitrate(STREAM_SERVICE _eService)
+        {
+            switch (_eService)
+            {
+                case STREAM_SERVICE.TWITCH:
+                    return 6000;
+                case STREAM_SERVICE.YOUTUBE:
+                    return 9000;
+                case STREAM_SERVICE.STREAM_SERVICE_FB_BROADCAST_ME:
+                case STREAM_SERVICE.STREAM_SERVICE_FB_BROADCAST_FAN_PAGE:
+                    return 4000;
+                default:
+                    return int.MaxValue;
+            }
+        }
+
+        /// <summary>
+        /// What the requested level offers: the resolutions from the level's own (as MakeProfile
+        /// picks it) down, the frame rates up to the level's, and the video bit rates of those
+        /// pairs, capped at what the service takes. Advanced offers what HIGH does.
+        /// </summary>
         private static void FillStreamSupport(STREAM_SUPPORT_PARAM _param)
         {
-            foreach (KeyValuePair<AVT_PROFILE_RESOULTION, int> res in Resolutions())
+            List<KeyValuePair<AVT_PROFILE_RESOULTION, int>> listRes = Resolutions();
+            List<int> listFPS = _param.eReqLv == STREAM_QUALITY_REQ_LEVEL.LOW ? new List<int>() { 30 } : new List<int>() { 30, 60 };
+            SortedSet<int> setVideoRate = new SortedSet<int>();
+            foreach (KeyValuePair<AVT_PROFILE_RESOULTION, int> res in listRes.Skip(Math.Max(0, Math.Min(listRes.Count - 1, (int)_param.eReqLv))))
             {
                 string strRes = EnumHelper.GetDescription(res.Key);
                 _param.dicResolutionSupport[strRes] = Convert.ToUInt32(res.Key);
-                _param.dicFramRateSupport[strRes] = new List<int>() { 30, 60 };
+                _param.dicFramRateSupport[strRes] = new List<int>(listFPS);
+                foreach (int nFPS in listFPS)
+                    setVideoRate.Add(Math.Min(VideoBitrate(res.Value, nFPS), ServiceMaxBitrate(_param.eServiceName)));
             }
-            foreach (int nRate in new[] { 1000, 2000, 3500, 5000, 8000 })
+            foreach (int nRate in setVideoRate)
                 _param.dicVideoBitRateSupport[nRate.ToString()] = nRate;
             foreach (int nRate in new[] { 96, 128, 160 })
                 _param.dicAudioBitRateSupport[nRate.ToString()] = nRate;
