@@ -34,10 +34,14 @@ namespace Controllayer
             public bool bDesktopAudio;
             public long lCurPos;
             public EVR_PARAM objEVR;
-            public DateTime dtRecordStart;
+            public long lRecordBytesPerSecond;
             public string strRecordFile;
             public Queue<SBE_NOTIFY_EVENT> queEvent = new Queue<SBE_NOTIFY_EVENT>();
         }
+
+        // Codes of the graph-info states the layer reports with GRAPH_INFO (the program's GRAPH_INFO_STATE).
+        private const uint GRAPH_INFO_PATH_ERROR = 4;
+        private const uint GRAPH_INFO_PATH_FULL = 5;
 
         private static readonly CControllayer m_Singleton = new CControllayer();
         private readonly object m_objLock = new object();
@@ -149,6 +153,47 @@ namespace Controllayer
             return strFile;
         }
 
+        /// <summary>
+        /// Writes the placeholder file for the device. A drive with less free space than the file
+        /// (or than _lBytesNeeded) raises GRAPH_INFO_PATH_FULL, a folder or file that can't be
+        /// written GRAPH_INFO_PATH_ERROR; then null is returned.
+        /// </summary>
+        private string WritePlaceholderFile(CDevice _dev, string _strPath, string _strFileName, string _strExtension, byte[] _byContent, long _lBytesNeeded)
+        {
+            try
+            {
+                string strFile = Path.GetFullPath(string.IsNullOrEmpty(_strPath) ? _strFileName : Path.Combine(_strPath, _strFileName));
+                if (new DriveInfo(Path.GetPathRoot(strFile)).AvailableFreeSpace < Math.Max(_lBytesNeeded, _byContent.Length))
+                {
+                    CAVerDebug.Log("[Controllayer] {0}: the drive of {1} is full", _dev.objInfo.strDisplayName, strFile);
+                    PostGraphInfo(_dev, GRAPH_INFO_PATH_FULL);
+                    return null;
+                }
+                return CreatePlaceholderFile(_strPath, _strFileName, _strExtension, _byContent);
+            }
+            catch (Exception ex)
+            {
+                CAVerDebug.Log("[Controllayer] {0}: {1} can't be written: {2}", _dev.objInfo.strDisplayName, _strFileName, ex.Message);
+                PostGraphInfo(_dev, GRAPH_INFO_PATH_ERROR);
+                return null;
+            }
+        }
+
+        private void PostGraphInfo(CDevice _dev, uint _unState)
+        {
+            CGraphEventManager.Singleton.PostEvent(CTRL_EVENT_ID.GRAPH_INFO, new Dictionary<string, uint>() { { _dev.objInfo.strDisplayName, _unState } });
+        }
+
+        /// <summary>
+        /// Bytes one second of the recording takes at its profile's video and audio bit rates (kbit/s).
+        /// </summary>
+        private static long RecordBytesPerSecond(GRAPH_PARAM _param)
+        {
+            if (_param.objUserProfile == null)
+                return 0;
+            return ((long)_param.objUserProfile.nVideoBitrate + _param.objUserProfile.nAudioBitrate) * 1000 / 8;
+        }
+
         private static string RecordExtension(GRAPH_PARAM _param)
         {
             bool bTS = _param.objUserProfile != null && _param.objUserProfile.eFormat == AVT_PROFILE_RECORD_FORMAT.RECORD_FORMAT_TS;
@@ -176,7 +221,8 @@ namespace Controllayer
 
         /// <summary>
         /// Every second: the device and microphone settings are read again; while a device records,
-        /// its elapsed seconds and how full the target disk is.
+        /// the seconds its drive's free space lasts at the recording's bit rate, and how full that
+        /// drive is.
         /// </summary>
         private void OnRecordInfoTimer(object _o)
         {
@@ -189,21 +235,30 @@ namespace Controllayer
             }
             foreach (CDevice dev in listRecording)
             {
-                int nSeconds = (int)(DateTime.Now - dev.dtRecordStart).TotalSeconds;
                 DriveInfo drive = new DriveInfo(Path.GetPathRoot(Path.GetFullPath(dev.strRecordFile)));
+                int nSeconds = dev.lRecordBytesPerSecond > 0 ? (int)Math.Min(int.MaxValue, drive.AvailableFreeSpace / dev.lRecordBytesPerSecond) : int.MaxValue;
                 double dPercent = 100.0 * (drive.TotalSize - drive.AvailableFreeSpace) / drive.TotalSize;
                 CGraphEventManager.Singleton.PostEvent(CTRL_EVENT_ID.UPDATE_RECORD_INFO,
                     new Dictionary<string, KeyValuePair<int, double>>() { { dev.objInfo.strDisplayName, new KeyValuePair<int, double>(nSeconds, dPercent) } });
             }
         }
 
-        private void StartRecord(CDevice _dev, GRAPH_PARAM _param, DeviceState _eState)
+        /// <summary>
+        /// Fails, with a graph-info event, when the file can't be written or its drive can't take
+        /// one second of the recording.
+        /// </summary>
+        private bool StartRecord(CDevice _dev, GRAPH_PARAM _param, DeviceState _eState)
         {
-            _dev.strRecordFile = CreatePlaceholderFile(_param.strPath, _param.strFileName, RecordExtension(_param), Encoding.UTF8.GetBytes(_dev.objInfo.strDisplayName));
-            _dev.dtRecordStart = DateTime.Now;
+            long lBytesPerSecond = RecordBytesPerSecond(_param);
+            string strFile = WritePlaceholderFile(_dev, _param.strPath, _param.strFileName, RecordExtension(_param), Encoding.UTF8.GetBytes(_dev.objInfo.strDisplayName), lBytesPerSecond);
+            if (strFile == null)
+                return false;
+            _dev.strRecordFile = strFile;
+            _dev.lRecordBytesPerSecond = lBytesPerSecond;
             _dev.strMicName = _param.strMicName;
             _dev.bDesktopAudio = _param.bDesktopAudio;
             SetState(_dev, _eState);
+            return true;
         }
 
         private bool StartGraph(PREVIEW_PARAM _param)
@@ -292,8 +347,7 @@ namespace Controllayer
                             eState = DeviceState.DEVICE_STATE_LIVEEDIT_RECORDING;
                         else if (dev.eState == DeviceState.DEVICESTATE_STREAM)
                             eState = DeviceState.DEVICESTATE_STREAM_RECORD;
-                        StartRecord(dev, param, eState);
-                        return true;
+                        return StartRecord(dev, param, eState);
                     }
 
                 case CTRL_CMD.START_LIVE_EDITING_EXPORT:
@@ -320,9 +374,8 @@ namespace Controllayer
                         if (dev == null || string.IsNullOrEmpty(param.strStreamKey) || string.IsNullOrEmpty(param.strStreamURL))
                             return false;
                         if (param.bIsDump)
-                            StartRecord(dev, param, DeviceState.DEVICE_RECORDING_STREAM);
-                        else
-                            SetState(dev, DeviceState.DEVICESTATE_STREAM);
+                            return StartRecord(dev, param, DeviceState.DEVICE_RECORDING_STREAM);
+                        SetState(dev, DeviceState.DEVICESTATE_STREAM);
                         return true;
                     }
 

@@ -96,6 +96,7 @@ namespace Controllayer
         REFLASH_DEVICE_EVENT,
         MIC_UPDATE,
         UPDATE_RECORD_INFO,
+        GRAPH_INFO,
     }
 
     public enum PLUG_STATE : uint

@@ -118,6 +118,7 @@ namespace VIEW.WINDOW
 				CRecMain.Singleton.MgrGraphEvent.RegEvent(CTRL_EVENT_ID.MIC_UPDATE, OnMicInfoChange);
 				CRecMain.Singleton.MgrGraphEvent.RegEvent(CTRL_EVENT_ID.UPDATE_RECORD_INFO, OnRecordInformation);
 				CRecMain.Singleton.MgrGraphEvent.RegEvent(CTRL_EVENT_ID.GRAPH_READY, OnGraphIsReady);
+				CRecMain.Singleton.MgrGraphEvent.RegEvent(CTRL_EVENT_ID.GRAPH_INFO, OnGraphInfo);
 
 				CRecMain.Singleton.MgrAPEvent.OnUiModeChanged += OnUiModeChanged;
 				
@@ -129,6 +130,7 @@ namespace VIEW.WINDOW
 				CRecMain.Singleton.MgrGraphEvent.UnRegEvent(CTRL_EVENT_ID.MIC_UPDATE, OnMicInfoChange);
 				CRecMain.Singleton.MgrGraphEvent.UnRegEvent(CTRL_EVENT_ID.UPDATE_RECORD_INFO, OnRecordInformation);
 				CRecMain.Singleton.MgrGraphEvent.UnRegEvent(CTRL_EVENT_ID.GRAPH_READY, OnGraphIsReady);
+				CRecMain.Singleton.MgrGraphEvent.UnRegEvent(CTRL_EVENT_ID.GRAPH_INFO, OnGraphInfo);
 
 				CRecMain.Singleton.MgrAPEvent.OnUiModeChanged -= OnUiModeChanged;
 				
@@ -414,8 +416,8 @@ namespace VIEW.WINDOW
 			KeyValuePair<int, double> TsInfo = curTsInfo[key];
 			
 			RecordInfoArgs recinfoArgs = new RecordInfoArgs();
-			// Key is elapsed seconds and Value is the recording percentage. For example, a pair of
-			// 90 and 42.5 becomes 00:01:30 and 42.5.
+			// Key is the recording time left in seconds and Value is the recording percentage. For
+			// example, a pair of 90 and 42.5 becomes 00:01:30 and 42.5.
 			recinfoArgs.TS = TimeSpan.FromSeconds(TsInfo.Key);
 			recinfoArgs.RecPercent = TsInfo.Value;
 
@@ -425,6 +427,27 @@ namespace VIEW.WINDOW
 		void SystemEvents_DisplaySettingsChanged(object sender, EventArgs e)
 		{
 			Console.WriteLine("Display setting change .");
+		}
+
+		/// <summary>
+		/// The device layer reports a graph-info state of a device (a path that can't be written,
+		/// a full drive) on its own thread; the current device's state goes to MessageManagerState
+		/// on the UI thread.
+		/// </summary>
+		private void OnGraphInfo(object sender, EventArgs e)
+		{
+			Dictionary<string, uint> dicInfo = ((CtrlArgs)e).CtrlCode as Dictionary<string, uint>;
+			if (dicInfo == null)
+				return;
+
+			this.Dispatcher.BeginInvoke(new Action(() =>
+			{
+				foreach (KeyValuePair<string, uint> info in dicInfo)
+				{
+					if (CRecMain.Singleton.DeviceManager.CurDevDisplayName == info.Key)
+						CRecMain.Singleton.MessageManagerState((GRAPH_INFO_STATE)info.Value);
+				}
+			}));
 		}
 
 		void OnWindowLoadedEvent(object sender, RoutedEventArgs e)
