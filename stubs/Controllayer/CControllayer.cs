@@ -360,9 +360,23 @@ namespace Controllayer
                         SetState(dev, DeviceState.DEVICESTATE_EXPORT);
                         LIVE_EDIT_PARAM le = param.objLiveEditParam;
                         string strFile = string.IsNullOrEmpty(param.strFileName) ? le.strFileName : param.strFileName;
-                        CreatePlaceholderFile(string.IsNullOrEmpty(param.strPath) ? le.strPath : param.strPath, strFile, le.bIsMP4 ? ".mp4" : ".ts",
-                            Encoding.UTF8.GetBytes(string.Format("{0} {1}-{2}", dev.objInfo.strDisplayName, TimeSpan.FromTicks(le.lStartTime), TimeSpan.FromTicks(le.lStopTime))));
+                        // One file a range, each range taken off the list once written (the
+                        // program counts them for its progress): the first under the file name,
+                        // the next ones numbered after it.
+                        List<KeyValuePair<TimeSpan, TimeSpan>> listRange = le.listExport ?? new List<KeyValuePair<TimeSpan, TimeSpan>>()
+                            { new KeyValuePair<TimeSpan, TimeSpan>(TimeSpan.FromTicks(le.lStartTime), TimeSpan.FromTicks(le.lStopTime)) };
+                        bool bWritten = true;
+                        for (int nRange = 1; bWritten && listRange.Count > 0; nRange++)
+                        {
+                            KeyValuePair<TimeSpan, TimeSpan> range = listRange[0];
+                            bWritten = null != WritePlaceholderFile(dev, string.IsNullOrEmpty(param.strPath) ? le.strPath : param.strPath, nRange == 1 ? strFile : strFile + "_" + nRange,
+                                le.bIsMP4 ? ".mp4" : ".ts", Encoding.UTF8.GetBytes(string.Format("{0} {1}-{2}", dev.objInfo.strDisplayName, range.Key, range.Value)), 0);
+                            if (bWritten)
+                                listRange.RemoveAt(0);
+                        }
                         SetState(dev, eBefore);
+                        if (!bWritten)
+                            return false;
                         NotifyEvent(dev, SBE_NOTIFY_EVENT.EVENT_MP4_EXPORT_COMPLETE, le.pCallBackWnd, ControllayerConstance.WM_TIMESHIFT_MP4RECORD);
                         return true;
                     }
