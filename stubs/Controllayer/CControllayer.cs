@@ -2,7 +2,8 @@
 // video renderer, encoders, time-shift buffer, PIP merge and LEDs. It keeps each device's state
 // from the commands it receives and answers every query from that state and from the inputs.
 // The devices come from the environment variable RECENTRAL_DEVICES (device names separated by
-// ';', one device "Capture Device" when unset), the microphones from RECENTRAL_MICS (one
+// ';', one device "Capture Device" when unset), the webcams, which are no capture cards, from
+// RECENTRAL_WEBCAMS (none when unset), the microphones from RECENTRAL_MICS (one
 // "Microphone" when unset); a change of the user's variable plugs devices in or out. Record,
 // export, stream dump and snapshot write a placeholder file at the path their parameters name.
 using System;
@@ -33,10 +34,14 @@ namespace Controllayer
             public bool bDesktopAudio;
             public long lCurPos;
             public EVR_PARAM objEVR;
-            public DateTime dtRecordStart;
+            public long lRecordBytesPerSecond;
             public string strRecordFile;
             public Queue<SBE_NOTIFY_EVENT> queEvent = new Queue<SBE_NOTIFY_EVENT>();
         }
+
+        // Codes of the graph-info states the layer reports with GRAPH_INFO (the program's GRAPH_INFO_STATE).
+        private const uint GRAPH_INFO_PATH_ERROR = 4;
+        private const uint GRAPH_INFO_PATH_FULL = 5;
 
         private static readonly CControllayer m_Singleton = new CControllayer();
         private readonly object m_objLock = new object();
@@ -69,11 +74,12 @@ namespace Controllayer
         }
 
         /// <summary>
-        /// Reads the device setting again; a device that appeared or went away raises REFLASH_DEVICE_EVENT.
+        /// Reads the device and webcam settings again; a device that appeared or went away raises REFLASH_DEVICE_EVENT.
         /// </summary>
         private void RefreshDevices()
         {
-            List<string> listName = ReadList("RECENTRAL_DEVICES", "Capture Device");
+            List<string> listCapture = ReadList("RECENTRAL_DEVICES", "Capture Device");
+            List<string> listName = listCapture.Union(ReadList("RECENTRAL_WEBCAMS", "")).ToList();
             List<KeyValuePair<string, uint>> listPlug = new List<KeyValuePair<string, uint>>();
             lock (m_objLock)
             {
@@ -91,7 +97,7 @@ namespace Controllayer
                             strDisplayName = strName,
                             strDeviceName = strName,
                             strDriverName = strName,
-                            bIsAVerCapDevice = true,
+                            bIsAVerCapDevice = listCapture.Contains(strName),
                             bIsScreenCapture = false,
                         }
                     };
@@ -147,6 +153,47 @@ namespace Controllayer
             return strFile;
         }
 
+        /// <summary>
+        /// Writes the placeholder file for the device. A drive with less free space than the file
+        /// (or than _lBytesNeeded) raises GRAPH_INFO_PATH_FULL, a folder or file that can't be
+        /// written GRAPH_INFO_PATH_ERROR; then null is returned.
+        /// </summary>
+        private string WritePlaceholderFile(CDevice _dev, string _strPath, string _strFileName, string _strExtension, byte[] _byContent, long _lBytesNeeded)
+        {
+            try
+            {
+                string strFile = Path.GetFullPath(string.IsNullOrEmpty(_strPath) ? _strFileName : Path.Combine(_strPath, _strFileName));
+                if (new DriveInfo(Path.GetPathRoot(strFile)).AvailableFreeSpace < Math.Max(_lBytesNeeded, _byContent.Length))
+                {
+                    CAVerDebug.Log("[Controllayer] {0}: the drive of {1} is full", _dev.objInfo.strDisplayName, strFile);
+                    PostGraphInfo(_dev, GRAPH_INFO_PATH_FULL);
+                    return null;
+                }
+                return CreatePlaceholderFile(_strPath, _strFileName, _strExtension, _byContent);
+            }
+            catch (Exception ex)
+            {
+                CAVerDebug.Log("[Controllayer] {0}: {1} can't be written: {2}", _dev.objInfo.strDisplayName, _strFileName, ex.Message);
+                PostGraphInfo(_dev, GRAPH_INFO_PATH_ERROR);
+                return null;
+            }
+        }
+
+        private void PostGraphInfo(CDevice _dev, uint _unState)
+        {
+            CGraphEventManager.Singleton.PostEvent(CTRL_EVENT_ID.GRAPH_INFO, new Dictionary<string, uint>() { { _dev.objInfo.strDisplayName, _unState } });
+        }
+
+        /// <summary>
+        /// Bytes one second of the recording takes at its profile's video and audio bit rates (kbit/s).
+        /// </summary>
+        private static long RecordBytesPerSecond(GRAPH_PARAM _param)
+        {
+            if (_param.objUserProfile == null)
+                return 0;
+            return ((long)_param.objUserProfile.nVideoBitrate + _param.objUserProfile.nAudioBitrate) * 1000 / 8;
+        }
+
         private static string RecordExtension(GRAPH_PARAM _param)
         {
             bool bTS = _param.objUserProfile != null && _param.objUserProfile.eFormat == AVT_PROFILE_RECORD_FORMAT.RECORD_FORMAT_TS;
@@ -174,7 +221,8 @@ namespace Controllayer
 
         /// <summary>
         /// Every second: the device and microphone settings are read again; while a device records,
-        /// its elapsed seconds and how full the target disk is.
+        /// the seconds its drive's free space lasts at the recording's bit rate, and how full that
+        /// drive is.
         /// </summary>
         private void OnRecordInfoTimer(object _o)
         {
@@ -187,21 +235,30 @@ namespace Controllayer
             }
             foreach (CDevice dev in listRecording)
             {
-                int nSeconds = (int)(DateTime.Now - dev.dtRecordStart).TotalSeconds;
                 DriveInfo drive = new DriveInfo(Path.GetPathRoot(Path.GetFullPath(dev.strRecordFile)));
+                int nSeconds = dev.lRecordBytesPerSecond > 0 ? (int)Math.Min(int.MaxValue, drive.AvailableFreeSpace / dev.lRecordBytesPerSecond) : int.MaxValue;
                 double dPercent = 100.0 * (drive.TotalSize - drive.AvailableFreeSpace) / drive.TotalSize;
                 CGraphEventManager.Singleton.PostEvent(CTRL_EVENT_ID.UPDATE_RECORD_INFO,
                     new Dictionary<string, KeyValuePair<int, double>>() { { dev.objInfo.strDisplayName, new KeyValuePair<int, double>(nSeconds, dPercent) } });
             }
         }
 
-        private void StartRecord(CDevice _dev, GRAPH_PARAM _param, DeviceState _eState)
+        /// <summary>
+        /// Fails, with a graph-info event, when the file can't be written or its drive can't take
+        /// one second of the recording.
+        /// </summary>
+        private bool StartRecord(CDevice _dev, GRAPH_PARAM _param, DeviceState _eState)
         {
-            _dev.strRecordFile = CreatePlaceholderFile(_param.strPath, _param.strFileName, RecordExtension(_param), Encoding.UTF8.GetBytes(_dev.objInfo.strDisplayName));
-            _dev.dtRecordStart = DateTime.Now;
+            long lBytesPerSecond = RecordBytesPerSecond(_param);
+            string strFile = WritePlaceholderFile(_dev, _param.strPath, _param.strFileName, RecordExtension(_param), Encoding.UTF8.GetBytes(_dev.objInfo.strDisplayName), lBytesPerSecond);
+            if (strFile == null)
+                return false;
+            _dev.strRecordFile = strFile;
+            _dev.lRecordBytesPerSecond = lBytesPerSecond;
             _dev.strMicName = _param.strMicName;
             _dev.bDesktopAudio = _param.bDesktopAudio;
             SetState(_dev, _eState);
+            return true;
         }
 
         private bool StartGraph(PREVIEW_PARAM _param)
@@ -290,8 +347,7 @@ namespace Controllayer
                             eState = DeviceState.DEVICE_STATE_LIVEEDIT_RECORDING;
                         else if (dev.eState == DeviceState.DEVICESTATE_STREAM)
                             eState = DeviceState.DEVICESTATE_STREAM_RECORD;
-                        StartRecord(dev, param, eState);
-                        return true;
+                        return StartRecord(dev, param, eState);
                     }
 
                 case CTRL_CMD.START_LIVE_EDITING_EXPORT:
@@ -304,9 +360,23 @@ namespace Controllayer
                         SetState(dev, DeviceState.DEVICESTATE_EXPORT);
                         LIVE_EDIT_PARAM le = param.objLiveEditParam;
                         string strFile = string.IsNullOrEmpty(param.strFileName) ? le.strFileName : param.strFileName;
-                        CreatePlaceholderFile(string.IsNullOrEmpty(param.strPath) ? le.strPath : param.strPath, strFile, le.bIsMP4 ? ".mp4" : ".ts",
-                            Encoding.UTF8.GetBytes(string.Format("{0} {1}-{2}", dev.objInfo.strDisplayName, TimeSpan.FromTicks(le.lStartTime), TimeSpan.FromTicks(le.lStopTime))));
+                        // One file a range, each range taken off the list once written (the
+                        // program counts them for its progress): the first under the file name,
+                        // the next ones numbered after it.
+                        List<KeyValuePair<TimeSpan, TimeSpan>> listRange = le.listExport ?? new List<KeyValuePair<TimeSpan, TimeSpan>>()
+                            { new KeyValuePair<TimeSpan, TimeSpan>(TimeSpan.FromTicks(le.lStartTime), TimeSpan.FromTicks(le.lStopTime)) };
+                        bool bWritten = true;
+                        for (int nRange = 1; bWritten && listRange.Count > 0; nRange++)
+                        {
+                            KeyValuePair<TimeSpan, TimeSpan> range = listRange[0];
+                            bWritten = null != WritePlaceholderFile(dev, string.IsNullOrEmpty(param.strPath) ? le.strPath : param.strPath, nRange == 1 ? strFile : strFile + "_" + nRange,
+                                le.bIsMP4 ? ".mp4" : ".ts", Encoding.UTF8.GetBytes(string.Format("{0} {1}-{2}", dev.objInfo.strDisplayName, range.Key, range.Value)), 0);
+                            if (bWritten)
+                                listRange.RemoveAt(0);
+                        }
                         SetState(dev, eBefore);
+                        if (!bWritten)
+                            return false;
                         NotifyEvent(dev, SBE_NOTIFY_EVENT.EVENT_MP4_EXPORT_COMPLETE, le.pCallBackWnd, ControllayerConstance.WM_TIMESHIFT_MP4RECORD);
                         return true;
                     }
@@ -318,9 +388,8 @@ namespace Controllayer
                         if (dev == null || string.IsNullOrEmpty(param.strStreamKey) || string.IsNullOrEmpty(param.strStreamURL))
                             return false;
                         if (param.bIsDump)
-                            StartRecord(dev, param, DeviceState.DEVICE_RECORDING_STREAM);
-                        else
-                            SetState(dev, DeviceState.DEVICESTATE_STREAM);
+                            return StartRecord(dev, param, DeviceState.DEVICE_RECORDING_STREAM);
+                        SetState(dev, DeviceState.DEVICESTATE_STREAM);
                         return true;
                     }
 
@@ -596,7 +665,7 @@ namespace Controllayer
             if (listRes.Count > 0)
                 profile.eResolution = listRes[nIndex].Key;
             profile.nFPS = (_bIsScreenCapture || _eLevel == STREAM_QUALITY_REQ_LEVEL.LOW) ? 30 : 60;
-            profile.nVideoBitrate = Math.Max(500, nPixels * profile.nFPS / 10000);
+            profile.nVideoBitrate = VideoBitrate(nPixels, profile.nFPS);
             profile.nAudioBitrate = _eLevel == STREAM_QUALITY_REQ_LEVEL.LOW ? 96 : 128;
             profile.eEncoder = AVER_ENCODE_TYPE.ENCODE_SOFTWARE;
             return profile;
@@ -618,15 +687,54 @@ namespace Controllayer
             return list.OrderByDescending(p => p.Value).ToList();
         }
 
+        /// <summary>
+        /// The video bit rate (kbit/s) that follows the picture size and frame rate.
+        /// </summary>
+        private static int VideoBitrate(int _nPixels, int _nFPS)
+        {
+            return Math.Max(500, _nPixels * _nFPS / 10000);
+        }
+
+        /// <summary>
+        /// The highest video bit rate (kbit/s) the service's ingest takes: Twitch's and Facebook's
+        /// published limits, YouTube's the top of the program's own YouTube table; servers of
+        /// one's own and the other services take any.
+        /// </summary>
+        private static int ServiceMaxBitrate(STREAM_SERVICE _eService)
+        {
+            switch (_eService)
+            {
+                case STREAM_SERVICE.TWITCH:
+                    return 6000;
+                case STREAM_SERVICE.YOUTUBE:
+                    return 9000;
+                case STREAM_SERVICE.STREAM_SERVICE_FB_BROADCAST_ME:
+                case STREAM_SERVICE.STREAM_SERVICE_FB_BROADCAST_FAN_PAGE:
+                    return 4000;
+                default:
+                    return int.MaxValue;
+            }
+        }
+
+        /// <summary>
+        /// What the requested level offers: the resolutions from the level's own (as MakeProfile
+        /// picks it) down, the frame rates up to the level's, and the video bit rates of those
+        /// pairs, capped at what the service takes. Advanced offers what HIGH does.
+        /// </summary>
         private static void FillStreamSupport(STREAM_SUPPORT_PARAM _param)
         {
-            foreach (KeyValuePair<AVT_PROFILE_RESOULTION, int> res in Resolutions())
+            List<KeyValuePair<AVT_PROFILE_RESOULTION, int>> listRes = Resolutions();
+            List<int> listFPS = _param.eReqLv == STREAM_QUALITY_REQ_LEVEL.LOW ? new List<int>() { 30 } : new List<int>() { 30, 60 };
+            SortedSet<int> setVideoRate = new SortedSet<int>();
+            foreach (KeyValuePair<AVT_PROFILE_RESOULTION, int> res in listRes.Skip(Math.Max(0, Math.Min(listRes.Count - 1, (int)_param.eReqLv))))
             {
                 string strRes = EnumHelper.GetDescription(res.Key);
                 _param.dicResolutionSupport[strRes] = Convert.ToUInt32(res.Key);
-                _param.dicFramRateSupport[strRes] = new List<int>() { 30, 60 };
+                _param.dicFramRateSupport[strRes] = new List<int>(listFPS);
+                foreach (int nFPS in listFPS)
+                    setVideoRate.Add(Math.Min(VideoBitrate(res.Value, nFPS), ServiceMaxBitrate(_param.eServiceName)));
             }
-            foreach (int nRate in new[] { 1000, 2000, 3500, 5000, 8000 })
+            foreach (int nRate in setVideoRate)
                 _param.dicVideoBitRateSupport[nRate.ToString()] = nRate;
             foreach (int nRate in new[] { 96, 128, 160 })
                 _param.dicAudioBitRateSupport[nRate.ToString()] = nRate;
