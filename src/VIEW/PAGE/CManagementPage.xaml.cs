@@ -472,6 +472,8 @@ namespace VIEW.PAGE
                                                 item.dbFile.FileName = strresult + item.dbFile.Extension;
                                                 CMgrControllayer.Singleton.SetCommand(
                                                     MGR_CTRL_CMD.UPDATE_UI_RENAME, item.dbFile);
+                                                item.strFileName = item.dbFile.FileName;
+                                                item.strFileFullPath = item.dbFile.FilePath;
                                             }
                                             break;
                                         }

@@ -11,12 +11,17 @@ namespace VIEWMODELS.VIEWMODEL
     public class FileInfoViewModel : ViewModel
     {
         private string m_strTag = string.Empty;
+        private string m_strFileName;
 
         public DbFile dbFile { get; set; }
 
         public string strFileFullPath { get; set; }
 
-        public string strFileName { get; set; }
+        public string strFileName
+        {
+            get { return m_strFileName; }
+            set { m_strFileName = value; OnPropertyChanged("strFileName"); }
+        }
 
         public string strExtension { get; set; }
 
