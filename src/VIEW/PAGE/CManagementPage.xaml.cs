@@ -780,6 +780,8 @@ namespace VIEW.PAGE
 
                                 }
 
+                                CRecMain.Singleton.vmManagementPage.UpdateFileInfo();
+                                UpdateGameTagList();
                             }
 
                         }
