@@ -353,7 +353,7 @@ namespace RECentral
                             if (bRetVal)
                             {
                                 SNAPSHOT_PARAM objSnapParam = (SNAPSHOT_PARAM)_objParam;
-                                SetGameTagbyFileName(objSnapParam.strFileName, objSnapParam.strTagName);
+                                SetGameTagbyFileName(objSnapParam.strPath, objSnapParam.strFileName, objSnapParam.strTagName);
 
                                 Singleton.MgrAPEvent.PostEvent(AP_EVENT_ID.SNAPSHOT_FLASH, _objParam);
                             }
@@ -363,7 +363,7 @@ namespace RECentral
                             if (bRetVal)
                             {
                                 RECORD_PARAM objRecordParam = (RECORD_PARAM)_objParam;
-                                SetGameTagbyFileName(objRecordParam.strFileName, objRecordParam.strTagName);
+                                SetGameTagbyFileName(objRecordParam.strPath, objRecordParam.strFileName, objRecordParam.strTagName);
                                 SetRecAirTimer(true, objRecordParam.strDisplayName);
                             }
                             else
@@ -384,7 +384,7 @@ namespace RECentral
                                 // name to tag.
                                 if (objStreamParam.bIsDump)
                                 {
-                                    SetGameTagbyFileName(objStreamParam.strFileName, objStreamParam.strTagName);
+                                    SetGameTagbyFileName(objStreamParam.strPath, objStreamParam.strFileName, objStreamParam.strTagName);
                                 }                                
                             }
                             else
@@ -405,7 +405,7 @@ namespace RECentral
                             if (bRetVal)
                             {
                                 RECORD_PARAM objRecordParam = (RECORD_PARAM)_objParam;
-                                SetGameTagbyFileName(objRecordParam.strFileName, objRecordParam.strTagName);
+                                SetGameTagbyFileName(objRecordParam.strPath, objRecordParam.strFileName, objRecordParam.strTagName);
                             }
                             break;
                     }
@@ -561,12 +561,13 @@ namespace RECentral
         }
 
         /// <summary>
-        /// The file may not be listed on the management page yet, so this tries up to 10 times, one
+        /// The media library may not have the file yet, so this tries up to 10 times, one
         /// second apart, on a background thread. After about 10 seconds it gives up without
         /// reporting anything.
         /// </summary>
-        private void SetGameTagbyFileName(string _strFileName, string _strTagName)
+        private void SetGameTagbyFileName(string _strPath, string _strFileName, string _strTagName)
         {
+            string strFile = string.IsNullOrEmpty(_strPath) ? _strFileName : System.IO.Path.Combine(_strPath, _strFileName);
             new Thread(new ParameterizedThreadStart(delegate(object oo)
             {
                 int i = 0;
@@ -574,7 +575,7 @@ namespace RECentral
 
                 while (i < 10)
                 {
-                    bResult = vmManagementPage.SetGameTagbyFileName(_strFileName, _strTagName);
+                    bResult = ManagementPageViewModel.SetGameTagbyFileName(strFile, _strTagName);
 
                     if (bResult)
                         return;

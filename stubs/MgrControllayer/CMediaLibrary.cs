@@ -171,13 +171,16 @@ namespace MgrControllayer
             return listFile;
         }
 
-        /// <summary>The record of one file; for a file that is gone, its last saved record, or null.</summary>
+        /// <summary>The record of one file; for a file that is gone, its last saved record, or null.
+        /// A path without extension names the file the capture layer wrote there with its format's.</summary>
         public DbFile GetFile(string strPath)
         {
             if (String.IsNullOrEmpty(strPath))
                 return null;
             lock (m_lock)
             {
+                if (!Path.HasExtension(strPath) && !File.Exists(strPath) && Directory.Exists(Path.GetDirectoryName(strPath)))
+                    strPath = Directory.GetFiles(Path.GetDirectoryName(strPath), Path.GetFileName(strPath) + ".*").FirstOrDefault() ?? strPath;
                 XElement elem = FindRecord(LoadRecords(strPath), Path.GetFileName(strPath));
                 FileInfo info = new FileInfo(strPath);
                 if (!info.Exists && elem == null)
@@ -258,6 +261,34 @@ namespace MgrControllayer
                     return true;
                 elem.Remove();
                 return SaveRecords(doc, strPath);
+            }
+        }
+
+        /// <summary>The index of a game tag among those kept beside the file, the tag added when new;
+        /// 0 for no tag, -1 when the tag can't be stored.</summary>
+        public int GetTagIndex(string strFilePath, string strTagName)
+        {
+            if (String.IsNullOrEmpty(strTagName))
+                return 0;
+            lock (m_lock)
+            {
+                XDocument doc = LoadRecords(strFilePath);
+                XElement elem = doc.Root.Elements("Tag").FirstOrDefault(e => (string)e.Attribute("Name") == strTagName);
+                if (elem != null)
+                    return (int)elem.Attribute("Index");
+                int nIndex = doc.Root.Elements("Tag").Select(e => (int)e.Attribute("Index")).DefaultIfEmpty(0).Max() + 1;
+                doc.Root.Add(new XElement("Tag", new XAttribute("Index", nIndex), new XAttribute("Name", strTagName)));
+                return SaveRecords(doc, strFilePath) ? nIndex : -1;
+            }
+        }
+
+        /// <summary>The name of the game tag at nIndex among those kept beside the file; "" for none.</summary>
+        public string GetTagName(string strFilePath, int nIndex)
+        {
+            lock (m_lock)
+            {
+                XElement elem = LoadRecords(strFilePath).Root.Elements("Tag").FirstOrDefault(e => (int?)e.Attribute("Index") == nIndex);
+                return elem == null ? "" : (string)elem.Attribute("Name");
             }
         }
 

@@ -18,6 +18,8 @@ namespace MgrControllayer
         MGR_CTRL_CMD_SETTING_PAGE_DATABASE_MOVE,
         MGR_CTRL_CMD_DATABASE_GET_FILE_LIST,
         CMD_GET_CUR_FILE,
+        CMD_GET_GAME_TAG_INDEX,
+        CMD_GET_GAME_TAG_NAME,
         CMD_WRITE_FILE_SHARING_EVENT,
         UPDATE_UI_RENAME,
         UPDATE_UI_REMOVE,
@@ -84,6 +86,12 @@ namespace MgrControllayer
                     case MGR_CTRL_CMD.CMD_GET_CUR_FILE:
                         value = m_Library.GetFile((string)args[0]);
                         return value != null;
+                    case MGR_CTRL_CMD.CMD_GET_GAME_TAG_INDEX:
+                        value = m_Library.GetTagIndex((string)args[0], (string)args[1]);
+                        return (int)value >= 0;
+                    case MGR_CTRL_CMD.CMD_GET_GAME_TAG_NAME:
+                        value = m_Library.GetTagName((string)args[0], Convert.ToInt32(args[1]));
+                        return true;
                     case MGR_CTRL_CMD.FILE_GET_LIST:
                     case MGR_CTRL_CMD.FILE_UPDATE_LIST:
                         value = m_SharedWeb.GetList();

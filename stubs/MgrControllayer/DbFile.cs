@@ -13,6 +13,7 @@ namespace MgrControllayer
         public string FileName { get; set; }
         public string Extension { get { return Path.GetExtension(FilePath); } }
         public long FileSize { get; internal set; }
+        /// <summary>Index of the file's game tag among those of its folder (CMD_GET_GAME_TAG_NAME); 0 for none.</summary>
         public int GameTagIndex { get; set; }
         /// <summary>Bit set of the sites the file was shared to.</summary>
         public int SharedPlatform { get; set; }

@@ -1,5 +1,4 @@
 using System.Windows;
-using RECentral;
 using VIEWMODELS.VIEWMODEL;
 
 namespace VIEW.WINDOW
@@ -36,7 +35,7 @@ namespace VIEW.WINDOW
             m_strResult = tbTag.Text.Trim();
             foreach (FileInfoViewModel file in m_TagItem.listFiles)
             {
-                CRecMain.Singleton.vmManagementPage.SetGameTagbyFileName(file.strFileFullPath, m_strResult);
+                ManagementPageViewModel.SetGameTag(file.dbFile, m_strResult);
                 file.strTag = m_strResult;
             }
             Close();

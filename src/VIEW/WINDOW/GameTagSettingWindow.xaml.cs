@@ -1,5 +1,4 @@
 using System.Windows;
-using RECentral;
 using VIEWMODELS.VIEWMODEL;
 
 namespace VIEW.WINDOW
@@ -38,7 +37,7 @@ namespace VIEW.WINDOW
         private void OnOkClick(object sender, RoutedEventArgs e)
         {
             string strTag = tbTag.Text.Trim();
-            CRecMain.Singleton.vmManagementPage.SetGameTagbyFileName(m_FileInfo.strFileFullPath, strTag);
+            ManagementPageViewModel.SetGameTag(m_FileInfo.dbFile, strTag);
             m_FileInfo.strTag = strTag;
             m_eResult = Button.OK;
             Close();

@@ -88,6 +88,7 @@ namespace VIEWMODELS.VIEWMODEL
                     item.strFileName = file.FileName;
                     item.strExtension = file.Extension;
                     item.strFileSize = string.Format(CultureInfo.InvariantCulture, "{0:0.0} MB", file.FileSize / (1024.0 * 1024.0));
+                    item.strTag = GetGameTagName(file);
                     item.Group.TypeofFile = GetFileType(file.Extension);
                     if (item.Group.TypeofFile == GROUP.GroupDescription.FileType.Photo)
                     {
@@ -118,22 +119,37 @@ namespace VIEWMODELS.VIEWMODEL
         }
 
         /// <summary>
-        /// Gives the listed recording its game tag and saves it in the media library. False while
-        /// the file is not listed yet. The name may lack the extension the capture layer adds.
+        /// Gives the recording its game tag and saves it in the media library. False while the
+        /// library has no such file. The name may lack the extension the capture layer adds.
         /// </summary>
-        public bool SetGameTagbyFileName(string _strFileName, string _strTagName)
+        public static bool SetGameTagbyFileName(string _strFileName, string _strTagName)
         {
-            foreach (FileInfoViewModel item in m_obcFileInfo)
+            object objFile = null;
+            return CMgrControllayer.Singleton.GetCommand(MGR_CTRL_CMD.CMD_GET_CUR_FILE, ref objFile, _strFileName)
+                && SetGameTag((DbFile)objFile, _strTagName);
+        }
+
+        /// <summary>
+        /// Gives the file the index of the tag among the library's tags beside it (the tag added
+        /// when new) and saves it.
+        /// </summary>
+        public static bool SetGameTag(DbFile _file, string _strTagName)
+        {
+            object objIndex = null;
+            if (!CMgrControllayer.Singleton.GetCommand(MGR_CTRL_CMD.CMD_GET_GAME_TAG_INDEX, ref objIndex, _file.FilePath, _strTagName))
             {
-                if (string.Equals(item.strFileFullPath, _strFileName, StringComparison.OrdinalIgnoreCase)
-                    || string.Equals(Path.GetFileName(item.strFileFullPath), _strFileName, StringComparison.OrdinalIgnoreCase)
-                    || string.Equals(Path.GetFileNameWithoutExtension(item.strFileFullPath), _strFileName, StringComparison.OrdinalIgnoreCase))
-                {
-                    item.strTag = _strTagName;
-                    return CMgrControllayer.Singleton.SetCommand(MGR_CTRL_CMD.UPDATE_UI_RENAME, item.dbFile);
-                }
+                return false;
             }
-            return false;
+            _file.GameTagIndex = (int)objIndex;
+            return CMgrControllayer.Singleton.SetCommand(MGR_CTRL_CMD.UPDATE_UI_RENAME, _file);
+        }
+
+        /// <summary>The name of the file's game tag; empty for none.</summary>
+        public static string GetGameTagName(DbFile _file)
+        {
+            object objName = null;
+            CMgrControllayer.Singleton.GetCommand(MGR_CTRL_CMD.CMD_GET_GAME_TAG_NAME, ref objName, _file.FilePath, _file.GameTagIndex);
+            return objName as string ?? string.Empty;
         }
 
         #region Live-edit thumbnails
