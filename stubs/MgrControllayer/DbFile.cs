@@ -17,6 +17,6 @@ namespace MgrControllayer
         public int GameTagIndex { get; set; }
         /// <summary>Bit set of the sites the file was shared to.</summary>
         public int SharedPlatform { get; set; }
-        public string MediaProfileName { get; internal set; }
+        public string MediaProfileName { get; set; }
     }
 }
