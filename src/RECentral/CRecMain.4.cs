@@ -42,9 +42,10 @@ namespace RECentral
                         vmFileUploadManagment.AddUploadTask(_platform, _filename, (d as DbFile).FileSize, _nState, emError);
                         break;
                     }
-                // Removal events change nothing here.
+                // A task taken off the queue (stop or cancel) is marked cancelled.
                 case SharedSDKParam.TASK_LIST_EVENT.TASK_LIST_EVENT_REMOVE_TAKS:
                     {
+                        vmFileUploadManagment.CancelUploadTask(_platform, _filename);
                         break;
                     }
                 case SharedSDKParam.TASK_LIST_EVENT.TASK_LIST_EVENT_UPDATE_TASK_STATE:

@@ -55,29 +55,47 @@ namespace VIEWMODELS.VIEWMODEL
 
         public bool NetworkError { get; set; }
 
+        /// <summary>A task queued again (a restart) takes the row of its site and file.</summary>
         public void AddUploadTask(SharedSDKParam.AVT_SHARED_WEB _eWeb, string _strFileName, long _lFileSize, SharedSDKParam.FILE_UPLOAD_STATE _eState, SharedSDKParam.AVT_FILE_UPLOAD_ERROR _eError)
         {
-            UploadTask task = new UploadTask();
-            task.SharedWeb = _eWeb;
-            task.FileName = _strFileName;
-            task.UploadState = ToTaskState(_eState, _eError);
             // The list is bound to the upload window, so it changes on the UI thread.
-            Application.Current.Dispatcher.Invoke(new Action(() => m_obcUploadTask.Add(task)));
+            Application.Current.Dispatcher.Invoke(new Action(() =>
+            {
+                if (!SetUploadTaskState(_eWeb, _strFileName, ToTaskState(_eState, _eError)))
+                {
+                    UploadTask task = new UploadTask();
+                    task.SharedWeb = _eWeb;
+                    task.FileName = _strFileName;
+                    task.UploadState = ToTaskState(_eState, _eError);
+                    m_obcUploadTask.Add(task);
+                }
+            }));
         }
 
         /// <summary>Updates the task of this site and file; a task not listed is ignored.</summary>
         public void UpdateUploadTaskState(SharedSDKParam.AVT_SHARED_WEB _eWeb, string _strFileName, SharedSDKParam.FILE_UPLOAD_STATE _eState, SharedSDKParam.AVT_FILE_UPLOAD_ERROR _eError)
         {
-            Application.Current.Dispatcher.Invoke(new Action(() =>
+            Application.Current.Dispatcher.Invoke(new Action(() => SetUploadTaskState(_eWeb, _strFileName, ToTaskState(_eState, _eError))));
+        }
+
+        public void CancelUploadTask(SharedSDKParam.AVT_SHARED_WEB _eWeb, string _strFileName)
+        {
+            Application.Current.Dispatcher.Invoke(new Action(() => SetUploadTaskState(_eWeb, _strFileName, UploadTask.enState.CANCEL)));
+        }
+
+        /// <summary>False when no task of this site and file is listed.</summary>
+        private bool SetUploadTaskState(SharedSDKParam.AVT_SHARED_WEB _eWeb, string _strFileName, UploadTask.enState _eState)
+        {
+            bool bFound = false;
+            foreach (UploadTask task in m_obcUploadTask)
             {
-                foreach (UploadTask task in m_obcUploadTask)
+                if (task.SharedWeb == _eWeb && string.Equals(task.FileName, _strFileName, StringComparison.OrdinalIgnoreCase))
                 {
-                    if (task.SharedWeb == _eWeb && string.Equals(task.FileName, _strFileName, StringComparison.OrdinalIgnoreCase))
-                    {
-                        task.UploadState = ToTaskState(_eState, _eError);
-                    }
+                    task.UploadState = _eState;
+                    bFound = true;
                 }
-            }));
+            }
+            return bFound;
         }
 
         /// <summary>A failure from the network counts as an exception (it may be resumed), any other as an error.</summary>
