@@ -1,6 +1,7 @@
 using System;
 using System.Windows;
 using System.Windows.Controls;
+using System.Windows.Data;
 
 namespace HCControlLibrary
 {
@@ -26,9 +27,13 @@ namespace HCControlLibrary
         }
         #endregion
 
+        /// <summary>
+        /// The button shows its ShareWebText.
+        /// </summary>
         public MSShareWebButton()
             : base()
         {
+            SetBinding(ContentProperty, new Binding("ShareWebText") { RelativeSource = RelativeSource.Self });
         }
 
         #region public static readonly DependencyProperty ShareWebTextProperty
