@@ -8,6 +8,8 @@
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
+using System.Drawing;
+using System.Drawing.Imaging;
 using System.IO;
 using System.Text;
 using System.Linq;
@@ -330,7 +332,7 @@ namespace Controllayer
                         dev = GetDevice(param.strDisplayName);
                         if (dev == null || dev.eState == DeviceState.DEVICESTATE_NOGRAPH)
                             return false;
-                        CreatePlaceholderFile(param.strPath, param.strFileName, ".bmp", GreyImage((byte)((dev.lCurPos / TimeSpan.TicksPerSecond) % 256)));
+                        CreatePlaceholderFile(param.strPath, param.strFileName, ".jpg", SnapshotImage(GreyImage((byte)((dev.lCurPos / TimeSpan.TicksPerSecond) % 256)), Path.GetExtension(param.strFileName)));
                         return true;
                     }
 
@@ -694,6 +696,24 @@ namespace Controllayer
         {
             CDevice dev = LiveEditingDevice();
             return GreyImage((byte)(dev == null ? 0 : (dev.lCurPos / TimeSpan.TicksPerSecond) % 256));
+        }
+
+        /// <summary>
+        /// The BMP in the image format the snapshot's file extension names; JPEG where it names
+        /// none (or none there is an encoder for).
+        /// </summary>
+        private static byte[] SnapshotImage(byte[] _byBmp, string _strExtension)
+        {
+            ImageCodecInfo[] arrCodec = ImageCodecInfo.GetImageEncoders();
+            string strPattern = "*" + _strExtension.ToUpperInvariant();
+            ImageCodecInfo codec = arrCodec.FirstOrDefault(c => _strExtension != "" && c.FilenameExtension.Split(';').Contains(strPattern))
+                ?? arrCodec.First(c => c.FormatID == ImageFormat.Jpeg.Guid);
+            using (Bitmap bmp = new Bitmap(new MemoryStream(_byBmp)))
+            using (MemoryStream stream = new MemoryStream())
+            {
+                bmp.Save(stream, codec, null);
+                return stream.ToArray();
+            }
         }
 
         /// <summary>
