@@ -401,8 +401,7 @@ namespace Controllayer
                         dev = GetDevice(param.strDisplayName);
                         if (dev == null || dev.eState == DeviceState.DEVICESTATE_NOGRAPH)
                             return false;
-                        CreatePlaceholderFile(param.strPath, param.strFileName, ".jpg", SnapshotImage(GreyImage((byte)((dev.lCurPos / TimeSpan.TicksPerSecond) % 256)), Path.GetExtension(param.strFileName)));
-                        return true;
+                        return null != WritePlaceholderFile(dev, param.strPath, param.strFileName, ".jpg", SnapshotImage(GreyImage((byte)((dev.lCurPos / TimeSpan.TicksPerSecond) % 256)), Path.GetExtension(param.strFileName)), 0);
                     }
 
                 case CTRL_CMD.COMMAND_BLANK:
