@@ -1,6 +1,8 @@
+using System;
 using System.Windows;
 using System.Windows.Controls;
 
+using Controllayer;
 using HCControlLibrary;
 using RECentral;
 using VIEW.WINDOW;
@@ -24,6 +26,7 @@ namespace VIEW.PAGE
             this.DataContext = CRecMain.Singleton.vmCapturePage;
 
             FillDeviceTabs();
+            CRecMain.Singleton.MgrGraphEvent.RegEvent(CTRL_EVENT_ID.REFLASH_DEVICE_EVENT, OnReflashDeviceList);
 
             // The preview windows need the page inside a visible window, which it is once loaded.
             if (null == CRecMain.Singleton.vmCapturePage.EVRWindow)
@@ -44,6 +47,7 @@ namespace VIEW.PAGE
 
         private void OnPageUnloaded(object sender, RoutedEventArgs e)
         {
+            CRecMain.Singleton.MgrGraphEvent.UnRegEvent(CTRL_EVENT_ID.REFLASH_DEVICE_EVENT, OnReflashDeviceList);
             CRecMain.Singleton.vmCapturePage.FireDeviceActive(false);
 
             CRecMain.Singleton.ManagerPIP.UnInitialize();
@@ -94,6 +98,19 @@ namespace VIEW.PAGE
             {
                 CRecMain.Singleton.vmCapturePage.CurDeviceTabItem = this.tcDevice.SelectedItem as HCImageTabItem;
             }
+        }
+
+        /// <summary>
+        /// A device was plugged in or out. The main window, registered before the page, has
+        /// already updated the device list on the event's thread; the tabs follow on the UI
+        /// thread.
+        /// </summary>
+        private void OnReflashDeviceList(object sender, EventArgs e)
+        {
+            this.Dispatcher.BeginInvoke(new Action(() =>
+            {
+                FillDeviceTabs();
+            }));
         }
     }
 }
