@@ -6,6 +6,7 @@ using Controllayer;
 using HCControlLibrary;
 using RECentral;
 using VIEW.WINDOW;
+using VIEWMODELS.VIEWMODEL;
 
 namespace VIEW.PAGE
 {
@@ -111,6 +112,41 @@ namespace VIEW.PAGE
             {
                 FillDeviceTabs();
             }));
+        }
+
+        private void OnBtnAddSceneClick(object sender, RoutedEventArgs e)
+        {
+            CRecMain.Singleton.ManagerPIP.AddSceneTemplate();
+        }
+
+        /// <summary>
+        /// A layer needs its source's name, or it stays of unknown type: the device layer shows the
+        /// current device, and without one nothing is added.
+        /// </summary>
+        private void OnBtnAddDeviceLayerClick(object sender, RoutedEventArgs e)
+        {
+            DeviceInfoViewModel vmDevInfo = CRecMain.Singleton.DeviceManager.GetMainDevInfoViewModel();
+            if (null != vmDevInfo)
+            {
+                CRecMain.Singleton.ManagerPIP.AddSceneTemplateChild(PIP_TYPE.AVER_DEVICE, vmDevInfo.DeviceDisplayName);
+            }
+        }
+
+        /// <summary>
+        /// The webcam is chosen from the detected ones; closing the list without a choice adds no
+        /// layer.
+        /// </summary>
+        private void OnBtnAddWebcamLayerClick(object sender, RoutedEventArgs e)
+        {
+            DeviceSelectWindow webcamListWnd = new DeviceSelectWindow(string.Empty);
+            webcamListWnd.Owner = Application.Current.MainWindow;
+            webcamListWnd.ShowDialog();
+
+            string strName = webcamListWnd.DisplayName;
+            if (!String.IsNullOrEmpty(strName))
+            {
+                CRecMain.Singleton.ManagerPIP.AddSceneTemplateChild(PIP_TYPE.WEBCAM, strName);
+            }
         }
     }
 }
