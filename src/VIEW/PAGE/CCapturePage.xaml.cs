@@ -3,6 +3,7 @@ using System.Windows;
 using System.Windows.Controls;
 
 using Controllayer;
+using Controllayer.REGISTRY.CONSTANCES;
 using HCControlLibrary;
 using RECentral;
 using VIEW.WINDOW;
@@ -11,9 +12,10 @@ using VIEWMODELS.VIEWMODEL;
 namespace VIEW.PAGE
 {
     /// <summary>
-    /// The capture page: device tabs, the preview area and the scene list. It creates the preview
-    /// windows over the preview area each time it is shown and hands the scene list and the MDI
-    /// container to the PIP manager.
+    /// The capture page: device tabs, the preview area and the function panel, which shows either
+    /// the current device's dashboard or the scene list. It creates the preview windows over the
+    /// preview area each time it is shown and hands the scene list and the MDI container to the
+    /// PIP manager.
     /// </summary>
     public partial class CCapturePage : Page
     {
@@ -39,8 +41,17 @@ namespace VIEW.PAGE
                 CRecMain.Singleton.vmCapturePage.MDIWindow = new CMDIWindow(this.bdPreview);
             }
 
-            // The page always shows the scene list, so the scene layers are shown with it.
-            CRecMain.Singleton.vmCapturePage.nFuncPanelMode = (int)FUNC_PANEL_MODE.SCENE;
+            // The function panel comes back in the mode last chosen; the first time it shows the
+            // scenes. The scene layers are shown only with the scenes.
+            if ((int)FUNC_PANEL_MODE.DASHBOARD == CRecMain.Singleton.vmCapturePage.nFuncPanelMode)
+            {
+                this.rbtnDashboard.IsChecked = true;
+            }
+            else
+            {
+                CRecMain.Singleton.vmCapturePage.nFuncPanelMode = (int)FUNC_PANEL_MODE.SCENE;
+                this.rbtnScene.IsChecked = true;
+            }
             CRecMain.Singleton.ManagerPIP.Initialize(this.lvSceneTemplate, CRecMain.Singleton.vmCapturePage.MDIWindow.MDIContainer, this.bdPreview);
 
             CRecMain.Singleton.vmCapturePage.FireDeviceActive(true);
@@ -65,6 +76,7 @@ namespace VIEW.PAGE
             }
 
             this.tcDevice.SelectionChanged -= OnSelectionChangedDevice;
+            this.bdDevice.Child = null;
             this.DataContext = null;
         }
 
@@ -91,6 +103,20 @@ namespace VIEW.PAGE
             }
 
             this.tcDevice.SelectionChanged += OnSelectionChangedDevice;
+            ShowCurrentDevice();
+        }
+
+        /// <summary>
+        /// Gives the dashboard new controls for the current device rather than handing the next
+        /// device to the same ones: combo boxes whose list and selection both change with their
+        /// DataContext could write a cleared selection back into the device they leave.
+        /// </summary>
+        private void ShowCurrentDevice()
+        {
+            ContentControl ccDevice = new ContentControl();
+            ccDevice.ContentTemplate = (DataTemplate)this.FindResource("DeviceDashboard");
+            ccDevice.Content = CRecMain.Singleton.DeviceManager.GetMainDevInfoViewModel();
+            this.bdDevice.Child = ccDevice;
         }
 
         private void OnSelectionChangedDevice(object sender, SelectionChangedEventArgs e)
@@ -98,6 +124,7 @@ namespace VIEW.PAGE
             if (e.OriginalSource == this.tcDevice)
             {
                 CRecMain.Singleton.vmCapturePage.CurDeviceTabItem = this.tcDevice.SelectedItem as HCImageTabItem;
+                ShowCurrentDevice();
             }
         }
 
@@ -112,6 +139,39 @@ namespace VIEW.PAGE
             {
                 FillDeviceTabs();
             }));
+        }
+
+        /// <summary>
+        /// Dashboard or scenes: the view model keeps the mode, CRecMain switches the preview and
+        /// the sound to it, and the scene layers are shown only with the scenes.
+        /// </summary>
+        private void OnFuncPanelModeClick(object sender, RoutedEventArgs e)
+        {
+            FUNC_PANEL_MODE eMode = FUNC_PANEL_MODE.SCENE;
+            if (sender == this.rbtnDashboard)
+            {
+                eMode = FUNC_PANEL_MODE.DASHBOARD;
+            }
+            if ((int)eMode == CRecMain.Singleton.vmCapturePage.nFuncPanelMode)
+            {
+                return;
+            }
+
+            CRecMain.Singleton.vmCapturePage.nFuncPanelMode = (int)eMode;
+            CRecMain.Singleton.SetPIPAVerDeviceMute(eMode);
+            CRecMain.Singleton.ManagerPIP.ShowMdiChildWindow(FUNC_PANEL_MODE.SCENE == eMode);
+        }
+
+        /// <summary>
+        /// The mixer balance of the current device's audio input (shown while that input mixes).
+        /// </summary>
+        private void OnBtnAdjustAudioClick(object sender, RoutedEventArgs e)
+        {
+            DeviceInfoViewModel vmDevInfo = CRecMain.Singleton.DeviceManager.GetMainDevInfoViewModel();
+            AudioMixerSettingWindow mixerWindow = new AudioMixerSettingWindow(
+                (AVT_PROFILE_AUDIO_CAPTURE_INPUT)Convert.ToInt32(vmDevInfo.cbbxAudioInput.Tag));
+            mixerWindow.Owner = Application.Current.MainWindow;
+            mixerWindow.ShowDialog();
         }
 
         private void OnBtnAddSceneClick(object sender, RoutedEventArgs e)
