@@ -39,7 +39,6 @@ namespace RECentral.LED
         {
             InitializeComponent();
             this.DataContext = m_vm;
-            Closed += (s, e) => m_TaskQueue.Stop();
         }
 
         void ONClick(object sender, RoutedEventArgs e)

@@ -301,75 +301,62 @@ namespace VIEW.MDI
         {
             if (m_MdiChild != null)
             {
-                m_MdiChild.SizeChanged += OnMdiChildSizeChanged;
+                m_MdiChild.SizeChanged += (sender, e) => OnSizeLocationChanged();
 
                 _resizeLeft.DragDelta += m_MdiChild.ResizeLeft_DragDelta;
                 _resizeTop.DragDelta += m_MdiChild.ResizeTop_DragDelta;
                 _resizeRight.DragDelta += m_MdiChild.ResizeRight_DragDelta;
                 _resizeBottom.DragDelta += m_MdiChild.ResizeBottom_DragDelta;
-                _resizeTopLeft.DragDelta += OnResizeTopLeftDragDelta;
-                _resizeTopRight.DragDelta += OnResizeTopRightDragDelta;
-                _resizeBottomRight.DragDelta += OnResizeBottomRightDragDelta;
-                _resizeBottomLeft.DragDelta += OnResizeBottomLeftDragDelta;
+
+                // With KeepRatio the top-left corner uses the MdiChild's dedicated handler.
+                // Without it, the left and top edges are resized in turn.
+                _resizeTopLeft.DragDelta += (sender, e) =>
+                {
+                    if (m_ViewModel.KeepRatio == true)
+                    {
+                        m_MdiChild.ResizeTopLeft_DragDelta(null, e);
+                    }
+                    else
+                    {
+                        m_MdiChild.ResizeLeft_DragDelta(null, e);
+                        m_MdiChild.ResizeTop_DragDelta(null, e);
+                    }
+                };
+
+                // For the other corners, KeepRatio drives only one edge's handler. Without it, the
+                // second edge is resized as well.
+                _resizeTopRight.DragDelta += (sender, e) =>
+                {
+                    m_MdiChild.ResizeTop_DragDelta(null, e);
+                    if (m_ViewModel.KeepRatio == false)
+                    {
+                        m_MdiChild.ResizeRight_DragDelta(null, e);
+                    }
+                };
+
+                _resizeBottomRight.DragDelta += (sender, e) =>
+                {
+                    m_MdiChild.ResizeRight_DragDelta(null, e);
+                    if (m_ViewModel.KeepRatio == false)
+                    {
+                        m_MdiChild.ResizeBottom_DragDelta(null, e);
+                    }                    
+                };
+
+                _resizeBottomLeft.DragDelta += (sender, e) =>
+                {
+                    m_MdiChild.ResizeLeft_DragDelta(null, e);
+                    if (m_ViewModel.KeepRatio == false)
+                    {
+                        m_MdiChild.ResizeBottom_DragDelta(null, e);
+                    }                    
+                };
             }
             _video.MouseMove += OnVideoMouseMove;
             _video.MouseEnter += OnVideoMouseEnter;
             _video.MouseLeave += OnVideoMouseLeave;
             _video.MouseDown += OnVideoMouseDown;
             _video.MouseUp += OnVideoMouseUp;
-        }
-
-        private void OnMdiChildSizeChanged(object sender, SizeChangedEventArgs e)
-        {
-            OnSizeLocationChanged();
-        }
-
-        /// <summary>
-        /// With KeepRatio the top-left corner uses the MdiChild's dedicated handler. Without it,
-        /// the left and top edges are resized in turn.
-        /// </summary>
-        private void OnResizeTopLeftDragDelta(object sender, DragDeltaEventArgs e)
-        {
-            if (m_ViewModel.KeepRatio == true)
-            {
-                m_MdiChild.ResizeTopLeft_DragDelta(null, e);
-            }
-            else
-            {
-                m_MdiChild.ResizeLeft_DragDelta(null, e);
-                m_MdiChild.ResizeTop_DragDelta(null, e);
-            }
-        }
-
-        /// <summary>
-        /// For the other corners, KeepRatio drives only one edge's handler. Without it, the second
-        /// edge is resized as well.
-        /// </summary>
-        private void OnResizeTopRightDragDelta(object sender, DragDeltaEventArgs e)
-        {
-            m_MdiChild.ResizeTop_DragDelta(null, e);
-            if (m_ViewModel.KeepRatio == false)
-            {
-                m_MdiChild.ResizeRight_DragDelta(null, e);
-            }
-        }
-
-        private void OnResizeBottomRightDragDelta(object sender, DragDeltaEventArgs e)
-        {
-            m_MdiChild.ResizeRight_DragDelta(null, e);
-            if (m_ViewModel.KeepRatio == false)
-            {
-                m_MdiChild.ResizeBottom_DragDelta(null, e);
-            }
-        }
-
-        private void OnResizeBottomLeftDragDelta(object sender, DragDeltaEventArgs e)
-        {
-            m_MdiChild.ResizeLeft_DragDelta(null, e);
-            if (m_ViewModel.KeepRatio == false)
-            {
-                m_MdiChild.ResizeBottom_DragDelta(null, e);
-            }
         }
 
         /// <summary>
@@ -379,16 +366,52 @@ namespace VIEW.MDI
         {
             if (m_MdiChild != null)
             {
-                m_MdiChild.SizeChanged -= OnMdiChildSizeChanged;
+                m_MdiChild.SizeChanged -= (sender, e) => OnSizeLocationChanged();
 
                 _resizeLeft.DragDelta -= m_MdiChild.ResizeLeft_DragDelta;
                 _resizeTop.DragDelta -= m_MdiChild.ResizeTop_DragDelta;
                 _resizeRight.DragDelta -= m_MdiChild.ResizeRight_DragDelta;
                 _resizeBottom.DragDelta -= m_MdiChild.ResizeBottom_DragDelta;
-                _resizeTopLeft.DragDelta -= OnResizeTopLeftDragDelta;
-                _resizeTopRight.DragDelta -= OnResizeTopRightDragDelta;
-                _resizeBottomRight.DragDelta -= OnResizeBottomRightDragDelta;
-                _resizeBottomLeft.DragDelta -= OnResizeBottomLeftDragDelta;
+
+                _resizeTopLeft.DragDelta -= (sender, e) =>
+                {
+                    if (m_ViewModel.KeepRatio == true)
+                    {
+                        m_MdiChild.ResizeTopLeft_DragDelta(null, e);
+                    }
+                    else
+                    {
+                        m_MdiChild.ResizeLeft_DragDelta(null, e);
+                        m_MdiChild.ResizeTop_DragDelta(null, e);
+                    }
+                };
+
+                _resizeTopRight.DragDelta -= (sender, e) =>
+                {
+                    m_MdiChild.ResizeTop_DragDelta(null, e);
+                    if (m_ViewModel.KeepRatio == false)
+                    {
+                        m_MdiChild.ResizeRight_DragDelta(null, e);
+                    }
+                };
+
+                _resizeBottomRight.DragDelta -= (sender, e) =>
+                {
+                    m_MdiChild.ResizeRight_DragDelta(null, e);
+                    if (m_ViewModel.KeepRatio == false)
+                    {
+                        m_MdiChild.ResizeBottom_DragDelta(null, e);
+                    }
+                };
+
+                _resizeBottomLeft.DragDelta -= (sender, e) =>
+                {
+                    m_MdiChild.ResizeLeft_DragDelta(null, e);
+                    if (m_ViewModel.KeepRatio == false)
+                    {
+                        m_MdiChild.ResizeBottom_DragDelta(null, e);
+                    }
+                };
             }
  
             _video.MouseMove -= OnVideoMouseMove;

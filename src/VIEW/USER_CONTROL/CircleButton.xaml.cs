@@ -51,7 +51,10 @@ namespace VIEW.USER_CONTROL
         private void OnRadioChecked(object sender, RoutedEventArgs e)
         {
             int nMode = Convert.ToInt32(((FrameworkElement)sender).Tag);
-            OnCircleChangedEvent?.Invoke(this, new Uri(m_arrPageUri[nMode], UriKind.Relative), nMode);
+            if (OnCircleChangedEvent != null)
+            {
+                OnCircleChangedEvent(this, new Uri(m_arrPageUri[nMode], UriKind.Relative), nMode);
+            }
         }
     }
 }

@@ -161,11 +161,7 @@ namespace VIEW.WINDOW {
 
             //- Set ThumbnailWindow
             LiveEditingBar.ThumbnailWindow = new LiveEditingThumbnailWindow();
-
-            // The bars show CRecMain's slider view models, on which the time-line commands act.
-            LiveEditingBar.ViewModel = CRecMain.Singleton.vmLiveEditing;
-            TimeShiftBar.ViewModel = CRecMain.Singleton.vmTimeshiftSliderBarViewModel;
-            ((VIEWMODELS.VIEWMODEL.TimeShiftSliderBarViewModel)TimeShiftBar.ViewModel).MaximumTime = new TimeSpan(30, 0, 0);
+            ((VIEWMODELS.VIEWMODEL.TimeShiftSliderBarViewModel)LiveEditingBar.ViewModel).MaximumTime = new TimeSpan(30, 0, 0);
         }
 
         private void OnUnloadedEvent(object sender, RoutedEventArgs e) {
@@ -173,9 +169,6 @@ namespace VIEW.WINDOW {
             m_curRecordTimer.Dispose();
 
             RegControllayerEvent(false);
-            // CRecMain's view models outlive this window; the bars let go of them.
-            LiveEditingBar.ViewModel = null;
-            TimeShiftBar.ViewModel = null;
             // Removes the ButtonClickCommand binding added in InitUIBinding; after this the
             // buttons no longer run their actions.
             this.CommandBindings.Clear();
@@ -364,21 +357,19 @@ namespace VIEW.WINDOW {
                         uProfile = devInfoViemModel.vmStreamProfile.GetCurProfile(false);
 
                         // Both the overlay and the capture page get the same service name and link
-                        // flag so they stay in step. Without a profile they keep their values.
-                        if (uProfile != null) {
-                            string s = InfoTracker.EnumHelper.GetEnumDescription(uProfile.eStreamService);
-                            CRecMain.Singleton.GetViewModelManager().vmTopLayer.strStreamService = s;
-                            CRecMain.Singleton.vmCapturePage.strStreamService = s;
-                            // A plain RTMP target has no channel page, so the link button is hidden;
-                            // any other service shows it.
-                            if (string.Compare(s, "RTMP", StringComparison.CurrentCulture) == 0) {
-                                CRecMain.Singleton.GetViewModelManager().vmTopLayer.bHttpLink = false;
-                                CRecMain.Singleton.vmCapturePage.bHttpLink = false;
-                            }
-                            else {
-                                CRecMain.Singleton.GetViewModelManager().vmTopLayer.bHttpLink = true;
-                                CRecMain.Singleton.vmCapturePage.bHttpLink = true;
-                            }
+                        // flag so they stay in step.
+                        string s = InfoTracker.EnumHelper.GetEnumDescription(uProfile.eStreamService);
+                        CRecMain.Singleton.GetViewModelManager().vmTopLayer.strStreamService = s;
+                        CRecMain.Singleton.vmCapturePage.strStreamService = s;
+                        // A plain RTMP target has no channel page, so the link button is hidden;
+                        // any other service shows it.
+                        if (string.Compare(s, "RTMP", StringComparison.CurrentCulture) == 0) {
+                            CRecMain.Singleton.GetViewModelManager().vmTopLayer.bHttpLink = false;
+                            CRecMain.Singleton.vmCapturePage.bHttpLink = false;
+                        }
+                        else {
+                            CRecMain.Singleton.GetViewModelManager().vmTopLayer.bHttpLink = true;
+                            CRecMain.Singleton.vmCapturePage.bHttpLink = true;
                         }
 
                         if (CRecMain.Singleton.DeviceManager.IsStreamLogin()) {

@@ -8,6 +8,7 @@ namespace VIEWMODELS.MANAGER
     public sealed class CViewModelManager
     {
         private    VIEWMODELS.VIEWMODEL.PickUpWindowViewModel m_vmPickUpWindow = new VIEWMODELS.VIEWMODEL.PickUpWindowViewModel();
+        private VIEWMODELS.VIEWMODEL.SettingPageViewModel m_vmSettingPage = null;
         private VIEWMODELS.VIEWMODEL.TopLayerViewModel m_vmTopLayer = null;
          private VIEWMODELS.VIEWMODEL.ProgressBarWindowViewModel m_vmProgressBarWindow = null;
 	 private VIEWMODELS.VIEWMODEL.ProgressBarWindowViewModel m_vmLiveEditExportWindow = null;
@@ -28,13 +29,18 @@ namespace VIEWMODELS.MANAGER
         }
 
         /// <summary>
-        /// The settings page reads CRecMain's instance, so this hands on that one.
+        /// Created lazily on first read without a lock, so two threads reading at once could each
+        /// build an instance; read it from the UI thread.
         /// </summary>
         internal VIEWMODELS.VIEWMODEL.SettingPageViewModel vmSettingPage
         {
             get
             {
-                return RECentral.CRecMain.Singleton.vmSettingPage;
+                if (m_vmSettingPage == null)
+                {
+                    m_vmSettingPage = new VIEWMODELS.VIEWMODEL.SettingPageViewModel();
+                }
+                return m_vmSettingPage;
             }
         }
 

@@ -1,5 +1,3 @@
-// Stands in for the outside native helpers NativeFunctions and CPlusHelp: P/Invoke of user32
-// SetWindowPos for a WPF window and kernel32 GetDiskFreeSpaceEx.
 using System;
 using System.Runtime.InteropServices;
 using System.Windows;
@@ -7,6 +5,9 @@ using System.Windows.Interop;
 
 namespace DorteRo.UTIL
 {
+    /// <summary>
+    /// user32 SetWindowPos for a WPF window.
+    /// </summary>
     public static class NativeFunctions
     {
         private const uint SWP_NOZORDER = 0x0004;
@@ -23,11 +24,5 @@ namespace DorteRo.UTIL
             IntPtr hWnd = new WindowInteropHelper(window).Handle;
             return SetWindowPosNative(hWnd, IntPtr.Zero, (int)dLeft, (int)dTop, (int)dWidth, (int)dHeight, SWP_NOZORDER | SWP_NOACTIVATE);
         }
-    }
-
-    public static class CPlusHelp
-    {
-        [DllImport("kernel32.dll", CharSet = CharSet.Unicode, SetLastError = true)]
-        public static extern bool GetDiskFreeSpaceEx(string lpDirectoryName, ref ulong lpFreeBytesAvailable, ref ulong lpTotalNumberOfBytes, ref ulong lpTotalNumberOfFreeBytes);
     }
 }
