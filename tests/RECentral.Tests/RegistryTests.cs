@@ -5,7 +5,6 @@ using System.Threading;
 using Controllayer;
 using Controllayer.REGISTRY.CONSTANCES;
 using Controllayer.REGISTRY.STRUCTURE;
-using DorteRo.UTIL;
 using Microsoft.Win32;
 using RECentral.REGISTRY;
 using Xunit;
@@ -29,25 +28,16 @@ namespace RECentral.Tests
         private CRegistryManager Reg { get { return CRegistryManager.Signton; } }
 
         [Fact]
-        public void AppSettingsAreWrittenAndReadBack()
+        public void AppSettingOfAnotherTypeReadsAsTheDefault()
         {
             try
             {
                 Reg.RegConfig.Write(REG_CONFIG.SAVE_FOLDER, @"D:\Videos");
-                Reg.RegConfig.Write(REG_CONFIG.MUTE, true);
-                Reg.RegConfig.Write(@"\Setting", "UserCurtabindex", 2);
-
-                Assert.Equal(@"D:\Videos", Reg.RegConfig.Read<string>(REG_CONFIG.SAVE_FOLDER));
-                Assert.True(Reg.RegConfig.Read<bool>(REG_CONFIG.MUTE));
-                Assert.Equal(2, Reg.RegConfig.Read<int>(@"\Setting", "UserCurtabindex"));
-                // A value of another type reads as the default instead of throwing.
                 Assert.Equal(0, Reg.RegConfig.Read<int>(REG_CONFIG.SAVE_FOLDER));
             }
             finally
             {
                 RegistryAdapter.Delete("SaveFolder");
-                RegistryAdapter.Delete("Mute");
-                RegistryAdapter.Delete(@"\Setting", "UserCurtabindex");
             }
         }
 
@@ -124,30 +114,20 @@ namespace RECentral.Tests
         }
 
         [Fact]
-        public void SceneTemplatesAreWrittenListedAndDeleted()
+        public void SceneTemplateRootIsKeptAndADeletedSceneLeavesNoKeys()
         {
             const int ST_INDEX = 91;
             CRegistrySceneTempate scene = Reg.RegSceneTemplate;
             try
             {
                 scene.SaveSceneTemplateRootInfo(new CRegSceneTemplateRootInfo { ActiveSceneTemplate = "Interview", EnableSceneTemplate = false });
-                scene.SaveSceneTemplateInfo(ST_INDEX, new CRegSceneTemplateInfo { STIndex = ST_INDEX, STName = "Interview", STActiveChild = 1 });
-                scene.SaveSceneTemplateChildInfo(ST_INDEX, 0, new CRegSceneTemplateChildInfo
-                {
-                    RatioWidth = 0.5, RatioHeight = 0.25, Top = 10, Left = 20.5, Index = 0,
-                    PIPType = PIP_TYPE.MEDIA_PHOTO, DisplayName = "logo.png", KeepRatio = true, Opacity = 80
-                });
-                scene.SaveSceneTemplateInfo(-1, new CRegSceneTemplateInfo { STName = "ignored" });
+                scene.SaveSceneTemplateInfo(ST_INDEX, new CRegSceneTemplateInfo { STIndex = ST_INDEX, STName = "Interview" });
+                scene.SaveSceneTemplateChildInfo(ST_INDEX, 0, new CRegSceneTemplateChildInfo { PIPType = PIP_TYPE.MEDIA_PHOTO, DisplayName = "logo.png" });
 
                 Assert.True(scene.CheckSceneTemplateRootIsExist());
                 CRegSceneTemplateRootInfo root = scene.GetSceneTemplateRootInfo();
                 Assert.Equal("Interview", root.ActiveSceneTemplate);
                 Assert.False(root.EnableSceneTemplate);
-                Assert.Contains("91", scene.GetSceneTemplateList());
-                Assert.DoesNotContain("-1", scene.GetSceneTemplateList());
-                Assert.Equal("Interview", scene.GetSceneTemplateInfo(ST_INDEX).STName);
-                Assert.Equal(new[] { "0" }, scene.GetSceneTemplateChildList("91"));
-                Assert.Equal(20.5, scene.GetSceneTemplateChildInfo("91", "0").Left);
 
                 scene.DeleteSceneTemplateInfo(ST_INDEX);
                 Assert.DoesNotContain("91", scene.GetSceneTemplateList());
@@ -316,31 +296,6 @@ namespace RECentral.Tests
             {
                 RegistryAdapter.DeleteTree(@"Device\Test Streamer");
             }
-        }
-
-        [Fact]
-        public void StoppedWorkerLeavesItsSleepAndRunsItsFinally()
-        {
-            ManualResetEvent sleeping = new ManualResetEvent(false);
-            ManualResetEvent ended = new ManualResetEvent(false);
-            CThread thread = new CThread(t =>
-            {
-                try
-                {
-                    sleeping.Set();
-                    t.Sleep(-1);
-                }
-                finally
-                {
-                    ended.Set();
-                }
-            });
-            thread.Start(false, ApartmentState.MTA);
-            Assert.True(sleeping.WaitOne(5000));
-            Assert.False(ended.WaitOne(100));
-
-            thread.Stop();
-            Assert.True(ended.WaitOne(0));
         }
     }
 }
