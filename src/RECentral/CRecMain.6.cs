@@ -54,7 +54,7 @@ namespace RECentral
         {
             get
             {
-                return m_vmEVRWindow;
+                return m_vmCapturePage;
             }
         }
 

@@ -1140,11 +1140,16 @@ namespace VIEWMODELS.VIEWMODEL
         /// </summary>
         private SolidColorBrush m_PreviewScreenBG = Brushes.Black;
 
+        /// <summary>
+        /// Also forwards the brush to the shared EVR window view model, keeping both backgrounds
+        /// the same.
+        /// </summary>
         public SolidColorBrush PreviewScreenBG
         {
             set
             {
                 m_PreviewScreenBG = value;
+                CRecMain.Singleton.vmEVRWindow.PreviewScreenBG = value;
                 OnPropertyChanged("PreviewScreenBG");
             }
             get { return m_PreviewScreenBG; }

@@ -1,14 +1,15 @@
 using System;
 using System.Windows;
+using System.Windows.Media;
 using RECentral;
 
 namespace VIEWMODELS.VIEWMODEL
 {
     /// <summary>
-    /// View model of the video (EVR) window. The time digits, network quality, mute, stream
-    /// service and function-button state come from CCapturePageViewModel; CRecMain hands out this
-    /// one object as both vmEVRWindow and vmCapturePage, so the capture page shows what the video
-    /// window sets. This class adds only the window's own placement state.
+    /// View model of the video (EVR) window, beside the capture page's own (CRecMain keeps one of
+    /// each). The time digits, network quality, mute, stream service and function-button state
+    /// are the members of CCapturePageViewModel; this class adds the window's placement state and
+    /// its own background, which the capture page's forwards to.
     /// </summary>
     class CEVRWindowViewModel : CCapturePageViewModel
     {
@@ -22,6 +23,8 @@ namespace VIEWMODELS.VIEWMODEL
         public double nPrevWinHeight { get; set; }
 
         public UI_MODE eUiMode { get; set; }
+
+        public new SolidColorBrush PreviewScreenBG { get; set; }
 
         private WindowState m_eWinState;
         /// <summary>The video window's WindowState is bound to this; full screen maximises it.</summary>
