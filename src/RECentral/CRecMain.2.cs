@@ -624,10 +624,9 @@ namespace RECentral
 
                         CRegistryManager.Signton.RegConfig.Write(REG_CONFIG.WND_LEFT, Application.Current.MainWindow.Left);
                         CRegistryManager.Signton.RegConfig.Write(REG_CONFIG.WND_TOP, Application.Current.MainWindow.Top);
-                        // These flags are set before Dispose, so other components can tell that
-                        // this is an intentional close and stop their uploads.
+                        // This flag is set before Dispose, so other components can tell that
+                        // this is an intentional close.
                         m_bAPCommandClose = true;
-                        Singleton.vmManagementPage.bTermintateUpload = true;
                         ManagerPIP.Dispose();
                         DeviceManager.Dispose();
 

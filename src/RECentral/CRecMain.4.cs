@@ -20,19 +20,9 @@ namespace RECentral
         public void OnTaskListStatus(SharedSDKParam.TASK_LIST_EVENT _event, SharedSDKParam.AVT_SHARED_WEB _platform, string _filename, SharedSDKParam.FILE_UPLOAD_STATE _nState, SharedSDKParam.AVT_FILE_UPLOAD_ERROR emError = SharedSDKParam.AVT_FILE_UPLOAD_ERROR.AVT_FILE_UPLOAD_ERROR_UNKNOWN_ERROR)
         {
             dynamic d = null;        
-            // Without a file record no task is added or updated. An uploading state only moves the
-            // menu selection past TotalMenuIndex.
+            // Without a file record no task is added or updated.
             if (!CMgrControllayer.Singleton.GetCommand(MGR_CTRL_CMD.CMD_GET_CUR_FILE, ref d, _filename) || d == null)
             {
-                if (_nState == SharedSDKParam.FILE_UPLOAD_STATE.UPLOAD_FILE_START)
-                {
-                    // Invoke runs on the application's dispatcher and blocks until the UI change
-                    // is done.
-                    System.Windows.Application.Current.Dispatcher.Invoke(new Action(() =>
-                    {
-                        vmFileUploadManagment.SelectedMenuItemIndex = vmFileUploadManagment.TotalMenuIndex + 1;
-                    }));
-                }
                 return;
             }
             switch (_event)

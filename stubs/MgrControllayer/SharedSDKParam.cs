@@ -30,10 +30,7 @@ namespace MgrControllayer
             AVT_FILE_UPLOAD_ERROR_NONE = 0,
             AVT_FILE_UPLOAD_ERROR_UNKNOWN_ERROR = -1,
             AVT_FILE_UPLOAD_ERROR_NETWORK = -3,
-            AVT_FILE_UPLOAD_ERROR_SERVER = -4,
             AVT_FILE_UPLOAD_ERROR_OAUTH = -5,
-            AVT_FILE_UPLOAD_ERROR_FILE_SIZE = -17,
-            AVT_FILE_UPLOAD_ERROR_FILE_FORMAT = -18,
             AVT_FILE_UPLOAD_ERROR_FILE_NOT_EXIST = -19,
         }
 

@@ -710,8 +710,6 @@ namespace VIEW.PAGE
                         CRecMain.Singleton.vmSettingPage.cbbxSelectedLang = item;
                     }
                 }
-
-                   CRecMain.Singleton.vmSettingPage.bApply = false;
             }
             else
             {

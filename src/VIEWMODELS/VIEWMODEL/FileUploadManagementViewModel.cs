@@ -39,14 +39,6 @@ namespace VIEWMODELS.VIEWMODEL
             get { return m_obcUploadTask; }
         }
 
-        /// <summary>Index of the last menu entry (one entry per upload task).</summary>
-        public int TotalMenuIndex
-        {
-            get { return m_obcUploadTask.Count - 1; }
-        }
-
-        public int SelectedMenuItemIndex { get; set; }
-
         public bool FacebookAuthError { get; set; }
 
         public bool YoutubeAuthError { get; set; }

@@ -43,9 +43,6 @@ namespace VIEWMODELS.VIEWMODEL
         /// <summary>Whether videos may be shared to Facebook.</summary>
         public bool bEnableBtnFB { get; set; } = true;
 
-        /// <summary>Set when the program closes; nothing reads it yet.</summary>
-        public bool bTermintateUpload { get; set; }
-
         private bool m_bIsManagementPage;
         /// <summary>
         /// True while the management page is shown; the upload thread keeps running then. Showing

@@ -19,8 +19,6 @@ namespace VIEWMODELS.VIEWMODEL
         private bool m_bIsEnableTestMic;
         public bool IsEnableTestMic { get { return m_bIsEnableTestMic; } set { m_bIsEnableTestMic = value; OnPropertyChanged("IsEnableTestMic"); } }
 
-        public bool bApply { get; set; }
-
         private bool m_bDefault;
         public bool bDefault { get { return m_bDefault; } set { m_bDefault = value; OnPropertyChanged("bDefault"); } }
 
