@@ -80,14 +80,16 @@ namespace MgrControllayer
 
         public string GetRefreshToken(AVT_SHARED_WEB web)
         {
+            string strToken;
             lock (m_lock)
-                return m_dicRefreshToken.TryGetValue(web, out string strToken) ? strToken : "";
+                return m_dicRefreshToken.TryGetValue(web, out strToken) ? strToken : "";
         }
 
         public string GetScreenName(AVT_SHARED_WEB web)
         {
+            string strName;
             lock (m_lock)
-                return m_dicScreenName.TryGetValue(web, out string strName) ? strName : "";
+                return m_dicScreenName.TryGetValue(web, out strName) ? strName : "";
         }
 
         /// <summary>A stored YouTube refresh token gives a new access token.</summary>
