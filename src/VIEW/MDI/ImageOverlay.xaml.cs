@@ -340,7 +340,7 @@ namespace VIEW.MDI
                 ViewModel.WinHeight = m_MdiChild.Height;
                 ViewModel.WinWidth = m_MdiChild.Width;
 
-                if (m_bIsInitialized == false)
+                if (m_bIsInitialized)
                 {
                     ViewModel.SetDeviceMdichildInfo();
                     CRecMain.Singleton.ManagerPIP.SetPIPMergeList();

@@ -736,7 +736,6 @@ namespace VIEW.MDI
         public void InitialShow(IntPtr handle)
         {
             System.Windows.Forms.NativeWindow winHlp = new System.Windows.Forms.NativeWindow();
-            winHlp.AssignHandle(handle);
             _form.Show(winHlp);
         }
 

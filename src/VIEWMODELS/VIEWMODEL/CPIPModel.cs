@@ -346,7 +346,6 @@ namespace VIEWMODELS.VIEWMODEL
         protected virtual void Dispose(bool disposing)
         {
             RegEvent(false);
-            m_TaskQueue.Stop();
 
             if (null != m_PIPWindow)
             {

@@ -38,7 +38,6 @@ namespace VIEWMODELS.VIEWMODEL
                 {
                     return;
                 }
-                m_PIPModel.bIsChecked = value;
                 OnPropertyChanged("bIsChecked");
             }
         }
