@@ -322,6 +322,7 @@ namespace RECentral
                             CAVerDebug.Log("Set CurrentPos is Fail.");
                             return bRet;
                         }
+                        vmLiveEditing.CurrentTimePosition = vmLiveEditing.Duration;
                         break;
                     }
                 case AP_CMD.BACK_TIME:

@@ -306,7 +306,12 @@ namespace RECentral
 
                 default:
                     char[] chArray = strKey.Trim(new char[] { ' ' }).ToCharArray();
-                    if (chArray.Length != 0)
+                    // A named key ("Home", "Space") is the key of that name.
+                    if (Enum.IsDefined(typeof(Key), new string(chArray)))
+                    {
+                        key = (Key) Enum.Parse(typeof(Key), new string(chArray));
+                    }
+                    else if (chArray.Length != 0)
                     {
                         System.Windows.Forms.Keys vkey = (System.Windows.Forms.Keys) chArray[0];
                         key = KeyInterop.KeyFromVirtualKey((int) vkey);

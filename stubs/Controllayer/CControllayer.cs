@@ -585,6 +585,7 @@ namespace Controllayer
                             return false;
                         param.objRetQuality = MakeProfile(param.eReqLv, param.bIsScreenCapture);
                         param.objRetQuality.eStreamService = param.eServiceName;
+                        param.objRetQuality.nVideoBitrate = Math.Min(param.objRetQuality.nVideoBitrate, ServiceMaxBitrate(param.eServiceName));
                         return true;
                     }
 

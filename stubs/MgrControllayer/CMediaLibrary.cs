@@ -1,7 +1,8 @@
 // Stand-in for the vendor's media-library SDK (MgrControllayer): the media databases. It works on
 // disk: a database is a folder; the list of databases is kept under
 // HKCU\SOFTWARE\DorteRo\RECentralV2\MediaLibrary ("Databases"), starting with the default capture
-// folder <Videos>\RECentral; what the library knows of a file beyond the file itself is kept in
+// folder <Videos>\RECentral, and so is the one list of game tags ("GameTags"), whose indexes name the
+// same tag in every database; what the library knows of a file beyond the file itself is kept in
 // MediaLibrary.xml in the file's folder.
 using System;
 using System.Collections.Generic;
@@ -17,6 +18,7 @@ namespace MgrControllayer
     {
         private const string m_strRegPath = @"SOFTWARE\DorteRo\RECentralV2\MediaLibrary";
         private const string m_strRegDatabases = "Databases";
+        private const string m_strRegGameTags = "GameTags";
         // The program's own key and the value in which it keeps its database folder.
         private const string m_strRegProgramPath = @"SOFTWARE\DorteRo\RECentralV2";
         private const string m_strRegDatabaseDir = "MgmtDataBaseDir";
@@ -279,31 +281,50 @@ namespace MgrControllayer
             }
         }
 
-        /// <summary>The index of a game tag among those kept beside the file, the tag added when new;
+        /// <summary>The index (from 1) of a game tag in the library's list, the tag added when new;
         /// 0 for no tag, -1 when the tag can't be stored.</summary>
-        public int GetTagIndex(string strFilePath, string strTagName)
+        public int GetTagIndex(string strTagName)
         {
             if (String.IsNullOrEmpty(strTagName))
                 return 0;
             lock (m_lock)
             {
-                XDocument doc = LoadRecords(strFilePath);
-                XElement elem = doc.Root.Elements("Tag").FirstOrDefault(e => (string)e.Attribute("Name") == strTagName);
-                if (elem != null)
-                    return (int)elem.Attribute("Index");
-                int nIndex = doc.Root.Elements("Tag").Select(e => (int)e.Attribute("Index")).DefaultIfEmpty(0).Max() + 1;
-                doc.Root.Add(new XElement("Tag", new XAttribute("Index", nIndex), new XAttribute("Name", strTagName)));
-                return SaveRecords(doc, strFilePath) ? nIndex : -1;
+                List<string> listTag = GetTags();
+                if (listTag.Contains(strTagName))
+                    return listTag.IndexOf(strTagName) + 1;
+                listTag.Add(strTagName);
+                try
+                {
+                    using (RegistryKey key = Registry.CurrentUser.CreateSubKey(m_strRegPath))
+                    {
+                        key.SetValue(m_strRegGameTags, listTag.ToArray(), RegistryValueKind.MultiString);
+                    }
+                }
+                catch (Exception ex)
+                {
+                    CAVerDebug.Log("MgrControllayer: game tag {0} not stored: {1}", strTagName, ex.Message);
+                    return -1;
+                }
+                return listTag.Count;
             }
         }
 
-        /// <summary>The name of the game tag at nIndex among those kept beside the file; "" for none.</summary>
-        public string GetTagName(string strFilePath, int nIndex)
+        /// <summary>The name of the game tag at nIndex in the library's list; "" for none.</summary>
+        public string GetTagName(int nIndex)
         {
             lock (m_lock)
             {
-                XElement elem = LoadRecords(strFilePath).Root.Elements("Tag").FirstOrDefault(e => (int?)e.Attribute("Index") == nIndex);
-                return elem == null ? "" : (string)elem.Attribute("Name");
+                List<string> listTag = GetTags();
+                return nIndex > 0 && nIndex <= listTag.Count ? listTag[nIndex - 1] : "";
+            }
+        }
+
+        private static List<string> GetTags()
+        {
+            using (RegistryKey key = Registry.CurrentUser.OpenSubKey(m_strRegPath))
+            {
+                string[] arrTag = key == null ? null : key.GetValue(m_strRegGameTags) as string[];
+                return arrTag != null ? arrTag.ToList() : new List<string>();
             }
         }
 

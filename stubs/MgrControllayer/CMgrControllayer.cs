@@ -87,10 +87,10 @@ namespace MgrControllayer
                         value = m_Library.GetFile((string)args[0]);
                         return value != null;
                     case MGR_CTRL_CMD.CMD_GET_GAME_TAG_INDEX:
-                        value = m_Library.GetTagIndex((string)args[0], (string)args[1]);
+                        value = m_Library.GetTagIndex((string)args[1]);
                         return (int)value >= 0;
                     case MGR_CTRL_CMD.CMD_GET_GAME_TAG_NAME:
-                        value = m_Library.GetTagName((string)args[0], Convert.ToInt32(args[1]));
+                        value = m_Library.GetTagName(Convert.ToInt32(args[1]));
                         return true;
                     case MGR_CTRL_CMD.FILE_GET_LIST:
                     case MGR_CTRL_CMD.FILE_UPDATE_LIST:

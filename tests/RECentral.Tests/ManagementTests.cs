@@ -33,6 +33,18 @@ namespace RECentral.Tests
                 Dictionary<string, string> dicTag = ((List<DbFile>)objFiles).ToDictionary(f => f.FileName, f => ManagementPageViewModel.GetGameTagName(f));
                 Assert.Equal("Zelda", dicTag["2026081512000000.mp4"]);
                 Assert.Equal("Mario", dicTag["2026081512000100.jpg"]);
+
+                // The multi-select copies the index onto a file of another folder, as the page does.
+                string strOther = Path.Combine(strDb, "Other", "2026081512000200.mp4");
+                Directory.CreateDirectory(Path.GetDirectoryName(strOther));
+                File.WriteAllText(strOther, "recording");
+                object objOther = null;
+                Assert.True(CMgrControllayer.Singleton.GetCommand(MGR_CTRL_CMD.CMD_GET_CUR_FILE, ref objOther, strOther));
+                DbFile fileOther = (DbFile)objOther;
+                fileOther.GameTagIndex = ((List<DbFile>)objFiles).First(f => f.FileName == "2026081512000000.mp4").GameTagIndex;
+                Assert.True(CMgrControllayer.Singleton.SetCommand(MGR_CTRL_CMD.UPDATE_UI_RENAME, fileOther));
+                Assert.True(CMgrControllayer.Singleton.GetCommand(MGR_CTRL_CMD.CMD_GET_CUR_FILE, ref objOther, strOther));
+                Assert.Equal("Zelda", ManagementPageViewModel.GetGameTagName((DbFile)objOther));
             }
             finally
             {

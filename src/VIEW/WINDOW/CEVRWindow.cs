@@ -521,7 +521,8 @@ namespace VIEW.WINDOW
         }
 
         /// <summary>
-        /// Only the two ready states are handled. In any other device state the click does nothing.
+        /// A running stream goes back to the stream preview. Preview starts the stream itself, or
+        /// asks for a profile if not logged in. In any other state the click only frees the buttons.
         /// </summary>
         private void ChangeStreamState()
         {

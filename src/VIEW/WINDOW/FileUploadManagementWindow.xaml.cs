@@ -54,7 +54,12 @@ namespace VIEW.WINDOW
 
         public void StopUploadTask(AVT_SHARED_WEB _eSharedWeb, string _strFileName)
         {
-            CMgrControllayer.Singleton.SetCommand(MGR_CTRL_CMD.FILE_REMOVE_ITEM, _strFileName, _eSharedWeb);
+            // A failed upload has already left the queue: no REMOVE event comes, so the row is
+            // marked cancelled here.
+            if (!CMgrControllayer.Singleton.SetCommand(MGR_CTRL_CMD.FILE_REMOVE_ITEM, _strFileName, _eSharedWeb))
+            {
+                CRecMain.Singleton.vmFileUploadManagment.CancelUploadTask(_eSharedWeb, _strFileName);
+            }
         }
 
         public void ReUploadTask(AVT_SHARED_WEB _eSharedWeb, string _strFileName)

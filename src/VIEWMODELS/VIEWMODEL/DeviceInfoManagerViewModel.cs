@@ -102,10 +102,18 @@ namespace VIEWMODELS.VIEWMODEL
                 return;
             }
             vmDicDeviceInfo.Remove(_strDeviceDisplayName);
-            // The preview tells that its device went away.
+            // When the current device went away, the first remaining one becomes current; the
+            // preview tells that its device went away only when none remains.
             if (null == GetMainDevInfoViewModel())
             {
-                CRecMain.Singleton.MessageManagerState(GRAPH_INFO_STATE.GRAPH_INFO_DEVICE_DISAPPEAR);
+                if (vmDicDeviceInfo.Count > 0)
+                {
+                    ChangeActiveDevice(GetListDeviceInfoViewModel[0].DeviceDisplayName, true);
+                }
+                else
+                {
+                    CRecMain.Singleton.MessageManagerState(GRAPH_INFO_STATE.GRAPH_INFO_DEVICE_DISAPPEAR);
+                }
             }
         }
 

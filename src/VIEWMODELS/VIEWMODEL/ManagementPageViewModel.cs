@@ -127,8 +127,8 @@ namespace VIEWMODELS.VIEWMODEL
         }
 
         /// <summary>
-        /// Gives the file the index of the tag among the library's tags beside it (the tag added
-        /// when new) and saves it.
+        /// Gives the file the index of the tag among the library's tags (the tag added when new)
+        /// and saves it.
         /// </summary>
         public static bool SetGameTag(DbFile _file, string _strTagName)
         {
