@@ -60,11 +60,11 @@ namespace MgrControllayer
             }
         }
 
-        private void SaveDatabases(List<string> listDb)
+        private static void SaveList(string strValue, List<string> list)
         {
             using (RegistryKey key = Registry.CurrentUser.CreateSubKey(m_strRegPath))
             {
-                key.SetValue(m_strRegDatabases, listDb.ToArray(), RegistryValueKind.MultiString);
+                key.SetValue(strValue, list.ToArray(), RegistryValueKind.MultiString);
             }
         }
 
@@ -83,7 +83,7 @@ namespace MgrControllayer
                     return false;
                 Directory.CreateDirectory(strPath);
                 listDb.Add(strPath);
-                SaveDatabases(listDb);
+                SaveList(m_strRegDatabases, listDb);
                 return true;
             }
         }
@@ -98,7 +98,7 @@ namespace MgrControllayer
                 if (nIdx < 0)
                     return false;
                 listDb.RemoveAt(nIdx);
-                SaveDatabases(listDb);
+                SaveList(m_strRegDatabases, listDb);
                 if (bDeleteFiles && Directory.Exists(strPath))
                     Directory.Delete(strPath, true);
                 return true;
@@ -116,7 +116,7 @@ namespace MgrControllayer
                 if (IndexOf(listDb, strDest) < 0)
                 {
                     listDb.Add(strDest);
-                    SaveDatabases(listDb);
+                    SaveList(m_strRegDatabases, listDb);
                 }
                 return true;
             }
@@ -137,7 +137,7 @@ namespace MgrControllayer
                     listDb[nIdx] = strDest;
                 else
                     listDb.Add(strDest);
-                SaveDatabases(listDb);
+                SaveList(m_strRegDatabases, listDb);
                 if (bDeleteOld)
                     Directory.Delete(strSrc, true);
                 return true;
@@ -295,10 +295,7 @@ namespace MgrControllayer
                 listTag.Add(strTagName);
                 try
                 {
-                    using (RegistryKey key = Registry.CurrentUser.CreateSubKey(m_strRegPath))
-                    {
-                        key.SetValue(m_strRegGameTags, listTag.ToArray(), RegistryValueKind.MultiString);
-                    }
+                    SaveList(m_strRegGameTags, listTag);
                 }
                 catch (Exception ex)
                 {
