@@ -44,7 +44,7 @@ namespace DorteRo.UTIL
         public event EventHandler CanExecuteChanged;
 
         /// <summary>
-        /// Moves CanExecuteChanged handlers from the previous command to the new one.
+        /// Moves the forwarding of CanExecuteChanged from the previous command to the new one.
         /// </summary>
         private static void OnCommandChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
         {
@@ -54,12 +54,21 @@ namespace DorteRo.UTIL
 
             if (oldCommand != null)
             {
-                oldCommand.CanExecuteChanged -= commandReference.CanExecuteChanged;
+                oldCommand.CanExecuteChanged -= commandReference.OnInnerCanExecuteChanged;
             }
 
             if (newCommand != null)
             {
-                newCommand.CanExecuteChanged += commandReference.CanExecuteChanged;
+                newCommand.CanExecuteChanged += commandReference.OnInnerCanExecuteChanged;
+            }
+        }
+
+        private void OnInnerCanExecuteChanged(object sender, EventArgs e)
+        {
+            var handler = CanExecuteChanged;
+            if (handler != null)
+            {
+                handler(this, e);
             }
         }
 
