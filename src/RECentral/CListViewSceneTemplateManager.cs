@@ -130,6 +130,9 @@ namespace RECentral
             List<string> tmpSceneTemplateList
                 = CRegistryManager.Signton.RegSceneTemplate.GetSceneTemplateList().OrderBy(strKey => Convert.ToInt32(strKey)).ToList();
             List<string> tmpSceneTemplateChildList = null;
+            // Read before the loop, so the writes made by SetActiveSceneTemplateIndex below store
+            // the saved enable flag.
+            m_bEnableSceneTemplate = tmpRegSceneTemplateRootInfo.EnableSceneTemplate;
             for (int i = 0; i < tmpSceneTemplateList.Count; i++)
             {
                 // Added without prompting for a name; the new item takes index i because the
@@ -143,9 +146,8 @@ namespace RECentral
                 if (0 == string.Compare(tmpRegSTinfo.STName, tmpActiveSceneTemplate))
                 {
                     // This also writes the root info back to the settings, storing the same active
-                    // name and the enable flag held at this point. m_bEnableSceneTemplate is only
-                    // read from the settings after the loop, so during loading the value written
-                    // is the one currently in the field.
+                    // name and the enable flag held at this point. m_bEnableSceneTemplate is read
+                    // from the settings before the loop, so the stored value is written back.
                     SetActiveSceneTemplateIndex(i);
                 }
                 tmpRegSTinfo = null;
@@ -181,9 +183,6 @@ namespace RECentral
                 }
                 tmpSceneTemplateChildList.Clear();
             }
-            // Read after the loop, so the writes made by SetActiveSceneTemplateIndex above use the
-            // value already in the field rather than this stored one.
-            m_bEnableSceneTemplate = tmpRegSceneTemplateRootInfo.EnableSceneTemplate;
 
             if (null != tmpSceneTemplateList)
             {
