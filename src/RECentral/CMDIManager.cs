@@ -374,9 +374,9 @@ namespace RECentral
             if (m_MDIContainer != null && _nSelectedIndex + 1 < m_MDIContainer.Children.Count)
             {
                 MDI.MdiChild mdiChild = m_MDIContainer.Children[_nSelectedIndex];
-                // OrderIdx is set only on the moved child. The neighbour it swaps with keeps its
-                // old OrderIdx.
+                // OrderIdx is set on the moved child and on the neighbour it swaps with.
                 m_MDIContainer.Children[_nSelectedIndex].OrderIdx = _nSelectedIndex + 1;
+                m_MDIContainer.Children[_nSelectedIndex + 1].OrderIdx = _nSelectedIndex;
                 m_MDIContainer.Children.RemoveAt(_nSelectedIndex);
                 m_MDIContainer.Children.Insert(_nSelectedIndex + 1, mdiChild);
                 bRet = true;
@@ -395,6 +395,7 @@ namespace RECentral
             {
                 MDI.MdiChild mdiChild = m_MDIContainer.Children[_nSelectedIndex];
                 m_MDIContainer.Children[_nSelectedIndex].OrderIdx = _nSelectedIndex - 1;
+                m_MDIContainer.Children[_nSelectedIndex - 1].OrderIdx = _nSelectedIndex;
                 m_MDIContainer.Children.RemoveAt(_nSelectedIndex);
                 m_MDIContainer.Children.Insert(_nSelectedIndex - 1, mdiChild);
                 bRet = true;
