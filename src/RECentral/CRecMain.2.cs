@@ -273,10 +273,9 @@ namespace RECentral
                     {
                         vmLiveEditExportProgressBar.nExportValue = 0;
                         int nTotalExportCount = vmLiveEditExportProgressBar.nLiveEditProfileTotal;
-                        // The export continues when either the total or the list is non-empty. An
-                        // empty list with a positive total would still reach the [0] index below
-                        // and throw.
-                        if (nTotalExportCount <= 0 && vmLiveEditExportProgressBar.listExportProfile.Count <= 0)
+                        // The export continues only when the list is non-empty, so the [0] index
+                        // below always has an entry.
+                        if (vmLiveEditExportProgressBar.listExportProfile.Count <= 0)
                         {
                             CAVerDebug.Log("LIVEEDIT_EXPORTING is Fail. nTotalExportCount = {0}", nTotalExportCount);
                             return bRet;
