@@ -602,9 +602,10 @@ namespace RECentral
         /// </summary>
         private void RefreshMessageStatus()
         {
-            // Any refresh cancels a pending delayed hide, so a new status starts with no timer
-            // running.
-            StopHideThread();
+            // A refresh cancels a pending delayed hide only once the functional message is
+            // already hidden, so a visible message keeps its timer running.
+            if (!bFunctionalMessageVisible)
+                StopHideThread();
             if (!bDeviceExist)
             {
                 if (m_PreviewWarningMessage != null)
