@@ -130,11 +130,11 @@ namespace RECentral.REGISTRY
 
         /// <summary>
         /// A null profile writes nothing; an existing profile of the same name is overwritten field
-        /// by field.
+        /// by field when bOverWriht is true, and left as it is otherwise.
         /// </summary>
         public void SaveProfile(CMediaProfile profile, bool bOverWriht = true)
         {
-            if (null != profile)
+            if (null != profile && (bOverWriht || !IsProfileExist(profile.Name)))
             {
                 // A null field is not written, so an old value for that field stays in the
                 // registry.
