@@ -197,8 +197,10 @@ namespace RECentral.Tests
                 RegistryAdapter.Write(YOUTUBE, "Title", "My clip");
                 RegistryAdapter.Write(YOUTUBE, "AccessToken", "token");
                 RegistryAdapter.Write(YOUTUBE, "ScreenName", "me");
+                RegistryAdapter.Write(YOUTUBE, "RefreshToken", "refresh");
 
                 Assert.True(upload.RemoveRegUploadOauth(CRegistryUploadFileProfile.UPLOADWEB.YOUTUBE));
+                Assert.Null(RegistryAdapter.Read<string>(YOUTUBE, "RefreshToken"));
                 CREG_YOUTUBE_PROFILE profile = upload.GetYoutubeProfile();
                 Assert.Equal("", profile.strAccessToken);
                 Assert.Equal("", profile.strScreenName);

@@ -316,6 +316,9 @@ namespace RECentral.REGISTRY
                         // and is returned.
                         bResult = RegistryAdapter.Delete(s_pathYoutubeProfile, "AccessToken");
                         if (bResult) bResult = RegistryAdapter.Delete(s_pathYoutubeProfile, "ScreenName");
+                        // The refresh token goes too; a sign-in that stored none still counts
+                        // as signed out.
+                        if (bResult) RegistryAdapter.Delete(s_pathYoutubeProfile, "RefreshToken");
                     }
                     catch (Exception ex)
                     {
@@ -328,8 +331,8 @@ namespace RECentral.REGISTRY
                 case UPLOADWEB.FACEBOOK:
                     try
                     {
-                        // Facebook sign-out clears the same two values as Youtube, in the same
-                        // order.
+                        // Facebook sign-out clears AccessToken and ScreenName, in the same order
+                        // as Youtube.
                         bResult = RegistryAdapter.Delete(s_pathFacebookProfile, "AccessToken");
                         if (bResult) bResult = RegistryAdapter.Delete(s_pathFacebookProfile, "ScreenName");
                     }
