@@ -35,7 +35,7 @@ namespace VIEW.MDI
         private bool m_bBorderColorFocused = false;
         private bool m_bMouseOver = false;
         //鼠標值
-        private Cursor m_customCursor = new Cursor(new FileStream("RESOURCE/IMAGE/CURSORS/cur_catch.cur", FileMode.Open));
+        private Cursor m_customCursor = new Cursor("RESOURCE/IMAGE/CURSORS/cur_catch.cur");
 
         /// <summary>
         /// A single value repeats as dash and gap, each 2 times the stroke thickness of 1, giving
