@@ -36,7 +36,7 @@ namespace VIEW.MDI
         private IntPtr m_hWindow = IntPtr.Zero;
 
         private bool m_bKeepRatioBak = true;
-        private Cursor m_customCursor = new Cursor(new FileStream("RESOURCE/IMAGE/CURSORS/cur_catch.cur", FileMode.Open));
+        private Cursor m_customCursor = new Cursor("RESOURCE/IMAGE/CURSORS/cur_catch.cur");
 
         private DoubleCollection m_dcStrokeDashArray = new DoubleCollection() { 2.0 };
         private DoubleCollection m_dcStrokeArray = new DoubleCollection();
@@ -340,7 +340,7 @@ namespace VIEW.MDI
                 ViewModel.WinHeight = m_MdiChild.Height;
                 ViewModel.WinWidth = m_MdiChild.Width;
 
-                if (m_bIsInitialized)
+                if (!m_bIsInitialized)
                 {
                     ViewModel.SetDeviceMdichildInfo();
                     CRecMain.Singleton.ManagerPIP.SetPIPMergeList();
