@@ -34,7 +34,7 @@ namespace VIEW.MDI
             }
         }
 
-        Cursor m_customCursor = new Cursor(new FileStream("RESOURCE/IMAGE/CURSORS/cur_catch.cur", FileMode.Open));
+        Cursor m_customCursor = new Cursor("RESOURCE/IMAGE/CURSORS/cur_catch.cur");
         private int m_nDisableRefreshMdiChildInfo = 0;
         DoubleCollection m_dcStrokeDashArray = new DoubleCollection() { 2 };
         DoubleCollection m_dcStrokeArray = new DoubleCollection();
@@ -223,6 +223,12 @@ namespace VIEW.MDI
             this.Owner = null;
             this.m_ViewModel = null;
             this.DataContext = null;
+
+            System.Windows.Forms.Control videoForm = System.Windows.Forms.Control.FromHandle(_video.Handle);
+            if (videoForm != null)
+            {
+                videoForm.Dispose();
+            }
         }
         #endregion
 
@@ -736,6 +742,7 @@ namespace VIEW.MDI
         public void InitialShow(IntPtr handle)
         {
             System.Windows.Forms.NativeWindow winHlp = new System.Windows.Forms.NativeWindow();
+            winHlp.AssignHandle(handle);
             _form.Show(winHlp);
         }
 
