@@ -549,14 +549,15 @@ namespace VIEW.PAGE
                 }
                 case "btnEditProStream":
                 {
-                    if (CRecMain.Singleton.vmSettingPage.cbbxDevice != null)
+                    if (CRecMain.Singleton.vmSettingPage.cbbxStreamProfile != null &&
+                        CRecMain.Singleton.vmSettingPage.cbbxDevice != null)
                     {
                         bool bFlag = false;
                         this.m_vmSelectedDeviceInfo = CRecMain.Singleton.DeviceManager.GetMainDevInfoViewModel();
                         // The selected stream profile is found by case-insensitive name. If
                         // several names match, the last match wins. If none match, no window
-                        // opens. cbbxStreamProfile is dereferenced without a null check here,
-                        // unlike in the delete case.
+                        // opens. As in the delete case, a stream profile must be selected
+                        // before anything runs.
                         foreach (var node in this.m_vmSelectedDeviceInfo.vmStreamProfile.obcProfile)
                         {
                             if (string.Compare(node.Content.ToString(), CRecMain.Singleton.vmSettingPage.cbbxStreamProfile.Content.ToString(), true) == 0)
