@@ -173,12 +173,13 @@ namespace VIEW.WINDOW
         /// </summary>
         private void PanelAnimationTicks(object sender)
         {
-            // The checks read WPF properties directly from the timer thread, not through the
-            // Dispatcher.
-            if (this.ControlBarWFH.IsMouseOver ||
+            // The checks read WPF properties on the UI thread through the Dispatcher.
+            bool bKeepShown = (bool)this.Dispatcher.Invoke(new Func<bool>(() =>
+                this.ControlBarWFH.IsMouseOver ||
                 ((null != this.LiveEditingBar) && 
                 ( null != this.LiveEditingBar.ThumbnailWindow) &&
-                  this.LiveEditingBar.ThumbnailWindow.IsVisible) )
+                  this.LiveEditingBar.ThumbnailWindow.IsVisible) ));
+            if (bKeepShown)
             {
                 m_nCheckPanelTimers = 0;
             }
@@ -825,7 +826,7 @@ namespace VIEW.WINDOW
         //        
         private void Onm_PlacementTargetIsVisibleChanged(object sender, DependencyPropertyChangedEventArgs e)
         {
-            this.Visibility = m_PlacementTarget.Visibility;
+            this.Visibility = (bool)e.NewValue ? Visibility.Visible : Visibility.Hidden;
         }
         private void OnWindowStateChanged(object sender, EventArgs e)
         {
@@ -839,6 +840,7 @@ namespace VIEW.WINDOW
         {
             if (bAltF4Pressed)
             {
+                bAltF4Pressed = false;
                 bool bSuccess = CRecMain.Singleton.SetApCommand(AP_CMD.CLOSE_AP);
                 if (!bSuccess)
                 {
