@@ -702,7 +702,7 @@ namespace VIEW.WINDOW
 								   {
 									   ComboBoxItemData cbbxItem = new ComboBoxItemData();
 									   cbbxItem.Content = item;
-									   cbbxItem.Tag = i;
+									   cbbxItem.Tag = i++;
 
 									   if (String.Compare(item, strLastSelect) == 0)
 									   {
