@@ -519,7 +519,7 @@ namespace VIEW.WINDOW
             }
             // Rounds up to the 16-pixel grid: 100 has remainder 4 and becomes 112.
             int nMod = _nWidth % 16;
-            m_ContextMenuViewModel.nWidth = _nWidth + (16 - nMod);
+            m_ContextMenuViewModel.nWidth = (0 == nMod) ? _nWidth : _nWidth + (16 - nMod);
         }
         /// <summary>
         /// @brief - Update the window position
@@ -532,7 +532,7 @@ namespace VIEW.WINDOW
             }
             // Same rounding as width: 50 has remainder 2 and becomes 64.
             int nMod = _nHeight % 16;
-            m_ContextMenuViewModel.nHeight = _nHeight + (16 - nMod);
+            m_ContextMenuViewModel.nHeight = (0 == nMod) ? _nHeight : _nHeight + (16 - nMod);
         }
         /// <summary>
         /// @brief - Update the window position
