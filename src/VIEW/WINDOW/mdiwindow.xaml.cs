@@ -160,9 +160,9 @@ namespace VIEW.WINDOW
         #region Event Handling
         private void Onm_PlacementTargetIsVisibleChanged(object sender, DependencyPropertyChangedEventArgs e)
         {
-            // Follows the target's Visibility property, not the IsVisible value passed in the
-            // event.
-            this.Visibility = this.m_PlacementTarget.Visibility;
+            // Follows the target's IsVisible value passed in the event, so a hidden parent hides
+            // the overlay too.
+            this.Visibility = (bool)e.NewValue ? Visibility.Visible : Visibility.Hidden;
         }
         #endregion
 
