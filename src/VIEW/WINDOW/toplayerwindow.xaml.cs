@@ -357,6 +357,7 @@ namespace VIEW.WINDOW {
                         DeviceInfoViewModel devInfoViemModel = CRecMain.Singleton.DeviceManager.GetDevInfoViewModel(sDevName);
                         uProfile = devInfoViemModel.vmStreamProfile.GetCurProfile(false);
 
+                        if (uProfile != null) {
                         // Both the overlay and the capture page get the same service name and link
                         // flag so they stay in step.
                         string s = InfoTracker.EnumHelper.GetEnumDescription(uProfile.eStreamService);
@@ -371,6 +372,7 @@ namespace VIEW.WINDOW {
                         else {
                             CRecMain.Singleton.GetViewModelManager().vmTopLayer.bHttpLink = true;
                             CRecMain.Singleton.vmCapturePage.bHttpLink = true;
+                        }
                         }
 
                         if (CRecMain.Singleton.DeviceManager.IsStreamLogin()) {
@@ -394,6 +396,10 @@ namespace VIEW.WINDOW {
         /// hours 1,2,5, minutes 0,3 and seconds 0,7.
         /// </summary>
         private void UpdateCurRecordTimeUI(Object NULL) {
+            if (!this.Dispatcher.CheckAccess()) {
+                this.Dispatcher.BeginInvoke(new Action<Object>(UpdateCurRecordTimeUI), NULL);
+                return;
+            }
             CAVerDebug.Log("+");
 
             TimeSpan curRecAirTime = new TimeSpan();
@@ -697,8 +703,8 @@ namespace VIEW.WINDOW {
         {
             // Hovering the bar or showing the thumbnail window keeps the count at zero, so the bar
             // stays up.
-            if (!FullScreenBar.IsMouseOver &&
-                (LiveEditingBar == null || LiveEditingBar.ThumbnailWindow == null || !LiveEditingBar.ThumbnailWindow.IsVisible))
+            if ((bool)this.Dispatcher.Invoke(new Func<bool>(() => !FullScreenBar.IsMouseOver &&
+                (LiveEditingBar == null || LiveEditingBar.ThumbnailWindow == null || !LiveEditingBar.ThumbnailWindow.IsVisible))))
                 m_nCheckPanelTimers++;
             else
                 m_nCheckPanelTimers = 0;
