@@ -316,9 +316,9 @@ namespace VIEWMODELS.VIEWMODEL
             m_bCanRemoved = true;
             m_bIsChecked = true;
 
-            // Case-sensitive substring match anywhere in the name, so ".JPG" does not match. Any
+            // Case-insensitive match on the end of the name, so ".JPG" also matches. Any
             // other file keeps the default type.
-            if (_strFileName.Contains(".bmp") || _strFileName.Contains(".jpg") || _strFileName.Contains(".png"))
+            if (_strFileName.EndsWith(".bmp", StringComparison.OrdinalIgnoreCase) || _strFileName.EndsWith(".jpg", StringComparison.OrdinalIgnoreCase) || _strFileName.EndsWith(".png", StringComparison.OrdinalIgnoreCase))
             {
                 m_ePIPType = PIP_TYPE.MEDIA_PHOTO;
                 m_strImgPath = _strFileName;
@@ -345,9 +345,12 @@ namespace VIEWMODELS.VIEWMODEL
         /// </summary>
         protected virtual void Dispose(bool disposing)
         {
-            RegEvent(false);
+            if (disposing)
+            {
+                RegEvent(false);
+            }
 
-            if (null != m_PIPWindow)
+            if (disposing && null != m_PIPWindow)
             {
                 System.Windows.Application.Current.Dispatcher.Invoke(new Action(() =>
                 {
