@@ -38,6 +38,7 @@ namespace VIEWMODELS.VIEWMODEL
                 {
                     return;
                 }
+                m_PIPModel.bIsChecked = value;
                 OnPropertyChanged("bIsChecked");
             }
         }
@@ -84,7 +85,7 @@ namespace VIEWMODELS.VIEWMODEL
             {
                 if (IsNullModel)
                 {
-                    return new Uri("");
+                    return null;
                 }
                 return m_PIPModel.ImgUri;
             }
