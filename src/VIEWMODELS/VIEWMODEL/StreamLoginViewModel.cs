@@ -2184,14 +2184,26 @@ namespace VIEWMODELS.VIEWMODEL
         private void PingServerThreadHandler(object obj)
         {
             int nServerCount =(int)obj;            
-            // The list can be replaced between the tick and this thread's start, so an index
+            List<STREAM_LIB_STREAM_INFO> listServerInfo = m_listServerInfo;
+            ObservableCollection<ComboBoxItemData> obcChannel = obcChannelName;
+            // The lists can be replaced between the tick and this thread's start, so an index
             // beyond the current count is dropped.
-            if (nServerCount >= m_listServerInfo.Count ) return;
-            string strServerName =  obcChannelName[nServerCount].Content.ToString();
-            STREAM_LIB_STREAM_INFO sServerInfo = m_listServerInfo[nServerCount];
+            if (nServerCount >= listServerInfo.Count ) return;
+            ComboBoxItemData objChannelItem = null;
+            try
+            {
+                if (nServerCount >= obcChannel.Count) return;
+                objChannelItem = obcChannel[nServerCount];
+            }
+            catch (ArgumentOutOfRangeException)
+            {
+                return;
+            }
+            string strServerName =  objChannelItem.Content.ToString();
+            STREAM_LIB_STREAM_INFO sServerInfo = listServerInfo[nServerCount];
             uint iResponseMs = 0;            
             AVT_LIB_STREAM_ERROR  iRet = Controllayer.CControllayer.Singleton.StreamManager.GetServerResponseMs(sServerInfo.strUrl, ref iResponseMs);
-            if (iRet == AVT_LIB_STREAM_ERROR.ERROR_NONE && sServerInfo.strChannelName.Equals(strServerName, StringComparison.OrdinalIgnoreCase))
+            if (iRet == AVT_LIB_STREAM_ERROR.ERROR_NONE && string.Equals(sServerInfo.strChannelName, strServerName, StringComparison.OrdinalIgnoreCase))
             {
                 CAVerDebug.Log("[Ping] ServerName={0}, State={1}",
                 strServerName,
@@ -2199,7 +2211,7 @@ namespace VIEWMODELS.VIEWMODEL
                 ((iResponseMs >= 100 && iResponseMs < 200) ? "Yellow" : "Red"));
                 // The item's Tag holds the last response time in milliseconds. The log marks it
                 // green under 100, yellow from 100 to 199, and red from 200 up.
-                obcChannelName[nServerCount].Tag = iResponseMs;
+                objChannelItem.Tag = iResponseMs;
             }
             return;
         }
