@@ -520,6 +520,21 @@ namespace VIEWMODELS.VIEWMODEL
 				regProfileInfo.nFPS = Convert.ToInt32(cbbxFramRate.Tag);
 			}
 
+			if (cbbxH264 != null)
+			{
+				regProfileInfo.eH264Profile = (Controllayer.REGISTRY.CONSTANCES.AVT_PROFILE_H264_PROFILE)Convert.ToUInt64(cbbxH264.Tag);
+			}
+
+			if (cbbxLevel != null)
+			{
+				regProfileInfo.eH264Level = (Controllayer.REGISTRY.CONSTANCES.AVT_PROFILE__H264_LEVEL)Convert.ToUInt64(cbbxLevel.Tag);
+			}
+
+			if (cbbxGop != null)
+			{
+				regProfileInfo.nVideoGOP = Convert.ToInt32(cbbxGop.Tag);
+			}
+
 			regProfileInfo.eStreamService = eStreamService;
 			regProfileInfo.eStreamQuality = eStreamQuality;
 
