@@ -51,7 +51,7 @@ namespace VIEW.MDI
         /// The cursor is read from a path relative to the working directory when the object is
         /// built, so a missing file makes the constructor throw.
         /// </summary>
-        private Cursor m_customCursor = new Cursor(new FileStream("RESOURCE/IMAGE/CURSORS/cur_catch.cur", FileMode.Open));
+        private Cursor m_customCursor = new Cursor("RESOURCE/IMAGE/CURSORS/cur_catch.cur");
         private bool m_bKeepRatioBak = true;
 
         private bool m_bIsInitialized = false;
