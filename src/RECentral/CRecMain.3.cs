@@ -2,7 +2,6 @@ namespace RECentral
 {
     using REGISTRY;
     using System;
-    using System.Runtime.CompilerServices;
     using System.Windows;
     using System.Windows.Input;
 
@@ -13,15 +12,14 @@ namespace RECentral
             Window mainWindow = Application.Current.MainWindow;
             if (mainWindow != null)
             {
-                VIEW.WINDOW.CRecMainWindow window2 = (VIEW.WINDOW.CRecMainWindow) mainWindow;
-                window2.WindowState = windowState;
+                mainWindow.WindowState = windowState;
             }
         }
 
         public bool GetApCommand(AP_CMD eCmd, ref object objParam)
         {
             bool isSet = false;
-            InfoTracker.CAVerDebug.Log("+ GetCommand {0}", new object[] { eCmd });
+            InfoTracker.CAVerDebug.Log("+ GetCommand {0}", eCmd);
             switch (eCmd)
             {
                 case AP_CMD.DEVICE_MUTE:
@@ -33,9 +31,9 @@ namespace RECentral
                     if (isSet)
                     {
                         System.Collections.Generic.Dictionary<string, bool> dictionary = (System.Collections.Generic.Dictionary<string, bool>)objParam;
-                        foreach (bool flag2 in dictionary.Values)
+                        foreach (bool bMute in dictionary.Values)
                         {
-                            objParam = flag2;
+                            objParam = bMute;
                         }
                     }
                     break;
@@ -53,28 +51,28 @@ namespace RECentral
                 case AP_CMD.GET_TIMESHIFT_MXAIMUM_TIME:
                     break;
             }
-            InfoTracker.CAVerDebug.Log("- GetCommand return={0}", new object[] { isSet });
+            InfoTracker.CAVerDebug.Log("- GetCommand return={0}", isSet);
             return isSet;
         }
 
         public void RegAPEvent(AP_EVENT_ID eEID, EventHandler eHandler)
         {
-            InfoTracker.CAVerDebug.Log("+ RegEvent event id={0}", new object[] { eEID });
+            InfoTracker.CAVerDebug.Log("+ RegEvent event id={0}", eEID);
             if (Singleton.MgrAPEvent != null)
             {
                 Singleton.MgrAPEvent.RegEvent(eEID, eHandler);
             }
-            InfoTracker.CAVerDebug.Log("-", new object[0]);
+            InfoTracker.CAVerDebug.Log("-");
         }
 
         public void UnRegAPEvent(AP_EVENT_ID eEID, EventHandler eHandler)
         {
-            InfoTracker.CAVerDebug.Log("+ UnRegEvent event id={0}", new object[] { eEID });
+            InfoTracker.CAVerDebug.Log("+ UnRegEvent event id={0}", eEID);
             if (Singleton.MgrAPEvent != null)
             {
                 Singleton.MgrAPEvent.UnRegEvent(eEID, eHandler);
             }
-            InfoTracker.CAVerDebug.Log("-", new object[0]);
+            InfoTracker.CAVerDebug.Log("-");
         }
 
         public void SetHotkey(CREG_USER_HOTKEY _userHotkey)
@@ -323,30 +321,30 @@ namespace RECentral
 
         private ModifierKeys DecodeModifierKey(string strKey)
         {
-            ModifierKeys none = ModifierKeys.None;
-            string strA = strKey.Trim(new char[] { ' ' });
-            if (strA != null)
+            ModifierKeys modifier = ModifierKeys.None;
+            string strName = strKey.Trim(new char[] { ' ' });
+            if (strName != null)
             {
-                if (!(strA == "Ctrl"))
+                if (!(strName == "Ctrl"))
                 {
-                    if (strA == "Alt")
+                    if (strName == "Alt")
                     {
                         return ModifierKeys.Alt;
                     }
-                    if (strA == "Shift")
+                    if (strName == "Shift")
                     {
                         return ModifierKeys.Shift;
                     }
-                    return none;
+                    return modifier;
                 }
-                none = ModifierKeys.Control;
+                modifier = ModifierKeys.Control;
             }
-            return none;
+            return modifier;
         }
 
         public bool CheckAPUpdate(ref string strNewVersion, ref string strURI)
         {
-            bool flag = false;
+            bool bNewer = false;
             try
             {
                 System.Xml.XmlReader reader = null;
@@ -360,53 +358,53 @@ namespace RECentral
                 }
                 if (reader == null)
                 {
-                    return flag;
+                    return bNewer;
                 }
                 reader.MoveToContent();
                 while (reader.Read())
                 {
                     if (reader.HasAttributes && (reader.Name == "UpdateInfo"))
                     {
-                        string[] strArray;
-                        int[] numArray;
-                        int num2;
+                        string[] strNewParts;
+                        int[] nNewParts;
+                        int nPart;
                         reader.MoveToAttribute("NewestVersion");
                         strNewVersion = reader.Value.ToString();
-                        strArray = strNewVersion.Split(new char[] { '.' });
-                        numArray = new int[4];
-                        for (num2 = 0; num2 < strArray.Length; num2++)
+                        strNewParts = strNewVersion.Split(new char[] { '.' });
+                        nNewParts = new int[4];
+                        for (nPart = 0; nPart < strNewParts.Length; nPart++)
                         {
-                            numArray[num2] = Convert.ToInt32(strArray[num2]);
+                            nNewParts[nPart] = Convert.ToInt32(strNewParts[nPart]);
                         }
-                        string[] strArray2 = System.Reflection.Assembly.GetExecutingAssembly().GetName().Version.ToString().Split(new char[] { '.' });
-                        int[] numArray2 = new int[4];
-                        for (int i = 0; i < strArray2.Length; i++)
+                        string[] strCurParts = System.Reflection.Assembly.GetExecutingAssembly().GetName().Version.ToString().Split(new char[] { '.' });
+                        int[] nCurParts = new int[4];
+                        for (int i = 0; i < strCurParts.Length; i++)
                         {
-                            numArray2[i] = Convert.ToInt32(strArray2[i]);
+                            nCurParts[i] = Convert.ToInt32(strCurParts[i]);
                         }
-                        for (int j = 0; j < numArray2.Length; j++)
+                        for (int j = 0; j < nCurParts.Length; j++)
                         {
-                            if (numArray2[j] < numArray[j])
+                            if (nCurParts[j] < nNewParts[j])
                             {
-                                flag = true;
+                                bNewer = true;
                                 break;
                             }
-                            if (numArray2[j] > numArray[j])
+                            if (nCurParts[j] > nNewParts[j])
                             {
                                 break;
                             }
                         }
-                        bool flag2 = false;
+                        bool bHasLink = false;
                         string strCulture = CRegistryManager.Signton.RegSettingPage.GetCultureInfo().strCulture;
                         if (string.Compare(strCulture, "ja-JP") == 0)
                         {
-                            flag2 = reader.MoveToAttribute("JPLink");
+                            bHasLink = reader.MoveToAttribute("JPLink");
                         }
                         else
                         {
-                            flag2 = reader.MoveToAttribute("Link");
+                            bHasLink = reader.MoveToAttribute("Link");
                         }
-                        if (flag2)
+                        if (bHasLink)
                         {
                             strURI = reader.Value;
                         }
@@ -421,9 +419,9 @@ namespace RECentral
             catch (Exception exception)
             {
                 Console.WriteLine(exception.ToString());
-                InfoTracker.CAVerDebug.Log("[SettingPage][CheckAPUpdate] is Fail." + exception.ToString(), new object[0]);
+                InfoTracker.CAVerDebug.Log("[SettingPage][CheckAPUpdate] is Fail." + exception.ToString());
             }
-            return flag;
+            return bNewer;
         }
 
         public bool CheckAPUpdate()
@@ -433,9 +431,9 @@ namespace RECentral
 
         public void CheckTaskListAndStartUploadFile(object State)
         {
-            bool flag2;
-            MgrControllayer.SharedSDKParam.UploadFileInfo info2;
-            MgrControllayer.SharedSDKParam.UploadFileInfo info;
+            bool bQueueStarted;
+            MgrControllayer.SharedSDKParam.UploadFileInfo checkedInfo;
+            MgrControllayer.SharedSDKParam.UploadFileInfo taskInfo;
             CREG_YOUTUBE_PROFILE cregProfileInfo;
             DorteRo.UTIL.TaskQueue taskQueue;
             bool lockTaken = false;
@@ -443,7 +441,7 @@ namespace RECentral
             try
             {
                 System.Threading.Monitor.Enter(lockUploadList = this.m_lockUploadList, ref lockTaken);
-                MgrControllayer.CMgrControllayer.Singleton.GetCommand(MgrControllayer.MGR_CTRL_CMD.FILE_GET_LIST, ref this.m_dTaskList, new object[0]);
+                MgrControllayer.CMgrControllayer.Singleton.GetCommand(MgrControllayer.MGR_CTRL_CMD.FILE_GET_LIST, ref this.m_dTaskList);
                 if ((this.m_dTaskList.Count == 0) && !Singleton.vmManagementPage.bIsManagementPage)
                 {
                     StartUploadFileThread = false;
@@ -451,63 +449,63 @@ namespace RECentral
                 else
                 {
                     this.m_nTaskIndex = 0;
-                    flag2 = false;
-                    foreach (dynamic info3 in this.m_dTaskList)
+                    bQueueStarted = false;
+                    foreach (dynamic dTask in this.m_dTaskList)
                     {
-                        info2 = info3;
-                        if (info2.FileState == MgrControllayer.SharedSDKParam.FILE_UPLOAD_STATE.UPLOAD_FILE_FINISH)
+                        checkedInfo = dTask;
+                        if (checkedInfo.FileState == MgrControllayer.SharedSDKParam.FILE_UPLOAD_STATE.UPLOAD_FILE_FINISH)
                         {
-                            flag2 = true;
+                            bQueueStarted = true;
                             break;
                         }
                     }
-                    foreach (dynamic info4 in this.m_dTaskList)
+                    foreach (dynamic dTask in this.m_dTaskList)
                     {
-                        info = info4;
-                        if (!info.Ingore)
+                        taskInfo = dTask;
+                        if (!taskInfo.Ingore)
                         {
-                            switch (info.FileState)
+                            switch (taskInfo.FileState)
                             {
                                 case MgrControllayer.SharedSDKParam.FILE_UPLOAD_STATE.File_UPLOAD_START:
-                                    if (!flag2)
+                                    if (!bQueueStarted)
                                     {
-                                        flag2 = true;
-                                        MgrControllayer.CMgrControllayer.Singleton.SetCommand(MgrControllayer.MGR_CTRL_CMD.FILE_UPLOAD_CHANGE_STATUS, 2, new object[0]);
-                                        if (info.Web == MgrControllayer.SharedSDKParam.AVT_SHARED_WEB.AVT_SHARED_WEB_YOUTUBE)
+                                        bQueueStarted = true;
+                                        MgrControllayer.CMgrControllayer.Singleton.SetCommand(MgrControllayer.MGR_CTRL_CMD.FILE_UPLOAD_CHANGE_STATUS, 2);
+                                        if (taskInfo.Web == MgrControllayer.SharedSDKParam.AVT_SHARED_WEB.AVT_SHARED_WEB_YOUTUBE)
                                         {
                                             cregProfileInfo = CRegistryManager.Signton.RegUploadFileProfileInfo.GetYoutubeProfile();
                                             if (!string.IsNullOrEmpty(cregProfileInfo.strAccessToken))
                                             {
-                                                MgrControllayer.CMgrControllayer.Singleton.SetCommand(MgrControllayer.MGR_CTRL_CMD.YOUTUBE_REFRESH_TOKEN, cregProfileInfo.strRefreshToken, new object[0]);
+                                                MgrControllayer.CMgrControllayer.Singleton.SetCommand(MgrControllayer.MGR_CTRL_CMD.YOUTUBE_REFRESH_TOKEN, cregProfileInfo.strRefreshToken);
                                             }
                                         }
                                         taskQueue = new DorteRo.UTIL.TaskQueue(true);
                                         taskQueue.AddTask(delegate (object o) {
-                                           MgrControllayer.CMgrControllayer.Singleton.SetCommand(MgrControllayer.MGR_CTRL_CMD.FILE_QUEUE_START, null, new object[0]);
+                                           MgrControllayer.CMgrControllayer.Singleton.SetCommand(MgrControllayer.MGR_CTRL_CMD.FILE_QUEUE_START, null);
                                         });
                                     }
                                     break;
 
                                 case MgrControllayer.SharedSDKParam.FILE_UPLOAD_STATE.UPLOAD_COMPRESS_START:
                                 case MgrControllayer.SharedSDKParam.FILE_UPLOAD_STATE.UPLOAD_FILE_START:
-                                    MgrControllayer.CMgrControllayer.Singleton.SetCommand(MgrControllayer.MGR_CTRL_CMD.FILE_NEXT_ITEM, this.m_nTaskIndex, new object[0]);
+                                    MgrControllayer.CMgrControllayer.Singleton.SetCommand(MgrControllayer.MGR_CTRL_CMD.FILE_NEXT_ITEM, this.m_nTaskIndex);
                                     break;
 
                                 case MgrControllayer.SharedSDKParam.FILE_UPLOAD_STATE.File_UPLOAD_COMPRESS_CONTINUE:
-                                    MgrControllayer.CMgrControllayer.Singleton.SetCommand(MgrControllayer.MGR_CTRL_CMD.FILE_UPDATE_PROGRESS, this.m_nTaskIndex, new object[0]);
+                                    MgrControllayer.CMgrControllayer.Singleton.SetCommand(MgrControllayer.MGR_CTRL_CMD.FILE_UPDATE_PROGRESS, this.m_nTaskIndex);
                                     break;
 
                                 case MgrControllayer.SharedSDKParam.FILE_UPLOAD_STATE.UPLOAD_FILE_FINISH:
-                                    MgrControllayer.CMgrControllayer.Singleton.GetCommand(MgrControllayer.MGR_CTRL_CMD.FILE_IS_UPLOAD_FINISHED, ref this.m_dIsUploadFinish, new object[0]);
+                                    MgrControllayer.CMgrControllayer.Singleton.GetCommand(MgrControllayer.MGR_CTRL_CMD.FILE_IS_UPLOAD_FINISHED, ref this.m_dIsUploadFinish);
                                     if (this.m_dIsUploadFinish)
                                     {
-                                        MgrControllayer.CMgrControllayer.Singleton.SetCommand(MgrControllayer.MGR_CTRL_CMD.FILE_UPLOAD_CHANGE_STATUS, 3, new object[0]);
-                                        MgrControllayer.CMgrControllayer.Singleton.SetCommand(MgrControllayer.MGR_CTRL_CMD.FILE_NEXT_ITEM, this.m_nTaskIndex, new object[0]);
+                                        MgrControllayer.CMgrControllayer.Singleton.SetCommand(MgrControllayer.MGR_CTRL_CMD.FILE_UPLOAD_CHANGE_STATUS, 3);
+                                        MgrControllayer.CMgrControllayer.Singleton.SetCommand(MgrControllayer.MGR_CTRL_CMD.FILE_NEXT_ITEM, this.m_nTaskIndex);
                                     }
                                     break;
 
                                 case MgrControllayer.SharedSDKParam.FILE_UPLOAD_STATE.FILE_FAILED:
-                                    MgrControllayer.CMgrControllayer.Singleton.SetCommand(MgrControllayer.MGR_CTRL_CMD.FILE_UPDATE_PROGRESS, this.m_nTaskIndex, new object[0]);
+                                    MgrControllayer.CMgrControllayer.Singleton.SetCommand(MgrControllayer.MGR_CTRL_CMD.FILE_UPDATE_PROGRESS, this.m_nTaskIndex);
                                     break;
 
                                 default:
@@ -517,7 +515,7 @@ namespace RECentral
                         this.m_nTaskIndex++;
                     }
                 }
-                MgrControllayer.CMgrControllayer.Singleton.GetCommand(MgrControllayer.MGR_CTRL_CMD.FILE_UPDATE_LIST, ref this.m_dTaskList, new object[0]);
+                MgrControllayer.CMgrControllayer.Singleton.GetCommand(MgrControllayer.MGR_CTRL_CMD.FILE_UPDATE_LIST, ref this.m_dTaskList);
             }
             finally
             {

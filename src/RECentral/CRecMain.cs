@@ -79,7 +79,7 @@ namespace RECentral
             {
                 // Nothing is written when the command fails or returns an empty path, so the
                 // registry stays unset and the next construction asks again.
-                if (MgrControllayer.CMgrControllayer.Singleton.GetCommand(MGR_CTRL_CMD.MGR_CTRL_GET_DEFAULT_RECORDING_DIR, ref dir, new object[0]) && (dir != ""))
+                if (MgrControllayer.CMgrControllayer.Singleton.GetCommand(MGR_CTRL_CMD.MGR_CTRL_GET_DEFAULT_RECORDING_DIR, ref dir) && (dir != ""))
                 {
                     REGISTRY.CRegistryConfig.Singleton.Write(REG_CONFIG.SAVE_FOLDER, dir);
                     REGISTRY.CRegistryConfig.Singleton.Write(REG_CONFIG.DATABASE, dir);
@@ -92,17 +92,17 @@ namespace RECentral
             // If the stored culture cannot be applied, the registry is reset to a default
             // CREG_USER_CULTURE and that culture is applied instead, so a bad stored value does
             // not persist across launches.
-            bool flag = CLangRes.Signleton.ChangeCulture(culture);
-            if (!flag)
+            bool bCultureChanged = CLangRes.Signleton.ChangeCulture(culture);
+            if (!bCultureChanged)
             {
-                CREG_USER_CULTURE info2 = new CREG_USER_CULTURE();
-                CRegistryManager.Signton.RegSettingPage.SetCultureInfo(info2);
-                CLangRes.Signleton.ChangeCulture(CultureInfo.CreateSpecificCulture(info2.strCulture));
+                CREG_USER_CULTURE defaultCultureInfo = new CREG_USER_CULTURE();
+                CRegistryManager.Signton.RegSettingPage.SetCultureInfo(defaultCultureInfo);
+                CLangRes.Signleton.ChangeCulture(CultureInfo.CreateSpecificCulture(defaultCultureInfo.strCulture));
             }
             // The delegate is kept in a local only; the registration call receives it as an
             // argument.
             MgrControllayer.SharedSDKParam.TASK_LIST_STATUS_CALLBACK_FUNC function = new MgrControllayer.SharedSDKParam.TASK_LIST_STATUS_CALLBACK_FUNC(this.OnTaskListStatus);
-            MgrControllayer.CMgrControllayer.Singleton.SetCommand(MGR_CTRL_CMD.VIDEOS_REG_AV_DISP_TASK_LIST_UPDATED, function, new object[0]);
+            MgrControllayer.CMgrControllayer.Singleton.SetCommand(MGR_CTRL_CMD.VIDEOS_REG_AV_DISP_TASK_LIST_UPDATED, function);
         }
 
         public UI_MODE UiMode
@@ -278,8 +278,8 @@ namespace RECentral
         {
             get
             {
-                bool flag = Controllayer.CControllayer.Singleton.IsPIPDeviceInRingBuffer();
-                return (this.m_bLiveEditIsRingBuffer || flag);
+                bool bPIPInRingBuffer = Controllayer.CControllayer.Singleton.IsPIPDeviceInRingBuffer();
+                return (this.m_bLiveEditIsRingBuffer || bPIPInRingBuffer);
             }
             set
             {
