@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Windows;
 using System.Windows.Controls;
-using System.Windows.Controls.Primitives;
 using System.Windows.Input;
 using System.Collections;
 
@@ -168,35 +167,35 @@ namespace VIEW.PAGE
             // The four hotkey boxes below share the same key and focus handlers. Only their
             // double-click handlers differ per box.
             tcSetting.SelectionChanged += new SelectionChangedEventHandler(OnSelectionChanged_tcSetting);
-            ((Selector)comboLang).SelectionChanged += new SelectionChangedEventHandler(OnSelectionChangedLang);
-            ((Selector)comboSavDataBase).SelectionChanged += new SelectionChangedEventHandler(OnSelectionChanged_comboSavDataBase);
-            ((Selector)comboMicDev).SelectionChanged += new SelectionChangedEventHandler(OnSelectionChanged_comboMicDev);
+            comboLang.SelectionChanged += new SelectionChangedEventHandler(OnSelectionChangedLang);
+            comboSavDataBase.SelectionChanged += new SelectionChangedEventHandler(OnSelectionChanged_comboSavDataBase);
+            comboMicDev.SelectionChanged += new SelectionChangedEventHandler(OnSelectionChanged_comboMicDev);
 
             // hotkey text boxes
-            ((UIElement)tbRecVideo).KeyUp += new KeyEventHandler(OnKeyUpHotkeyTextbox);
-            ((UIElement)tbRecVideo).PreviewKeyDown += new KeyEventHandler(OnPreKeyDownHotkeyTextbox);
-            ((UIElement)tbRecVideo).LostFocus += new RoutedEventHandler(OnLostFocusHotkeyTextbox);
-            ((Control)tbRecVideo).MouseDoubleClick += new MouseButtonEventHandler(OnMouseDoubleClick_tbRecVideo);
+            tbRecVideo.KeyUp += new KeyEventHandler(OnKeyUpHotkeyTextbox);
+            tbRecVideo.PreviewKeyDown += new KeyEventHandler(OnPreKeyDownHotkeyTextbox);
+            tbRecVideo.LostFocus += new RoutedEventHandler(OnLostFocusHotkeyTextbox);
+            tbRecVideo.MouseDoubleClick += new MouseButtonEventHandler(OnMouseDoubleClick_tbRecVideo);
 
-            ((UIElement)tbRecVoice).KeyUp += new KeyEventHandler(OnKeyUpHotkeyTextbox);
-            ((UIElement)tbRecVoice).PreviewKeyDown += new KeyEventHandler(OnPreKeyDownHotkeyTextbox);
-            ((UIElement)tbRecVoice).LostFocus += new RoutedEventHandler(OnLostFocusHotkeyTextbox);
-            ((Control)tbRecVoice).MouseDoubleClick += new MouseButtonEventHandler(OnMouseDoubleClick_tbRecVoice);
+            tbRecVoice.KeyUp += new KeyEventHandler(OnKeyUpHotkeyTextbox);
+            tbRecVoice.PreviewKeyDown += new KeyEventHandler(OnPreKeyDownHotkeyTextbox);
+            tbRecVoice.LostFocus += new RoutedEventHandler(OnLostFocusHotkeyTextbox);
+            tbRecVoice.MouseDoubleClick += new MouseButtonEventHandler(OnMouseDoubleClick_tbRecVoice);
 
-            ((UIElement)tbSnap).KeyUp += new KeyEventHandler(OnKeyUpHotkeyTextbox);
-            ((UIElement)tbSnap).PreviewKeyDown += new KeyEventHandler(OnPreKeyDownHotkeyTextbox);
-            ((UIElement)tbSnap).LostFocus += new RoutedEventHandler(OnLostFocusHotkeyTextbox);
-            ((Control)tbSnap).MouseDoubleClick += new MouseButtonEventHandler(OnMouseDoubleClick_tbSnap);
+            tbSnap.KeyUp += new KeyEventHandler(OnKeyUpHotkeyTextbox);
+            tbSnap.PreviewKeyDown += new KeyEventHandler(OnPreKeyDownHotkeyTextbox);
+            tbSnap.LostFocus += new RoutedEventHandler(OnLostFocusHotkeyTextbox);
+            tbSnap.MouseDoubleClick += new MouseButtonEventHandler(OnMouseDoubleClick_tbSnap);
 
-            ((UIElement)tbEdit).KeyUp += new KeyEventHandler(OnKeyUpHotkeyTextbox);
-            ((UIElement)tbEdit).PreviewKeyDown += new KeyEventHandler(OnPreKeyDownHotkeyTextbox);
-            ((UIElement)tbEdit).LostFocus += new RoutedEventHandler(OnLostFocusHotkeyTextbox);
-            ((Control)tbEdit).MouseDoubleClick += new MouseButtonEventHandler(OnMouseDoubleClick_tbEdit);
+            tbEdit.KeyUp += new KeyEventHandler(OnKeyUpHotkeyTextbox);
+            tbEdit.PreviewKeyDown += new KeyEventHandler(OnPreKeyDownHotkeyTextbox);
+            tbEdit.LostFocus += new RoutedEventHandler(OnLostFocusHotkeyTextbox);
+            tbEdit.MouseDoubleClick += new MouseButtonEventHandler(OnMouseDoubleClick_tbEdit);
 
             // profile management
-            ((Selector)comboSelDev).SelectionChanged += new SelectionChangedEventHandler(OnSelectionChanged_comboSelDev);
-            ((Selector)comboProRec).SelectionChanged += new SelectionChangedEventHandler(OnSelectionChanged_comboProRec);
-            ((Selector)comboProStream).SelectionChanged += new SelectionChangedEventHandler(OnSelectionChanged_comboProStream);
+            comboSelDev.SelectionChanged += new SelectionChangedEventHandler(OnSelectionChanged_comboSelDev);
+            comboProRec.SelectionChanged += new SelectionChangedEventHandler(OnSelectionChanged_comboProRec);
+            comboProStream.SelectionChanged += new SelectionChangedEventHandler(OnSelectionChanged_comboProStream);
 
             // about
             hlIxvoLorWeb.RequestNavigate += new System.Windows.Navigation.RequestNavigateEventHandler(OnRequestNavigateOfficialWeb);
