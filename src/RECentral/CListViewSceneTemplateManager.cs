@@ -62,7 +62,7 @@ namespace RECentral
 
         private bool m_disposed = false;
 
-        private int m_nKeepActiveSceneTemplateList;
+        private int m_nKeepActiveSceneTemplateIndex;
         #endregion member
 
         #region function
@@ -756,7 +756,7 @@ namespace RECentral
         {
             m_nActiveSceneTemplateIndex = _nActiveSTIndex;
             // Remembered so that turning scene use back on can restore this selection.
-            m_nKeepActiveSceneTemplateList = m_nActiveSceneTemplateIndex;
+            m_nKeepActiveSceneTemplateIndex = m_nActiveSceneTemplateIndex;
             CSceneTemplate activeST = GetSceneTemplate(_nActiveSTIndex);
             // An out-of-range index changes the fields above but saves nothing.
             if (null != activeST)
@@ -783,7 +783,7 @@ namespace RECentral
             {
                 // bEnable is always true, so this branch runs whenever the flag is being turned on
                 // and restores the last selection made.
-                m_nActiveSceneTemplateIndex = m_nKeepActiveSceneTemplateList;
+                m_nActiveSceneTemplateIndex = m_nKeepActiveSceneTemplateIndex;
             }
 
             // Only the enable flag is saved here; the stored active scene name stays as it was.

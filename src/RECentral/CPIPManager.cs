@@ -445,13 +445,13 @@ namespace RECentral
         /// </summary>
         public void SceneTemplateChildOrder(bool _bOrderUp, int _nSelectedIndex)
         {
-            bool bUp = false;
+            bool bMoved = false;
             CSceneTemplate _cSceneTemplate = m_SceneTemplateManager.GetSceneTemplate();
 
             if ( false == _bOrderUp )        
             {
-                bUp = m_MDIManager.MdiContainerOrderDown(_nSelectedIndex);
-                if (_cSceneTemplate != null && bUp)
+                bMoved = m_MDIManager.MdiContainerOrderDown(_nSelectedIndex);
+                if (_cSceneTemplate != null && bMoved)
                 {
                     _cSceneTemplate.SceneTemplateChildOrder(false, _nSelectedIndex);
                 }
@@ -460,14 +460,14 @@ namespace RECentral
             else if ( true == _bOrderUp )  //PIP position Up
             {
                 //後端 PIP Order Up
-                bUp = m_MDIManager.MdiContainerOrderUp(_nSelectedIndex);
-                if (_cSceneTemplate != null && bUp)
+                bMoved = m_MDIManager.MdiContainerOrderUp(_nSelectedIndex);
+                if (_cSceneTemplate != null && bMoved)
                 {
                     _cSceneTemplate.SceneTemplateChildOrder(true, _nSelectedIndex);
                 }
             }
 
-            if (bUp)
+            if (bMoved)
             {
                 UpdateSortListOwnerAndResetOrder(true);
                 if (false == _bOrderUp)

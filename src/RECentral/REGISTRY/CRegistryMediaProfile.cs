@@ -158,8 +158,8 @@ namespace RECentral.REGISTRY
         {
             bool bRet = false;
             // The profile counts as existing only if its NAME value is present and not empty.
-            string strDescription = Read<string>(strProfileName, REG_MEDIA_PROFILE.NAME);
-            if (null != strDescription && "" != strDescription)
+            string strName = Read<string>(strProfileName, REG_MEDIA_PROFILE.NAME);
+            if (null != strName && "" != strName)
             {
                 bRet = true;
             }
