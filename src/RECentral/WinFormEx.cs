@@ -64,8 +64,8 @@ namespace RECentral
                     IntPtr ret = m.LParam;
                     // LParam carries screen coordinates, x in the low word and y in the high word;
                     // 0x00C80064 gives x = 100, y = 200.
-                    x = (Int32)unchecked((short)(ret.ToInt64() & 0xffff));
-                    y = (Int32)unchecked((short)((m.LParam.ToInt64() & 0xffff0000) >> 16));
+                    x = unchecked((short)(ret.ToInt64() & 0xffff));
+                    y = unchecked((short)((m.LParam.ToInt64() & 0xffff0000) >> 16));
                     pt = this.PointToClient(new Point(x, y));
                     // The results are Win32 hit-test codes (10 left, 11 right, 12 top, 13
                     // top-left, 14 top-right, 15 bottom, 16 bottom-left, 17 bottom-right), so the
