@@ -6,7 +6,6 @@ using System.Threading;
 using System.Windows.Threading;
 using System.Windows;
 
-using MessageBoxx = System.Windows.MessageBox;
 using InfoTracker;
 using VIEWMODELS.VIEWMODEL;
 using Controllayer;

@@ -12,8 +12,6 @@ using System.Web;
 using System.Security.Policy;
 
 #region Using Alias
-using AppTimer = System.Timers.Timer;
-using CollectionA = System.Collections.Generic.List<VIEWMODELS.VIEWMODEL.DeviceInfoViewModel>;
 #endregion
 
 namespace VIEW.PAGE
