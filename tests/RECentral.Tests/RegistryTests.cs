@@ -165,6 +165,7 @@ namespace RECentral.Tests
                 Assert.Equal((int)YOUTUBE_CATEGORY_ID.SPORTS, info.Category);
                 Assert.Equal((int)YOUTUBE_PRIVACY_TYPE.PUBLIC, info.Privacy);
                 Assert.Null(youtube.GetU2beInfo("", "Live"));
+                Assert.Null(youtube.GetU2beInfo(null, "Live"));
             }
             finally
             {

@@ -96,11 +96,9 @@ namespace RECentral.REGISTRY
         public CRegStreamYoutubeInfo GetU2beInfo(string _strDeviceDisplayName, string _strProfileName)
         {
             CRegStreamYoutubeInfo u2beInfo = null;
-            string path = string.Format(m_path, SimplifyDeviceName(_strDeviceDisplayName), _strProfileName);
-            // The path above is built before this check, so a null display name throws inside
-            // SimplifyDeviceName before the check is reached.
             if (!string.IsNullOrEmpty(_strDeviceDisplayName))
             {
+                string path = string.Format(m_path, SimplifyDeviceName(_strDeviceDisplayName), _strProfileName);
                 CheckDefault(_strDeviceDisplayName, _strProfileName);
                 u2beInfo = new CRegStreamYoutubeInfo();
                 u2beInfo.Title = RegistryAdapter.Read<string>(m_category, path, EnumHelper.GetDescription(STREAMYOUTUBEATTRIBUTE.TITLE));
