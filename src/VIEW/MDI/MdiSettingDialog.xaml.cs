@@ -579,9 +579,9 @@ namespace VIEW.MDI
             string strValue = m_ViewModel.cbbxWebcam.Tag.ToString();
             if (false == string.IsNullOrEmpty(strValue) && false == strValue.Equals(m_ViewModel.DisplayName))
             {
-                // The current keying values are saved under the newly chosen device's name before
-                // the overlay switches to that device.
-                SaveKeyingSetting(strValue);
+                // The current keying values belong to the device the dialog was opened for, and are
+                // saved under its name before the overlay switches to the newly chosen device.
+                SaveKeyingSetting(null);
                 this.m_MdiChild.ResetPIPDevice(strValue);
                 ((MDIOverlay)(this.m_MdiChild.Window)).ShowNoneIcon(false);
                 ResetSceneTemplate(strValue);
