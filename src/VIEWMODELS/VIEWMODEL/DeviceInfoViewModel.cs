@@ -287,10 +287,12 @@ namespace VIEWMODELS.VIEWMODEL
 			get { return Model.cbbxAudioInput; }
 			set
 			{
-                // A null value only refreshes the binding. This path is used when the video-input
-                // setter clears the audio list before refilling it.
+                // A null value clears the selection and only refreshes the binding. This path is
+                // used when the video-input setter clears the audio list before refilling it.
                 if (value == null)
                 {
+                    Model.cbbxAudioInput = null;
+                    ShowAdjustAudioBtn = false;
                     OnPropertyChanged("cbbxAudioInput");
                     return;
                 }
