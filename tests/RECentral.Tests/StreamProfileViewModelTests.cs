@@ -1,4 +1,5 @@
 using System.Linq;
+using Controllayer;
 using Controllayer.REGISTRY.STRUCTURE;
 using Microsoft.Win32;
 using RECentral.REGISTRY;
@@ -33,6 +34,18 @@ namespace RECentral.Tests
             {
                 Registry.CurrentUser.DeleteSubKeyTree(@"SOFTWARE\DorteRo\RECentralV2\Device\" + DEVICE, false);
             }
+        }
+
+        // A preset quality level gives the control layer's preset even while no profile is selected.
+        [Fact]
+        public void PresetQualityNeedsNoSelectedProfile()
+        {
+            StreamProfileViewModel vm = new StreamProfileViewModel("Capture Device", false);
+            vm.eStreamQuality = STREAM_QUALITY_REQ_LEVEL.HIGH;
+            vm.strUserAccount = "caster";
+            CREG_USER_PROFILE profile = vm.GetCurProfile(false);
+            Assert.Equal(60, profile.nFPS);
+            Assert.Equal("caster", profile.strUserID);
         }
     }
 }

@@ -1016,8 +1016,12 @@ namespace VIEWMODELS.VIEWMODEL
 
 			if (null != regProfileInfoRet)
 			{
-				// The profile name is read from cbbxProfile, so a profile must be selected here.
-				regProfileInfoRet.strProfileName = cbbxProfile.Content.ToString();
+				// The profile name is read from cbbxProfile when a profile is selected. A preset
+				// result built with none selected keeps the name the preset structure holds.
+				if (null != cbbxProfile)
+				{
+					regProfileInfoRet.strProfileName = cbbxProfile.Content.ToString();
+				}
 				regProfileInfoRet.eStreamService = eStreamService;
 				regProfileInfoRet.eStreamQuality = eStreamQuality;
 
