@@ -38,10 +38,9 @@ namespace VIEW.PAGE
             {
                 strRegFullPath = dlg.FileName;
                 listData = GetDeviceNameAndSubkey(strRegFullPath);
-                // A file with no bracketed line gives an empty list, and this index throws.
-                string strTargetDeviceName = listData[0];
-                // Only a file exported for this same device is imported. Any other file shows the
-                // format error.
+                string strTargetDeviceName = listData.FirstOrDefault();
+                // Only a file exported for this same device is imported. Any other file, or one
+                // with no bracketed line, shows the format error.
                 if (strTargetDeviceName == strDeviceName)
                 {
                     if (CheckRepeat(ref listData))
@@ -97,16 +96,16 @@ namespace VIEW.PAGE
                 // Copy the file to current directory and import it from that
                 string strFileSource = strRegFullPath;
                 string strFileDest = System.IO.Path.Combine(Directory.GetCurrentDirectory(), "Profiletmp.reg");
-                // File.Copy without overwrite throws if Profiletmp.reg is already in the current
-                // directory.
-                File.Copy(strFileSource, strFileDest);
+                // A Profiletmp.reg left behind by an import that failed is overwritten.
+                File.Copy(strFileSource, strFileDest, true);
 
                 // Step 2 : Get file information
                 // Check whether 'Record' & 'Stream'
                 listData = GetDeviceNameAndSubkey(strFileDest);
 
                 // Step 3 : Determine importation method
-                if (CheckRepeat(ref listData))
+                // A file with no bracketed line names no device, so it has nothing to rename.
+                if (0 < listData.Count && CheckRepeat(ref listData))
                 {
                     RewriteRegFile(strFileDest, ref listData);
                     System.Diagnostics.Process process = System.Diagnostics.Process.Start("regedit.exe", "/s \"" + strFileDest + "\"");
@@ -289,6 +288,7 @@ namespace VIEW.PAGE
             // Get all newline content that needs to be revised
             List<String> listTotalData = new List<string>();
             List<String> listTrimedData = new List<string>();
+            List<String> listFileNames = GetDeviceNameAndSubkey(strFilePath);
             using (StreamReader sr = File.OpenText(strFilePath))
             {
                 string strLine = "";
@@ -297,12 +297,20 @@ namespace VIEW.PAGE
                     if (strLine.Contains('['))
                     {
                         // Only header lines whose last path segment is one of the clashing names
-                        // are collected. Each is paired by index with its renamed form.
+                        // are collected. Each is paired by index with its renamed form, whose
+                        // number is raised again while that name is in the file, given to an
+                        // earlier header or held in the registry.
                         bool bNeedToBeReplaced = NeedToBeReplaced(strLine, ref _listData);
                         if (bNeedToBeReplaced)
                         {
                             listTotalData.Add(strLine);
-                            listTrimedData.Add(GetReplaceLine(strLine));
+                            string strReplaceLine = GetReplaceLine(strLine);
+                            while (NeedToBeReplaced(strReplaceLine, ref listFileNames) || listTrimedData.Contains(strReplaceLine)
+                                || null != Microsoft.Win32.Registry.CurrentUser.OpenSubKey(strReplaceLine.Substring(strReplaceLine.IndexOf('\\') + 1).TrimEnd(']')))
+                            {
+                                strReplaceLine = GetReplaceLine(strReplaceLine);
+                            }
+                            listTrimedData.Add(strReplaceLine);
                         }
                     }
                 }
@@ -310,9 +318,10 @@ namespace VIEW.PAGE
             // Replace the string that we read
             for (int i = 0; i < listTotalData.Count; i++)
             {
-                // Each pass rereads and rewrites the whole file, so the replacements build on each
-                // other. String.Replace swaps every occurrence of the full header text, brackets
-                // included, so only identical header lines change.
+                // Each pass rereads and rewrites the whole file. No renamed header is a header of
+                // the file, so the replacements do not build on each other. String.Replace swaps
+                // every occurrence of the full header text, brackets included, so only identical
+                // header lines change.
                 string strReplaceText = File.ReadAllText(strFilePath);
                 strReplaceText = strReplaceText.Replace(listTotalData[i], listTrimedData[i]);
                 File.WriteAllText(strFilePath, strReplaceText);
